@@ -2,7 +2,18 @@ using System.Windows.Forms;
 
 namespace Clue_CS2022
 {
+	static class MyNewProgram
+	{
+		[System.STAThread]
+		static void Main()
+		{
+			Application.Run(new formClue_2022());
+		}
+	}
+
 	public enum enuDir {north, east, south, west, secretPassage};
+
+	public enum enuAnimationTypeStack { Suggestion, Wildlife, Accuse }
 
 	public enum enuButtons
 	{

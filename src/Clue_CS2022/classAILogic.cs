@@ -1,5 +1,4 @@
 using System.Drawing;
-using static Ribs.classGlobals;
 
 namespace Clue_CS2022
 {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Classes;
 using the_Game_of_Clue_C__2022.Properties;
 using System.Drawing;
 using PicTray;

@@ -1,4 +1,3 @@
-using static Ribs.classGlobals;
 namespace Clue_CS2022
 {
     /// <summary>

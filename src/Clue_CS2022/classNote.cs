@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using Properties = the_Game_of_Clue_C__2022.Properties;
 
 namespace Clue_CS2022
 {
@@ -52,26 +53,26 @@ namespace Clue_CS2022
         private void initImages()
         {
             bmpSuspects = new Bitmap[6];
-            bmpSuspects[(int)enuSuspects.Col_Mustard] = new Bitmap(Properties.Resources.noteBox_ColMustard);
-                bmpSuspects[(int)enuSuspects.Col_Mustard].MakeTransparent();
-            bmpSuspects[(int)enuSuspects.Miss_Scarlet] = new Bitmap(Properties.Resources.noteBox_MissScarlet);
-                bmpSuspects[(int)enuSuspects.Miss_Scarlet].MakeTransparent();
-            bmpSuspects[(int)enuSuspects.Mrs_Peacock] = new Bitmap(Properties.Resources.noteBox_MrsPeacock);
-                bmpSuspects[(int)enuSuspects.Mrs_Peacock].MakeTransparent();
-            bmpSuspects[(int)enuSuspects.Mrs_White] = new Bitmap(Properties.Resources.noteBox_MrsWhite);
-                bmpSuspects[(int)enuSuspects.Mrs_White].MakeTransparent();
-            bmpSuspects[(int)enuSuspects.Prof_Plum] = new Bitmap(Properties.Resources.noteBox_ProfPlum);
-                bmpSuspects[(int)enuSuspects.Prof_Plum].MakeTransparent();
-            bmpSuspects[(int)enuSuspects.Rev_Green] = new Bitmap(Properties.Resources.noteBox_RevGreen);
-                bmpSuspects[(int)enuSuspects.Rev_Green].MakeTransparent();
+            bmpSuspects[(int)enuSuspects.ColMustard] = new Bitmap(Properties.Resources.noteBox_ColMustard);
+                bmpSuspects[(int)enuSuspects.ColMustard].MakeTransparent();
+            bmpSuspects[(int)enuSuspects.MissScarlet] = new Bitmap(Properties.Resources.noteBox_MissScarlet);
+                bmpSuspects[(int)enuSuspects.MissScarlet].MakeTransparent();
+            bmpSuspects[(int)enuSuspects.MrsPeacock] = new Bitmap(Properties.Resources.noteBox_MrsPeacock);
+                bmpSuspects[(int)enuSuspects.MrsPeacock].MakeTransparent();
+            bmpSuspects[(int)enuSuspects.MrsWhite] = new Bitmap(Properties.Resources.noteBox_MrsWhite);
+                bmpSuspects[(int)enuSuspects.MrsWhite].MakeTransparent();
+            bmpSuspects[(int)enuSuspects.ProfPlum] = new Bitmap(Properties.Resources.noteBox_ProfPlum);
+                bmpSuspects[(int)enuSuspects.ProfPlum].MakeTransparent();
+            bmpSuspects[(int)enuSuspects.RevGreen] = new Bitmap(Properties.Resources.noteBox_RevGreen);
+                bmpSuspects[(int)enuSuspects.RevGreen].MakeTransparent();
 
             bmpNotes = new Bitmap[4];
             bmpNotes[(int)enuNote.blank] = new Bitmap(Properties.Resources.noteBox_blank);
                 bmpNotes[(int)enuNote.blank].MakeTransparent();
             bmpNotes[(int)enuNote.check] = new Bitmap(Properties.Resources.noteBox_check);
                 bmpNotes[(int)enuNote.check].MakeTransparent();
-            bmpNotes[(int)enuNote.qMark] = new Bitmap(Properties.Resources.noteBox_questionMark);
-                bmpNotes[(int)enuNote.qMark].MakeTransparent();
+            bmpNotes[(int)enuNote.question] = new Bitmap(Properties.Resources.noteBox_questionMark);
+                bmpNotes[(int)enuNote.question].MakeTransparent();
             bmpNotes[(int)enuNote.X] = new Bitmap(Properties.Resources.noteBox_X);
                 bmpNotes[(int)enuNote.X].MakeTransparent();
 

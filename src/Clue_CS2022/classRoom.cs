@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using static Ribs.classGlobals;
 
 namespace Clue_CS2022
 {

@@ -894,7 +894,7 @@ namespace Clue_CS2022
                     this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 4 == 0 ||
                     this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 8 == 0 ||
                     this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 12 == 0 ||
-                    this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 15 == 0)
+                    this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 15 == 0)
                 { // add these note and sets
                     if (this.udrAILogic.cSuspectsUnknowns[(int)eSuspectResponding].cSetsOfCardsCalled == null)
                         this.udrAILogic.cSuspectsUnknowns[(int)eSuspectResponding].cSetsOfCardsCalled = new classCardsCalled[0];
@@ -913,7 +913,7 @@ namespace Clue_CS2022
                     this.eAILevel  == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 || 
                     this.eAILevel  == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 4 == 0 ||
                     this.eAILevel  == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 6 == 0 ||
-                    this.eAILevel  == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 8 == 0)
+                    this.eAILevel  == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 8 == 0)
                 {   // Put X's on all cards
                     for (int intCardsLoop = 0; intCardsLoop < ThreeCards.Length; intCardsLoop++)
                     {   XNote(ThreeCards[intCardsLoop], eSuspectResponding);
@@ -1101,7 +1101,7 @@ namespace Clue_CS2022
                                           this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 1000 == 0 ||
                                           this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
                                           this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 100 == 0 ||
-                                          this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 10 == 0);
+                                          this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 10 == 0);
 
                 // Is AI not wanting to suggest BUT can it use a secret passage?
                 if (!bolWantToMake_Suggestion)
@@ -1321,7 +1321,7 @@ namespace Clue_CS2022
         private void pickSuspectForSuggestion()
         {
             // A "garbage" pick may be any suspect, including one already ruled out.
-            if (this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+            if (this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                 this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                 this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                 this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
@@ -1330,7 +1330,7 @@ namespace Clue_CS2022
                 MainForm.cSuggestion.eSuspect = (enuSuspects)((int)(MainForm.rnd.NextDouble()*1000)%(int)enuSuspects._numSuspects);
             }
             else
-            {   if (this.eAILevel == enuAILevel.dumb ||
+            {   if (this.eAILevel == enuAILevel.stupid ||
                     this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                     this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                     this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
@@ -1425,7 +1425,7 @@ namespace Clue_CS2022
         /// instead of suspect cards.
         /// </summary>
         private void pickWeaponForSuggestion()
-        {   bool randomOption = this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+        {   bool randomOption = this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                                 this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                                 this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                                                 this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
@@ -1436,7 +1436,7 @@ namespace Clue_CS2022
                 MainForm.cSuggestion.eWeapon = (enuWeapons)((int)(MainForm.rnd.NextDouble()*1000)%(int)enuWeapons._numWeapons);
             }
             else
-            {   bool randomOption2 = this.eAILevel == enuAILevel.dumb ||
+            {   bool randomOption2 = this.eAILevel == enuAILevel.stupid ||
                                           this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                           this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                           this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
@@ -1491,7 +1491,7 @@ namespace Clue_CS2022
                         MainForm.cSuggestion.eWeapon = udrAILogic.eWeaponsLeft[(int)(MainForm.rnd.NextDouble() * 1000) % udrAILogic.eWeaponsLeft.Length];
                     else
                     {   // let's randomize to check different options / avoid doing it too often
-                        if (this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+                        if (this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                             this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                             this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                             this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
@@ -1795,7 +1795,7 @@ namespace Clue_CS2022
 
             // dumb Suspect
             cNumTurnsToReachRooms = udrCostRoomsWithMoreThanZero;
-            if (this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+            if (this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                 this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                 this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                 this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
@@ -1840,7 +1840,7 @@ namespace Clue_CS2022
                     {   // AI knows destination room of Murder!
                         udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[0].eRoom;
 
-                        if (this.eAILevel == enuAILevel.dumb && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+                        if (this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                                                 this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                                                 this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                                                                 this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
@@ -1958,5 +1958,9 @@ namespace Clue_CS2022
             for (enuSuspects eSuspect= enuSuspects.MissScarlet; eSuspect<enuSuspects._numSuspects; eSuspect++)
                 udrAILogic.cSuspectsUnknowns[(int)eSuspect] = new classSuspectCardsCalled();
         } // setAI
+        // PENDING compile stubs
+        public void resetAllowableMoves() { }
+        void resetShortestPath() { }
+        void removeDoorsFromAllowableMoves() { }
     } // end class
 }

@@ -67,7 +67,7 @@ namespace Clue_CS2022
                 Bitmap bmpBoard = new Bitmap(this.bmpDealAnimationBoard_Base);
                 using (Graphics g = Graphics.FromImage(bmpBoard))
                 {
-                    if (eDealMode >= enuDealCardsMode.ANIM_DEAL_MURDER_CARDS_SHOWWEAPON)
+                    if (eDealMode >= enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                         AnimateDealCards_drawMurderCards(g);
 
                     for(int i = 0; i != cards.Length; i++) { 
@@ -157,17 +157,17 @@ namespace Clue_CS2022
             switch (eCardType)
             {
                 case enuCardType.room:
-                    if (eDealMode >= enuDealCardsMode.ANIM_DEAL_SHOWROOM)
+                    if (eDealMode >= enuDealCardsMode.gatherFaceDownRooms_LessMurderRoom)
                         cKnown = this.cCards[(int)classCard.getECardFromERoom(this.cMurder.eRoom)];
                     break;
                 case enuCardType.Suspect:
                     cards = cAnimateDealCards.udrTypeOrder.lstSuspects.ToArray();
-                    if (eDealMode >= enuDealCardsMode.ANIM_DEAL_MURDER_CARDS_SHOWSUSPECT)
+                    if (eDealMode >= enuDealCardsMode.gatherFaceDownSuspects_LessMurderSuspect)
                         cKnown = this.cCards[(int)classCard.getECardFromESuspect(this.cMurder.eSuspect)];
                     break;
                 case enuCardType.weapon:
                     cards = cAnimateDealCards.udrTypeOrder.lstWeapons.ToArray();
-                    if (eDealMode >= enuDealCardsMode.ANIM_DEAL_MURDER_CARDS_SHOWWEAPON)
+                    if (eDealMode >= enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                         cKnown = this.cCards[(int)classCard.getECardFromEWeapon(this.cMurder.eWeapon)];
                     break;
             }
@@ -246,7 +246,7 @@ namespace Clue_CS2022
                         g.DrawImage(bmpCard, ptCard);
                     }
                 }
-                if (eDealMode >= enuDealCardsMode.ANIM_DEAL_MURDER_CARDS_SHOWWEAPON)
+                if (eDealMode >= enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                     AnimateDealCards_drawMurderCards(g);
             }
 
@@ -458,7 +458,7 @@ namespace Clue_CS2022
                             }
                         }
                     }
-                    if (eDealMode >= enuDealCardsMode.ANIM_DEAL_MURDER_CARDS_SHOWWEAPON)
+                    if (eDealMode >= enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                         AnimateDealCards_drawMurderCards(g);
                 }
                 finally
@@ -528,7 +528,7 @@ namespace Clue_CS2022
                             else
                                 g.DrawImage(this.cCardUnknown.cBmp.getImage(0), ptDraw);
                         }
-                        if (eDealMode >= enuDealCardsMode.ANIM_DEAL_MURDER_CARDS_SHOWWEAPON)
+                        if (eDealMode >= enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                             AnimateDealCards_drawMurderCards(g);
                     }
                     if (bolFinish)

@@ -5,15 +5,8 @@ using System.Windows.Forms;
 
 
 using PicTray;
-using static PicTray.classConstantsEnumsStructs;
-using static Wordinator.classConstantsEnumsStructs_Events;
 
-using static Wordinator.classGraphicToolsSupreme;
-using static Wordinator.classConsoleControl;
 using Wordinator;
-using static sampleProject.classDatagrid_Generate;
-using Dijkstra;
-using static Wordinator.classGraph_stuff;
 using System.Drawing;
 
 namespace Clue_CS2022
@@ -34,7 +27,7 @@ namespace Clue_CS2022
             cSuspects = new classSuspect[6];
             // Fills one classSuspect per enum value up to _Max; the array is sized 6, so _Max must
             // be 6 or higher indices throw.
-            for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._Max; sName++)
+            for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._numSuspects; sName++)
                 cSuspects[(int)sName] = new classSuspect(sName, this);
         }
         void initSetAIGroupBox()
@@ -62,7 +55,7 @@ namespace Clue_CS2022
             // The loop starts at Knife while the bitmap lines name Candlestick first, so it relies
             // on Knife being the lowest enuWeapons value. A different enum order would leave some
             // cWeapons entries null.
-            for (enuWeapons wName = enuWeapons.Knife; wName < enuWeapons._Max; wName++)
+            for (enuWeapons wName = enuWeapons.Knife; wName < enuWeapons._numWeapons; wName++)
                 cWeapons[(int)wName] = new classWeapon(wName);
 
             bmpWeapons_Board = new Bitmap[6];
@@ -80,7 +73,7 @@ namespace Clue_CS2022
             cRooms = new classRoom[9];
             // Starts at Study and stops before _Max, so Study must be the first enuRooms value for
             // all nine slots to be filled.
-            for (enuRooms rName = enuRooms.Study; rName < enuRooms._Max; rName++)
+            for (enuRooms rName = enuRooms.Study; rName < enuRooms._numRooms; rName++)
                 cRooms[(int)rName] = new classRoom(rName, this);
 
             bmpRooms[(int)enuRooms.BallRoom] = the_Game_of_Clue_C__2022.Properties.Resources.CrimeSceneBallRoom;
@@ -99,7 +92,7 @@ namespace Clue_CS2022
             // Takes each suspect's colour from pixel (5,5) of its piece bitmap, so initPieces must
             // run first and every piece image must be at least 6x6 with a solid colour at that
             // point.
-            for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._Max; sName++)
+            for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._numSuspects; sName++)
                 clrSuspects[(int)sName] = bmpPieces[(int)sName].GetPixel(5, 5);
         }
         void initPieces()
@@ -181,7 +174,7 @@ namespace Clue_CS2022
             cCards = new classCard[21];
             // cCards is sized 21, so enuCards from MissScarlet up to _Max must span exactly 21
             // values. Unknown is built separately in cCardUnknown and is not in the array.
-            for (enuCards card = enuCards.MissScarlet; card < enuCards._Max; card++)
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++)
             {
                 cCards[(int)card] = new classCard(this,card);
             }
@@ -366,9 +359,9 @@ namespace Clue_CS2022
             // clear Notebook
             bmpNotebook = new Bitmap(the_Game_of_Clue_C__2022.Properties.Resources.notebook);
             // reset all notes
-            for (enuCards cardID = enuCards.MissScarlet; cardID < enuCards._Max; cardID++)
+            for (enuCards cardID = enuCards.MissScarlet; cardID < enuCards._numCards; cardID++)
             {
-                for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._Max; sName++)
+                for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._numSuspects; sName++)
                 {
                     // Notes are created lazily on the first game and reused afterwards; each new
                     // game only blanks them and redraws their images on the fresh notebook bitmap.

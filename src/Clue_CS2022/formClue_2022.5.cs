@@ -257,6 +257,14 @@ namespace Clue_CS2022
             }
         }
 
+        /// <summary>
+        /// The suspect the human plays; callers compare it by reference.
+        /// </summary>
+        private classSuspect getPlayerSuspect()
+        {
+            return Array.Find(cSuspects, cSuspect => cSuspect.bolPlayerControlled);
+        }
+
         #region event handlers
         /// <summary>
         /// Acts only when it is the turn of a human player who has not been eliminated. The button

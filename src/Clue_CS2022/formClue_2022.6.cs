@@ -227,18 +227,18 @@ namespace Clue_CS2022
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp = cCards[(int)classCard.getECardFromESuspect(cMurder.eSuspect)].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptPos;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd = getRoomCenter(enuRooms._numRooms);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intMaxSteps = intMaxAccusationStepsCardRetract;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intStep = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleFacing = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurningAttenuation = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAcceleration = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle = classMath.arcTan(cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelDistance = classMath.distanceBetweenTwoPoints(cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelDistance / cAnimationAccusation.lstElements[(int)enuCardType.suspect].intMaxSteps;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle));
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle));
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)classCard.getECardFromESuspect(cMurder.eSuspect)].cBmp.getImage(0);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = getRoomCenter(enuRooms._numRooms);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps = intMaxAccusationStepsCardRetract;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intStep = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleFacing = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurningAttenuation = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAcceleration = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle = classMath.arcTan(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelDistance = classMath.distanceBetweenTwoPoints(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelDistance / cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
                 cAnimationAccusation.intAnimationStep = 0;
                 cAnimationAccusation.bolInit = true;
             }

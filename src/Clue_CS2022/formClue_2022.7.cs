@@ -38,15 +38,15 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
                 ].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptPos; // DR17
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intMaxSteps = delay;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intStep = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleFacing = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAcceleration = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelDistance = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle));
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle));
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps = delay;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intStep = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleFacing = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAcceleration = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelDistance = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
 
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon)) // DR11
                 ].cBmp.getImage(0);
@@ -109,7 +109,7 @@ namespace Clue_CS2022 {
 
                 // The loop covers the card types from weapon up to, but not including, numCards.
                 // This assumes that weapon is the first value of enuCardType.
-                for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType.numCards); i++) {
+                for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType._numCardTypes); i++) {
                     cAnimationAccusation.lstElements[(int)i].intStep++;
 
                     int intStepHalfWay = cAnimationAccusation.lstElements[(int)i].intMaxSteps / 2;
@@ -254,21 +254,21 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
                 ].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptPos = getRoomCenter(enuRooms._numRooms);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos = getRoomCenter(enuRooms._numRooms);
                 // The suspect card's ptEnd equals its ptStart. Its distance and velocity are
                 // therefore 0, and it stays centered between the other two cards.
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd = new Point(cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart.X, getRoomCenter(enuRooms._numRooms).Y);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intMaxSteps = delay;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intStep = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleFacing = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAcceleration = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle = classMath.arcTan(cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelDistance = classMath.distanceBetweenTwoPoints(cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart);
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity = cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelDistance / cAnimationAccusation.lstElements[(int)enuCardType.suspect].intMaxSteps;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle));
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle));
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = new Point(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart.X, getRoomCenter(enuRooms._numRooms).Y);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps = delay;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intStep = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleFacing = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAcceleration = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle = classMath.arcTan(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelDistance = classMath.distanceBetweenTwoPoints(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd, cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart);
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelDistance / cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
 
                 cAnimationAccusation.lstUdrFloodlights = new List<classAnimationInfo>();
                 int intFloodlights = 3; // DR11
@@ -306,7 +306,7 @@ namespace Clue_CS2022 {
                     // twice at each position: gray on the shaded board (g) and in color on the
                     // plain board (g2). Both boards must stay in step, because the floodlight pass
                     // below cuts holes into the color copy.
-                    for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType.numCards); i++) {
+                    for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType._numCardTypes); i++) {
                         // For the first 21 frames the cards stay stacked at the room center while
                         // the floodlights sweep. Only after that do they slide to their end
                         // points. With delay 15, a card reaches ptEnd at frame 36 at the earliest.

@@ -147,69 +147,69 @@ namespace Clue_CS2022
                 cAnimationAccusation.lstElements[(int)enuCardType.room].intStep = 0;
 
                 //Set values for Suspect Picture
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptPos =
-                    cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart =
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos =
+                    cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart =
                     new Point((int)(bmpBoard.Width / 2), -50);
 
                 // The suspect card starts above the centre of the board and falls straight down.
                 // Its end point has the same X as its start, so its travel angle is vertical.
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd =
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd =
                     new Point((int)(bmpBoard.Width * 0.5) + 0, intCardsTopY + 20);
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intMaxSteps = intSteps;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps = intSteps;
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleFacing = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurning = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblAngleTurningAttenuation = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAcceleration = 0;
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelAngle =
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleFacing = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurning = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurningAttenuation = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAcceleration = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle =
                     PicTray.classMath.arcTan(
-                        cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd,
-                        cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart
+                        cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd,
+                        cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart
                         );
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].dblTravelDistance =
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelDistance =
                     PicTray.classMath.distanceBetweenTwoPoints(
-                        cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptEnd,
-                        cAnimationAccusation.lstElements[(int)enuCardType.suspect].ptStart
+                        cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd,
+                        cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart
                         );
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmpGray = MakeGrayscale3(
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray = MakeGrayscale3(
                             new Bitmap(
                                 bmpSuspects[(int)cAnimationAccusation.udrAccusation.eSuspect],
                                 intSizeRoom, intSizeRoom)
                         );
 
                 //Make a border around the gray picture, which will be in the foreground of the image
-                using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmpGray))
+                using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmpGray.GetPixel(0, 0), 2),
+                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray.GetPixel(0, 0), 2),
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmpGray.MakeTransparent(
-                    cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmpGray.GetPixel(0, 0)
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray.MakeTransparent(
+                    cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray.GetPixel(0, 0)
                     );
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp = new Bitmap(
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = new Bitmap(
                             bmpSuspects[(int)cAnimationAccusation.udrAccusation.eSuspect],
                             intSizeRoom, intSizeRoom);
 
                 //Make a border around the color picture, which will be in the background of the image
-                using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp))
+                using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp.GetPixel(0, 0), 2),
+                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp.GetPixel(0, 0), 2),
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp.MakeTransparent(
-                    cAnimationAccusation.lstElements[(int)enuCardType.suspect].bmp.GetPixel(0, 0)
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp.MakeTransparent(
+                    cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp.GetPixel(0, 0)
                     );
 
-                cAnimationAccusation.lstElements[(int)enuCardType.suspect].intStep = 0;
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intStep = 0;
 
                 //Set values for Weapon Picture
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos =
@@ -288,7 +288,7 @@ namespace Clue_CS2022
             {
                 // The loop runs from weapon up to, but not including, total. It relies on weapon
                 // being the lowest card-type value, so that all three entries are drawn.
-                for (enuCardType eCurrent = enuCardType.weapon; eCurrent < enuCardType.total; eCurrent++)
+                for (enuCardType eCurrent = enuCardType.weapon; eCurrent < enuCardType._numCardTypes; eCurrent++)
                 {
                     // The step is clamped to intMaxSteps once reached. A card that has arrived
                     // stays exactly on ptEnd while the others are still moving.
@@ -353,7 +353,7 @@ namespace Clue_CS2022
                         cAnimationAccusation.bmpAccusationForegroundGray.Height
                         ));
 
-                    for (enuCardType eCurrent = enuCardType.weapon; eCurrent < enuCardType.total; eCurrent++)
+                    for (enuCardType eCurrent = enuCardType.weapon; eCurrent < enuCardType._numCardTypes; eCurrent++)
                         gfx.DrawImage(
                             cAnimationAccusation.lstElements[(int)eCurrent].bmpGray,
                             cAnimationAccusation.lstElements[(int)eCurrent].ptPos.X - cAnimationAccusation.lstElements[(int)eCurrent].bmp.Width / 2,
@@ -377,7 +377,7 @@ namespace Clue_CS2022
                         cAnimationAccusation.bmpAccusationForeground.Height
                         ));
 
-                    for (enuCardType eCurrent = enuCardType.weapon; eCurrent < enuCardType.total; eCurrent++)
+                    for (enuCardType eCurrent = enuCardType.weapon; eCurrent < enuCardType._numCardTypes; eCurrent++)
                         gfx.DrawImage(
                             cAnimationAccusation.lstElements[(int)eCurrent].bmp,
                             cAnimationAccusation.lstElements[(int)eCurrent].ptPos.X - cAnimationAccusation.lstElements[(int)eCurrent].bmp.Width / 2,

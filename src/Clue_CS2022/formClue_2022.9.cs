@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using PicTray;
 using System.ComponentModel;
 using Wordinator;
-using Ribs;
-using static Ribs.classGlobals;
 using System.Linq;
 
 

@@ -45,7 +45,7 @@ namespace Clue_CS2022
                         cAnimationIntro.cMagnifyingGlass.intHoverStep = 00;
                         cAnimationIntro.cMagnifyingGlass.intHoverMax = 6;
                         break;
-                    case enuIntroAnimationMode.moveToCKLovesTortavia:
+                    case enuIntroAnimationMode.moveToCKLovesTalise:
                         cAnimationIntro.cMagnifyingGlass.ptStart = cAnimationIntro.cMagnifyingGlass.ptPos;
                         cAnimationIntro.cMagnifyingGlass.ptEnd = new Point(2632, 1568);
                         cAnimationIntro.cMagnifyingGlass.intHoverStep = 00;
@@ -87,7 +87,7 @@ namespace Clue_CS2022
                         cAnimationIntro.cMagnifyingGlass.intHoverStep = 00;
                         cAnimationIntro.cMagnifyingGlass.intHoverMax = 5;
                         break;
-                    case enuIntroAnimationMode.moveToMelteTec:
+                    case enuIntroAnimationMode.moveToChristBridelio:
                         cAnimationIntro.cMagnifyingGlass.ptStart = cAnimationIntro.cMagnifyingGlass.ptPos;
                         cAnimationIntro.cMagnifyingGlass.ptEnd = new Point(2299, 1265);
                         cAnimationIntro.cMagnifyingGlass.intHoverStep = 00;

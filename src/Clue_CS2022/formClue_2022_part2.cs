@@ -86,7 +86,7 @@ namespace Clue_CS2022
 			// later value lasts.
 			eMode = enuMode.respondToSuggestion;
 			
-			cButtons[(int)enuButtons.MakeSuggestion_OK].erase( );
+			cButtons[(int)enuButtons.MakeSuggestion_Ok].erase( );
 			cButtons[(int)enuButtons.MakeSuggestion_Cancel].erase( );
 			
 			eMode = enuMode.animateSummonSuspect;
@@ -171,7 +171,7 @@ namespace Clue_CS2022
 				case enuMode.Suggest:
 					// The click is matched by reference against the button under the mouse. It
 					// only counts when that button is the one for the current mode.
-					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_OK] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_OK] == (System.Object)cButtons[3] )
+					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Ok] == (System.Object)cButtons[3] )
 					{
 						btnMakeSuggestion_OK_click();
 						return true;
@@ -186,7 +186,7 @@ namespace Clue_CS2022
 				case enuMode.respondToSuggestion:
 					// This branch handles the click but still falls through to return false. The
 					// caller therefore goes on to treat the same click as a board click.
-					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.SuspectCanProveSuggestion] != null && (System.Object)cButtons[(int)enuButtons.SuspectCanProveSuggestion] == (System.Object)cButtons[3] )
+					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[3] )
 						btnRespondSuggestion_OK_click();
 				break;
 			}//	switch
@@ -650,7 +650,7 @@ namespace Clue_CS2022
 			// The search starts at MakeSuggestion_Cancel, so earlier slots, including slot 3, are
 			// never tested. A button counts only if its mode is any or matches the current mode.
 			// The old highlight is redrawn plain before the new one is lit.
-			for( enuButtons eButtonID = enuButtons.MakeSuggestion_Cancel; eButtonID < enuButtons.NumButtons; eButtonID++ )
+			for( enuButtons eButtonID = enuButtons.MakeSuggestion_Cancel; eButtonID < enuButtons._numButtons; eButtonID++ )
 			{	//	run through buttons created by this piece of software
 				if( cButtons[(int)eButtonID] != null )
 				{
@@ -872,7 +872,7 @@ namespace Clue_CS2022
 				cSus.eAILevel++;
 				// Clicking a portrait moves that suspect's AI level on by one. It wraps from the
 				// last level back to the first.
-				cSus.eAILevel = (enuAILevel)((int)cSus.eAILevel % (int)enuAILevel.NumAILevels);
+				cSus.eAILevel = (enuAILevel)((int)cSus.eAILevel % (int)enuAILevel._numAILevels);
 				drawSuspectAILevel();
 			}//if(eSuspect != enuSuspects._numSuspects) 
 		}//private void grbSetAI_MouseClick(object sender, MouseEventArgs e)
@@ -905,7 +905,7 @@ namespace Clue_CS2022
 			Point ptTemp = new Point(e.X, e.Y);
 			// A row is matched first using column 0's Y range, then the columns in that row are
 			// searched. Each note cell is 25 pixels square.
-			for(enuCards eCardID = enuCards.MissScarlet; eCardID < enuCards.NumCards; eCardID++)
+			for(enuCards eCardID = enuCards.MissScarlet; eCardID < enuCards._numCards; eCardID++)
 			{
 				if( ptTemp.Y > cPlayerNotes[0,(int)eCardID].pt.Y && ptTemp.Y < cPlayerNotes[0,(int)eCardID].pt.Y+25 )
 				{
@@ -928,7 +928,7 @@ namespace Clue_CS2022
 						}//	if( ptTemp.X > cPlayerNotes[x][y].pt.X && ptTemp.X < cPlayerNotes[x][y].pt.X+25 )
 					}
 				}//	if( 
-			}//	for( enuCards eCardID = enuCards.MissScarlet; eCardID < enuCards.NumCards; eCardID++ )
+			}//	for( enuCards eCardID = enuCards.MissScarlet; eCardID < enuCards._numCards; eCardID++ )
 			//	if the mouse is not over one of the note tiles
 			if( cMouseOverNote != null )
 				cMouseOverNote.draw();
