@@ -196,7 +196,7 @@ namespace Clue_CS2022
                             {
                                 case enuIntroAnimationSprites.BettyBoop:
                                     // On first sight the sprite gets its starting animation.
-                                    // Later, when the frame index has run past the end, a new
+                                    // Later, when the next frame would run past the end, a new
                                     // animation is picked by a coin toss.
                                     if (cSD.cAnimationData.cAnimation == null)
                                     {
@@ -204,7 +204,7 @@ namespace Clue_CS2022
                                     }
                                     else
                                     {
-                                        if ((cSD.cAnimationData.intFrameIndex >= cSD.cAnimationData.cAnimation.lstFrames.Count))
+                                        if ((cSD.cAnimationData.intFrameIndex + 1 >= cSD.cAnimationData.cAnimation.lstFrames.Count))
                                         {
                                             Random rndNumber = new Random();
                                             // This gives a number from 0 to 99. Only whether it is
@@ -229,7 +229,7 @@ namespace Clue_CS2022
                                         cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[0];
                                     else
                                     {
-                                        if ((cSD.cAnimationData.intFrameIndex >= cSD.cAnimationData.cAnimation.lstFrames.Count))
+                                        if ((cSD.cAnimationData.intFrameIndex + 1 >= cSD.cAnimationData.cAnimation.lstFrames.Count))
                                         {
                                             Random rndNumber = new Random();
                                             int intNumber = (int)(100000 * rndNumber.NextDouble()) % 100;
