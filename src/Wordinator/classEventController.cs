@@ -245,6 +245,8 @@ namespace Wordinator
 			timer.Interval = 25;
 			timer.Tick += new System.EventHandler (Timer_Tick);
 			timer.Disposed += new System.EventHandler (Timer_Disposed);
+			// A restart after a handler that ran over 10 s (a slow Init) must not strand the waiting tickets.
+			timer.Enabled = lstTickets.Count > 0;
 		}
 
 
