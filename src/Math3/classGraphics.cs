@@ -16,7 +16,9 @@ namespace Math3
 		public static Bitmap Rotate(Bitmap bmpSource, float sngDegrees)
 		{
 			double dblRadians = sngDegrees * Math.PI / 180.0;
-			double dblCos = Math.Abs(Math.Cos(dblRadians)), dblSin = Math.Abs(Math.Sin(dblRadians));
+			// Rounded so a quarter turn swaps the sides exactly: cos 90° comes out as 6e-17, which
+			// would grow the canvas by a pixel.
+			double dblCos = Math.Abs(Math.Round(Math.Cos(dblRadians), 12)), dblSin = Math.Abs(Math.Round(Math.Sin(dblRadians), 12));
 			int intWidth = (int)Math.Ceiling(bmpSource.Width * dblCos + bmpSource.Height * dblSin);
 			int intHeight = (int)Math.Ceiling(bmpSource.Width * dblSin + bmpSource.Height * dblCos);
 			Bitmap bmpReturn = new Bitmap(Math.Max(intWidth, 1), Math.Max(intHeight, 1), PixelFormat.Format32bppArgb);
