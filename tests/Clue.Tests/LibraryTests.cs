@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using BinTree;
+using Math3;
+using SpriteEditor_2017;
+using Xunit;
+
+namespace Clue.Tests
+{
+    /// <summary>The rules the intro's sprites rest on: the name tree, the radial maths, rotation, the sprite file.</summary>
+    public class LibraryTests
+    {
+        [Fact]
+        public void BinTree_KeysAreCaseDistinct_DuplicatesKeepOne_AbsentIsNull_TraverseInKeyOrder()
+        {
+            classBinTree cBT = new classBinTree();
+            foreach (string strKey in new[] { "masterlimb", "torso", "MasterLimb", "head", "MasterLimb" })
+            {
+                object obj = strKey + cBT.Traverse().Count;
+                cBT.Insert(ref obj, strKey);
+            }
+
+            Assert.Equal("MasterLimb2", cBT.Search("MasterLimb"));
+            Assert.Equal("masterlimb0", cBT.Search("masterlimb"));
+            Assert.Null(cBT.Search("Torso"));
+            Assert.Null(cBT.Search(null));
+            Assert.Null(new classBinTree().Search("torso"));
+            Assert.Equal(new object[] { "MasterLimb2", "head3", "masterlimb0", "torso1" }, cBT.Traverse());
+        }
+
+        [Fact]
+        public void RadToPt_TurnsFromTheXAxisTowardsScreenDown()
+        {
+            classMath3 cMath3 = new classMath3();
+            Assert.Equal(new Point(10, 0), cMath3.RadToPt(new classRadialCoordinate(0, 10), 0));
+            Assert.Equal(new Point(0, 10), cMath3.RadToPt(new classRadialCoordinate(0, 10), Math.PI / 2));
+            Assert.Equal(new Point(-10, 0), cMath3.RadToPt(new classRadialCoordinate(Math.PI / 2, 10), Math.PI / 2));
+        }
+
+        [Fact]
+        public void Rotate_GrowsToTheTurnedBoundsAndTurnsCounterClockwise()
+        {
+            // a 20x10 bar whose right half is red
+            Bitmap bmp = new Bitmap(20, 10);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.Blue);
+                g.FillRectangle(Brushes.Red, 10, 0, 10, 10);
+            }
+
+            Bitmap bmp45 = classGraphics.Rotate(bmp, 45);
+            Assert.Equal(new Size(22, 22), bmp45.Size);
+            Assert.Equal(0, bmp45.GetPixel(0, 0).A);
+
+            // a quarter turn counter-clockwise takes the right end to the top
+            Bitmap bmp90 = classGraphics.Rotate(bmp, 90);
+            Assert.Equal(new Size(10, 20), bmp90.Size);
+            Assert.Equal(Color.Red.ToArgb(), bmp90.GetPixel(5, 3).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), bmp90.GetPixel(5, 16).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(15, 5).ToArgb());
+        }
+
+        [Fact]
+        public void Sprite_SavedWithSave_LoadsBackWithItsLimbsAnimationsAndFrames()
+        {
+            classSpriteMaker spmkr = new classSpriteMaker();
+            classSprite cSprite = spmkr.New("trial");
+            cSprite.Animation_Delete(classSprite.conDefaultAnimationName);
+            cSprite.eRotatedLimbImage = classSprite.enuRotatedLimbImage.GenerateOnRequest;
+            classSprite_Limb cMaster = cSprite.cCostumeInfo_Default.cLimb_Master;
+            foreach (string strLimb in new[] { "masterlimb", "arm", "leg" })
+                cSprite.Limb_New(strLimb, new Bitmap(4, 8), ref cMaster);
+            cSprite.Animation_New("wave").Frame_Add(0);
+            classAnimation cDance = cSprite.Animation_New("dance");
+            cDance.Frame_Add(0);
+            cDance.Frame_Add(1);
+
+            string strFile = Path.Combine(Path.GetTempPath(), "trial" + Guid.NewGuid().ToString("N"));
+            spmkr.Save(ref cSprite, ref strFile);
+            classSprite cLoaded = spmkr.Load(strFile);
+            File.Delete(strFile);
+
+            Assert.Equal(new[] { "MasterLimb", "masterlimb", "arm", "leg" }, cLoaded.cCostumeInfo_Default.lstLimbs.Select(l => l.Name));
+            Assert.All(cLoaded.cCostumeInfo_Default.lstLimbs.Skip(1), l => Assert.Same(cLoaded.cCostumeInfo_Default.cLimb_Master, l.Hinge.Limb_Master));
+            Assert.Equal(new[] { "dance:3", "wave:2" }, cLoaded.lstAnimations.Select(a => a.Name + ":" + a.lstFrames.Count));
+            Assert.All(cLoaded.lstAnimations.SelectMany(a => a.lstFrames), f => Assert.Equal(4, f.lstData.Count));
+        }
+    }
+}
