@@ -19,8 +19,8 @@ namespace Clue.Tests
                 classIntro_Animation cIntro = (classIntro_Animation)Game.Get("cAnimationIntro");
 
                 // the glass slides in to its first stop, hovers, and sets off for the next
-                Assert.True(Game.PumpUntil(() => cIntro.eMode == enuIntroAnimationMode.moveToRat, 60000), "the glass did not leave its first stop");
-                Assert.Equal(new Point(1092, 60), cIntro.cMagnifyingGlass.ptPos);
+                Assert.True(Game.PumpUntil(() => cIntro.cMagnifyingGlass.ptPos == new Point(1092, 60), 60000), "the glass did not reach its first stop");
+                Assert.True(Game.PumpUntil(() => cIntro.eMode == enuIntroAnimationMode.moveToRat, 10000), "the glass did not set off for the next stop");
 
                 // the glass at waldo's stop, held there
                 classIntro_Animation_Sprites cWaldo = cIntro.lstSprites[(int)enuIntroAnimationSprites.waldo];
