@@ -271,6 +271,129 @@ namespace Clue_CS2022
               cSuggestionAnimation.intProveSuggestionCycleCounter = 6;
             }
         }
+        private void btnSuggestion_Click(object sender, EventArgs e)
+        {
+            // Only the human suggests through this button, on its own turn, from inside a room it
+            // may still suggest in.
+            if (cSuspects[intSuspectTurn].bolPlayerControlled && cSuspects[intSuspectTurn].bolCanSuggest
+                && cSuspects[intSuspectTurn].eRoom < enuRooms._numRooms)
+            {
+                SuggestButtonEnabled = false;
+                eMode = enuMode.Suggest;
+            }
+        }
+        /// <summary>
+        /// Opens the suggestion of the suspect whose turn it is: its portrait and bubble, the
+        /// suspect and weapon trays, and the OK and Cancel buttons. A computer suspect has already
+        /// picked its cards and turned the trays to them in makeSuggestion.
+        /// </summary>
+        void Suggest()
+        {
+            cSuggestion.eRoom = cSuspects[intSuspectTurn].eRoom;
+            drawBoard();
+            DrawSuggestingSuspect();
+
+            // Both trays take the places and shapes ShowAccuseOptions gives them for the
+            // accusation, the weapon tray mirroring the suspect tray.
+            foreach (classPicTray_V2 cLibTray in new classPicTray_V2[] { cLibPicTraySuspects, cLibPicTrayWeapons })
+            {
+                cLibTray.Options.Mirror = enuMirror.none;
+                cLibTray.Options.makeImagesTransparent = true;
+                cLibTray.Options.TrayCenter = new Point(-3, 144);
+                cLibTray.Options.Width = 355;
+                cLibTray.Options.Height = 422;
+                cLibTray.Options.Rotation.StepSize = 0.120951317163207;
+                cLibTray.Options.Rotation.Interval = 27;
+                cLibTray.Options.Rotation.Mode = enuRotationMode.toSelected;
+                cLibTray.Options.Ellipse.Angle = 1.77499984927823;
+                cLibTray.Options.Ellipse.Radius_Height = 102;
+                cLibTray.Options.Ellipse.Radius_Width = 119;
+                cLibTray.Options.Front.Angle = 8.16814089933346E-02;
+                cLibTray.Options.ImageSize.Height_MinMax = new classMinMax(75, 250);
+                cLibTray.Options.ImageSize.Width_MinMax = new classMinMax(75, 151);
+                cLibTray.Options.ImageSize.Size_Control = enuSizeControl.both;
+                cLibTray.Options.Caption.Show = false;
+                cLibTray.Top = 0;
+            }
+            cLibPicTrayWeapons.Options.Mirror = enuMirror.horizontal;
+            cLibPicTraySuspects.Left = picBoard.Left;
+            cLibPicTrayWeapons.Left = cLibPicTraySuspects.Left + cLibPicTraySuspects.Width;
+
+            // The human's cards are read from the trays, and tray turns update them; a computer's
+            // are kept. The bubble is written either way, since setSuggestion writes only a
+            // change. It is written before the trays copy their backgrounds from the board, as
+            // the suspect tray overlaps the bubble's top line.
+            if (cSuspects[intSuspectTurn].bolPlayerControlled)
+                setSuggestion();
+            writeSuggestion();
+            setUpCLibPicTrayChooseSuspect();
+            setUpCLibPicTrayChooseWeapon();
+
+            // The buttons sit right of the bubble, below the trays. They are drawn on computer
+            // turns too, where btnMakeSuggestion_OK_click erases them straight away.
+            if (cButtons[(int)enuButtons.MakeSuggestion_Ok] == null)
+            {
+                Font fntButton = new Font("blackadder itc", 24);
+                Point ptButton = new Point(ptSuggestionBubbleTL.X + bmpSuggestionBubble.Width + 10, ptSuggestionBubbleTL.Y + 185);
+                cButtons[(int)enuButtons.MakeSuggestion_Ok] = new classButton(this, ref picBoard, enuMode.Suggest, ptButton, Color.Black, "OK", fntButton);
+                cButtons[(int)enuButtons.MakeSuggestion_Cancel] = new classButton(this, ref picBoard, enuMode.Suggest, new Point(ptButton.X, ptButton.Y + 50), Color.Black, "Cancel", fntButton);
+            }
+            cButtons[(int)enuButtons.MakeSuggestion_Ok].draw();
+            cButtons[(int)enuButtons.MakeSuggestion_Cancel].draw();
+        }
+        /// <summary>
+        /// Draws the suggester's portrait at the bottom left of the board with the bubble beside
+        /// it, placed as getAccusingSuspectAndBubbleImage places the accuser's. writeSuggestion
+        /// fills the bubble from ptSuggestionBubbleTL.
+        /// </summary>
+        void DrawSuggestingSuspect()
+        {
+            Bitmap bmpB = new Bitmap(picBoard.Image);
+            using (Graphics g = Graphics.FromImage(bmpB))
+            {
+                Point ptPortrait = new Point(15, 420);
+                int intScale = (int)(bmpSuspects[intSuspectTurn].Width * 1.3);
+                ptSuggestionBubbleTL = new Point(ptPortrait.X + intScale - 50, 405);
+                g.DrawImage(bmpSuspects[intSuspectTurn], new Rectangle(ptPortrait.X, ptPortrait.Y, intScale, intScale),
+                    new Rectangle(0, 0, bmpSuspects[intSuspectTurn].Width, bmpSuspects[intSuspectTurn].Height), GraphicsUnit.Pixel);
+                // Drawn at its own size, the size writeSuggestion lays its lines out in.
+                g.DrawImage(bmpSuggestionBubble, new Rectangle(ptSuggestionBubbleTL, bmpSuggestionBubble.Size),
+                    new Rectangle(0, 0, bmpSuggestionBubble.Width, bmpSuggestionBubble.Height), GraphicsUnit.Pixel);
+            }
+            picBoard.Image = bmpB;
+            picBoard.Refresh();
+        }
+        /// <summary>
+        /// Draws the responder's portrait at the right of the board, above the suggestion, with
+        /// the response bubble pointing at it; writeResponse writes in the bubble and puts the
+        /// shown card below it. Then the OK button, which asks the next responder or ends the
+        /// round.
+        /// </summary>
+        void DrawRespondingSuspect(enuSuspects eResponder)
+        {
+            // Drawn on a fresh copy of the snapshot, so the previous responder's bubble and card
+            // are gone.
+            Bitmap bmpB = new Bitmap(bmpSuggestionBoard);
+            Point ptPortrait;
+            int intScale = (int)(bmpSuspects[(int)eResponder].Width * 1.3);
+            using (Graphics g = Graphics.FromImage(bmpB))
+            {
+                ptPortrait = new Point(bmpBoard.Width - 15 - intScale, 105);
+                ptResponseBubbleTL = new Point(ptPortrait.X + 50 - bmpResponseBubble.Width, ptPortrait.Y);
+                g.DrawImage(bmpSuspects[(int)eResponder], new Rectangle(ptPortrait.X, ptPortrait.Y, intScale, intScale),
+                    new Rectangle(0, 0, bmpSuspects[(int)eResponder].Width, bmpSuspects[(int)eResponder].Height), GraphicsUnit.Pixel);
+                g.DrawImage(bmpResponseBubble, new Rectangle(ptResponseBubbleTL, bmpResponseBubble.Size),
+                    new Rectangle(0, 0, bmpResponseBubble.Width, bmpResponseBubble.Height), GraphicsUnit.Pixel);
+            }
+            picBoard.Image = bmpB;
+
+            if (cButtons[(int)enuButtons.RespondToSuggestion_Ok] == null)
+                cButtons[(int)enuButtons.RespondToSuggestion_Ok] = new classButton(this, ref picBoard, enuMode.respondToSuggestion,
+                    new Point(ptPortrait.X + intScale / 2 - 20, ptPortrait.Y + intScale + 5), Color.Black, "OK", new Font("blackadder itc", 24));
+            cButtons[(int)enuButtons.RespondToSuggestion_Ok].draw();
+            // Without it only the OK button leads on from a computer's response.
+            autoProceedEnabled = bolAutoProceed;
+        }
         private void btnWarnPlayerWhoseTurnItIs_Click(object sender, EventArgs e)
         {
             btnWarnPlayerWhoseTurnItIs.Visible = false;
