@@ -1958,9 +1958,59 @@ namespace Clue_CS2022
             for (enuSuspects eSuspect= enuSuspects.MissScarlet; eSuspect<enuSuspects._numSuspects; eSuspect++)
                 udrAILogic.cSuspectsUnknowns[(int)eSuspect] = new classSuspectCardsCalled();
         } // setAI
-        // PENDING compile stubs
-        public void resetAllowableMoves() { }
-        void resetShortestPath() { }
-        void removeDoorsFromAllowableMoves() { }
+
+        /// <summary>
+        /// Every cell goes back to null and its element back to the pool. setAllowableMoves puts
+        /// one element in both a door cell and the tile outside it, so an element is pooled only
+        /// from the cell its pt names, never twice.
+        /// </summary>
+        public void resetAllowableMoves()
+        {   for (int X = 0; X < MainForm.sz.Width; X++)
+                for (int Y = 0; Y < MainForm.sz.Height; Y++)
+                {   if (cSEAllowableMoves[X, Y] != null)
+                    {   if (cSEAllowableMoves[X, Y].pt.X == X && cSEAllowableMoves[X, Y].pt.Y == Y)
+                            disposeSE(ref cSEAllowableMoves[X, Y]);
+                        cSEAllowableMoves[X, Y] = null;
+                    } // end if
+                } // end for
+            searchQ.head = searchQ.tail = null;
+        } // resetAllowableMoves
+
+        /// <summary>
+        /// The path array is made on first use and emptied after that. The room costs start over
+        /// with one entry per room, indexed by room, because PickDestinationRoom replaces the array
+        /// with the subset it keeps.
+        /// </summary>
+        void resetShortestPath()
+        {   if (cShortestPath == null)
+                cShortestPath = new classSearchElement[MainForm.sz.Width, MainForm.sz.Height];
+            else
+                for (int X = 0; X < MainForm.sz.Width; X++)
+                    for (int Y = 0; Y < MainForm.sz.Height; Y++)
+                    {   if (cShortestPath[X, Y] != null)
+                        {   disposeSE(ref cShortestPath[X, Y]);
+                            cShortestPath[X, Y] = null;
+                        } // end if
+                    } // end for
+            searchQ.head = searchQ.tail = null;
+
+            cNumTurnsToReachRooms = new classTurnsReachRoom[(int)enuRooms._numRooms];
+            for (enuRooms eRoomLoop = enuRooms.Study; eRoomLoop < enuRooms._numRooms; eRoomLoop++)
+            {   cNumTurnsToReachRooms[(int)eRoomLoop] = new classTurnsReachRoom();
+                cNumTurnsToReachRooms[(int)eRoomLoop].eRoom = eRoomLoop;
+                cNumTurnsToReachRooms[(int)eRoomLoop].resetCost();
+            } // for eRoomLoop
+        } // resetShortestPath
+
+        /// <summary>
+        /// The doors of the room being left are taken off, so the suspect can neither stay in it
+        /// nor walk back into it this turn. They are not pooled, because a door cell may share its
+        /// element with the tile outside it.
+        /// </summary>
+        void removeDoorsFromAllowableMoves()
+        {   classRoom udrRoom = MainForm.cRooms[(int)eRoom];
+            for (int intDoorCounter = 0; intDoorCounter < udrRoom.ptDoors.Length; intDoorCounter++)
+                cSEAllowableMoves[udrRoom.ptDoors[intDoorCounter].X, udrRoom.ptDoors[intDoorCounter].Y] = null;
+        } // removeDoorsFromAllowableMoves
     } // end class
 }

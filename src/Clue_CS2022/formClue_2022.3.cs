@@ -383,6 +383,52 @@ namespace Clue_CS2022 {
             // eRoom must index 0..9, or this throws IndexOutOfRange.
             return ptRoomCenters[(int)eRoom];
         }
+        /// <summary>
+        /// Composes the board as play stands on a fresh copy of bmpBoard and keeps it in
+        /// bmpGameBoard, which the animations and eraseWarnPlayerWhoseTurnItIs copy from.
+        /// </summary>
+        public void drawBoard() {
+            Bitmap bmp = new Bitmap(bmpBoard);
+            using (Graphics g = Graphics.FromImage(bmp)) {
+                // The current suspect's allowable moves go under the pieces, each inside its 28 px
+                // tile. The secret-passage corner is one of these cells.
+                classSuspect cSus = cSuspects[intSuspectTurn];
+                using (Brush brMove = new SolidBrush(Color.FromArgb(128, clrSuspects[intSuspectTurn])))
+                    for (int X = 0; X < sz.Width; X++)
+                        for (int Y = 0; Y < sz.Height; Y++)
+                            if (cSus.cSEAllowableMoves[X, Y] != null) {
+                                Rectangle recTile = new Rectangle(ptBoardTL.X + X * 28 + 2, ptBoardTL.Y + Y * 28 + 2, 24, 24);
+                                g.FillRectangle(brMove, recTile);
+                                g.DrawRectangle(Pens.White, recTile);
+                            }
+
+                // Room positions are centres, so each image is drawn centred on its slot.
+                for (enuWeapons eWeapon = enuWeapons.Knife; eWeapon < enuWeapons._numWeapons; eWeapon++) {
+                    Point ptWeapon = getWeaponGraphicPositionInRoom(eWeapon);
+                    Bitmap bmpWeapon = bmpWeapons_Board[(int)eWeapon];
+                    g.DrawImage(bmpWeapon, new Rectangle(ptWeapon.X - bmpWeapon.Width / 2, ptWeapon.Y - bmpWeapon.Height / 2, bmpWeapon.Width, bmpWeapon.Height));
+                }
+                for (enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect++) {
+                    classSuspect cSuspect = cSuspects[(int)eSuspect];
+                    Rectangle recPiece;
+                    if (cSuspect.eRoom == enuRooms.tiles || cSuspect.eRoom == enuRooms.start) {
+                        // A piece on the tiles fills the same 28x28 square that moveStep erases. A
+                        // piece not yet moved stands on its first tile.
+                        Point ptTile = cSuspect.eRoom == enuRooms.tiles ? cSuspect.ptTile : cSuspect.ptFirstTile;
+                        recPiece = new Rectangle(ptBoardTL.X + ptTile.X * 28 + 2, ptBoardTL.Y + ptTile.Y * 28 + 2, 28, 28);
+                    } else {
+                        Point ptPiece = getPieceGraphicPositionInRoom(eSuspect);
+                        recPiece = new Rectangle(ptPiece.X - 14, ptPiece.Y - 14, 28, 28);
+                    }
+                    g.DrawImage(bmpPieces[(int)eSuspect], recPiece, new Rectangle(0, 0, 28, 28), GraphicsUnit.Pixel);
+                }
+            }
+            bmpGameBoard = bmp;
+            // warnPlayerWhoseTurnItIs narrows picBoard; this gives back the width PlaceControls set.
+            picBoard.Width = pnlNotebook.Left + 240;
+            picBoard.Image = bmpGameBoard;
+            picBoard.Refresh();
+        }
 
         // Mode Management
         public enuMode eMode {

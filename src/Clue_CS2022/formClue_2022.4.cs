@@ -538,6 +538,106 @@ namespace Clue_CS2022
             picDieBox.Image = new Bitmap(bmpBaize);
         }
 
+        /// <summary>
+        /// The face is decided here, before the animation, so setAllowableMoves can read
+        /// intDieValue as soon as the die stops. The die is thrown from the left edge of the box
+        /// to the right.
+        /// </summary>
+        public void rollDie()
+        {
+            RollDieButtonEnabled = false;
+            eraseDie();
+
+            cRollDieInfo.intDieValue = (int)(rnd.NextDouble() * 1000) % 6 + 1;
+            cRollDieInfo.intDieWidth = cBmpDie[cRollDieInfo.intDieValue].getImage(0).Width;
+            // The die's top-left corner stays inside these limits, so the whole die stays in the box.
+            cRollDieInfo.intRightMost = picDieBox.Width - cRollDieInfo.intDieWidth;
+            cRollDieInfo.intLowerMost = picDieBox.Height - cRollDieInfo.intDieWidth;
+            cRollDieInfo.ptDie = new Point(0, (int)(rnd.NextDouble() * cRollDieInfo.intLowerMost));
+
+            // The speed is 50% to 100% of intMaxVel, at an angle within 45 degrees of straight
+            // right.
+            cRollDieInfo.intMaxVel = 40;
+            cRollDieInfo.dblVel = cRollDieInfo.intMaxVel * (0.5 + rnd.NextDouble() * 0.5);
+            cRollDieInfo.dblAngle = (rnd.NextDouble() - 0.5) * Math.PI / 2;
+            cRollDieInfo.dblXVel = cRollDieInfo.dblVel * Math.Cos(cRollDieInfo.dblAngle);
+            cRollDieInfo.dblYVel = cRollDieInfo.dblVel * Math.Sin(cRollDieInfo.dblAngle);
+            // Each frame keeps 90% of the speed, so the die stops after about 30 frames.
+            cRollDieInfo.dblVelocityAttenuationFactor = 0.9;
+
+            cRollDieInfo.intImageIndex = (int)(rnd.NextDouble() * 1000) % 16;
+            cRollDieInfo.intRollCount = 0;
+            cRollDieInfo.intRollAnimation = cRollDieInfo.intDieValue;
+
+            eMode = enuMode.rollDie_animate;
+        }
+
+        /// <summary>
+        /// Draws one frame per delay tick: the die moves, bounces off the edges of picDieBox,
+        /// slows down and turns, showing a random face, until it stops on intDieValue.
+        /// </summary>
+        void rollDie_animate()
+        {
+            cRollDieInfo.intRollCount++;
+            cRollDieInfo.ptDie = new Point(cRollDieInfo.ptDie.X + (int)cRollDieInfo.dblXVel, cRollDieInfo.ptDie.Y + (int)cRollDieInfo.dblYVel);
+
+            // A die past an edge is put back on it and its speed across that edge is reversed.
+            if (cRollDieInfo.ptDie.X > cRollDieInfo.intRightMost) { cRollDieInfo.ptDie.X = cRollDieInfo.intRightMost; cRollDieInfo.dblXVel = -cRollDieInfo.dblXVel; }
+            if (cRollDieInfo.ptDie.X < 0) { cRollDieInfo.ptDie.X = 0; cRollDieInfo.dblXVel = -cRollDieInfo.dblXVel; }
+            if (cRollDieInfo.ptDie.Y > cRollDieInfo.intLowerMost) { cRollDieInfo.ptDie.Y = cRollDieInfo.intLowerMost; cRollDieInfo.dblYVel = -cRollDieInfo.dblYVel; }
+            if (cRollDieInfo.ptDie.Y < 0) { cRollDieInfo.ptDie.Y = 0; cRollDieInfo.dblYVel = -cRollDieInfo.dblYVel; }
+
+            cRollDieInfo.dblXVel *= cRollDieInfo.dblVelocityAttenuationFactor;
+            cRollDieInfo.dblYVel *= cRollDieInfo.dblVelocityAttenuationFactor;
+            cRollDieInfo.dblVel *= cRollDieInfo.dblVelocityAttenuationFactor;
+
+            // Below one pixel per frame the die has stopped and shows its real face, upright.
+            bool bolStopped = cRollDieInfo.dblVel < 1;
+            if (bolStopped)
+                cRollDieInfo.bmpCurrent = cBmpDie[cRollDieInfo.intDieValue].getImage(0);
+            else
+            {
+                // The die turns one rotation slot per frame, and the face changes every third
+                // frame.
+                cRollDieInfo.intImageIndex = (cRollDieInfo.intImageIndex + 1) % 16;
+                if (cRollDieInfo.intRollCount % 3 == 0) cRollDieInfo.intRollAnimation = (int)(rnd.NextDouble() * 1000) % 6 + 1;
+                cRollDieInfo.bmpCurrent = cBmpDie[cRollDieInfo.intRollAnimation].getImage(cRollDieInfo.intImageIndex);
+            }
+
+            // The baize is stretched to the box, so the die is on baize wherever it goes.
+            Bitmap bmpDieBox = new Bitmap(bmpBaize, picDieBox.Width, picDieBox.Height);
+            using (Graphics g = Graphics.FromImage(bmpDieBox))
+            {
+                g.DrawImage(cRollDieInfo.bmpCurrent, new Rectangle(cRollDieInfo.ptDie, cRollDieInfo.bmpCurrent.Size));
+            }
+            picDieBox.Image = bmpDieBox;
+            picDieBox.Refresh();
+
+            if (bolStopped)
+                eMode = enuMode.rollDie_end;
+            else
+                setDelayTimer(30);
+        }
+
+        /// <summary>
+        /// Shows where the die lets the current suspect go. A human then clicks one of the shown
+        /// tiles; a computer suspect picks its tile on the next delay tick, or ends its turn when
+        /// it has nowhere to go.
+        /// </summary>
+        void rollDie_End()
+        {
+            bool bolNoMoves = cSuspects[intSuspectTurn].setAllowableMoves();
+            drawBoard();
+            eMode = enuMode.showAllowableMoves;
+            if (!cSuspects[intSuspectTurn].bolPlayerControlled)
+            {
+                if (bolNoMoves)
+                    eMode = enuMode.endTurn;
+                else
+                    setDelayTimer(1000);
+            }
+        }
+
         public void nextPlayer()
         {
             // This only flags the event ticket to repeat; the actual turn change happens later in

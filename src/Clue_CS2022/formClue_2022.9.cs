@@ -283,6 +283,23 @@ namespace Clue_CS2022
             eMode = enuMode.beginTurn;
             setButtonsEnabled();
         }
+        /// <summary>
+        /// _nextPlayer enables the buttons on computer turns too, so a roll counts only on the
+        /// human's own turn, while it is idle.
+        /// </summary>
+        private void btnRollDie_Click(object sender, EventArgs e)
+        {
+            if (cSuspects[intSuspectTurn].bolPlayerControlled && eMode == enuMode.playerTurnIdle)
+                rollDie();
+        }
+        /// <summary>
+        /// The human may end its own turn while idle or instead of moving where the die allows.
+        /// </summary>
+        private void btnEndTurn_Click(object sender, EventArgs e)
+        {
+            if (cSuspects[intSuspectTurn].bolPlayerControlled && (eMode == enuMode.playerTurnIdle || eMode == enuMode.showAllowableMoves))
+                eMode = enuMode.endTurn;
+        }
         #region Dispose
         /// <summary>
         /// Clean up any resources being used.
