@@ -12,12 +12,12 @@ namespace Clue.Tests
         static formClue_2022 HumanTurn()
         {
             formClue_2022 form = Game.Start();
-            HScrollBar hsbSpeed = (HScrollBar)Game.Get("hsbSpeed");
-            hsbSpeed.Value = hsbSpeed.Maximum;
+            HScrollBar hsb = (HScrollBar)Game.Get("hsbSpeed");
+            hsb.Value = hsb.Maximum;
             Game.Call("NewGame", form, EventArgs.Empty);
             form.cLibPicTraySuspects.setSelectedImage((int)enuSuspects.MissScarlet);
             Game.Click("btnChooseSuspect_Click");
-            Click(new MouseEventArgs(MouseButtons.Left, 1, 300, 300, 0));
+            Click(300, 300);
             Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.warnPlayerNextTurn, 20000), "the deal did not end");
             Game.Click("btnWarnPlayerWhoseTurnItIs_Click");
             Assert.Equal(enuMode.playerTurnIdle, Game.Mode);
@@ -25,8 +25,9 @@ namespace Clue.Tests
         }
 
         /// <summary>The mouse moves onto the board point and clicks it, as a player does.</summary>
-        static void Click(MouseEventArgs e)
+        static void Click(int intX, int intY)
         {
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, intX, intY, 0);
             Game.Call("Pic_MouseMove", Game.Form.picBoard, e);
             Game.Call("pic_MouseClick", Game.Form.picBoard, e);
         }
@@ -34,13 +35,12 @@ namespace Clue.Tests
         /// <summary>The murder's own cards, which nobody holds, with eCard (if any) put in its place.</summary>
         static void SetSuggestion(formClue_2022 form, enuCards eCard)
         {
-            form.cSuggestion.eSuspect = form.cMurder.eSuspect;
-            form.cSuggestion.eWeapon = form.cMurder.eWeapon;
-            form.cSuggestion.eRoom = form.cMurder.eRoom;
+            classMurder c = form.cSuggestion;
+            c.eSuspect = form.cMurder.eSuspect; c.eWeapon = form.cMurder.eWeapon; c.eRoom = form.cMurder.eRoom;
             if (eCard == enuCards.NoCardShown) return;
-            if (classCard.eCardIsASuspect(eCard)) form.cSuggestion.eSuspect = form.getESuspectFromCard(eCard);
-            if (classCard.eCardIsAWeapon(eCard)) form.cSuggestion.eWeapon = form.getEWeaponFromCard(eCard);
-            if (classCard.eCardIsARoom(eCard)) form.cSuggestion.eRoom = form.getERoomFromCard(eCard);
+            if (classCard.eCardIsASuspect(eCard)) c.eSuspect = form.getESuspectFromCard(eCard);
+            else if (classCard.eCardIsAWeapon(eCard)) c.eWeapon = form.getEWeaponFromCard(eCard);
+            else c.eRoom = form.getERoomFromCard(eCard);
         }
 
         /// <summary>ProfPlum, seated just before the human, suggests as makeSuggestion does.</summary>
@@ -74,7 +74,7 @@ namespace Clue.Tests
                 form.cLibPicTrayWeapons.setSelectedImage((int)enuWeapons.Rope);
                 Assert.True(Game.PumpUntil(() => form.cSuggestion.eSuspect == enuSuspects.ProfPlum && form.cSuggestion.eWeapon == enuWeapons.Rope, 5000));
                 classButton cOk = form.cButtons[(int)enuButtons.MakeSuggestion_Ok];
-                Click(new MouseEventArgs(MouseButtons.Left, 1, cOk.pt.X + 5, cOk.pt.Y + 5, 0));
+                Click(cOk.pt.X + 5, cOk.pt.Y + 5);
 
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.playerTurnIdle, 30000), "the round did not end");
                 Assert.Equal(enuRooms.Hall, form.cSuspects[(int)enuSuspects.ProfPlum].eRoom);
@@ -94,7 +94,7 @@ namespace Clue.Tests
                 Assert.Empty(form.eValidPlayerResponseCards);
                 Assert.False(((Button[])Game.Get("btnPlayerResponse"))[0].Visible);
                 Rectangle recBanner = (Rectangle)Game.Get("recBannerButton");
-                Click(new MouseEventArgs(MouseButtons.Left, 1, recBanner.X + 20, recBanner.Y + 20, 0));
+                Click(recBanner.X + 20, recBanner.Y + 20);
 
                 // Nobody holds the murder cards, so the round passes by every computer, one by
                 // one (a shown card would jump the counter to 6), and then Plum's turn ends.
