@@ -31,7 +31,8 @@ namespace Clue.Tests
             Game.Call("pic_MouseClick", Game.Form.picBoard, e);
         }
 
-        static classSuspect Human(formClue_2022 form, enuRooms eRoom)
+        /// <summary>The human, put in eRoom, presses "Your turn".</summary>
+        static classSuspect BeginHumanTurn(formClue_2022 form, enuRooms eRoom)
         {
             classSuspect cSus = form.cSuspects[form.intSuspectTurn];
             cSus.eRoom = eRoom;
@@ -46,7 +47,7 @@ namespace Clue.Tests
             Game.Run(() =>
             {
                 formClue_2022 form = NewGame(enuSuspects.MissScarlet);
-                classSuspect cSus = Human(form, enuRooms.start);
+                classSuspect cSus = BeginHumanTurn(form, enuRooms.start);
                 Game.Click("btnRollDie_Click");
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.showAllowableMoves, 10000));
                 Assert.InRange(form.cRollDieInfo.intDieValue, 1, 6);
@@ -55,11 +56,14 @@ namespace Clue.Tests
                 Assert.Equal(enuMode.showAllowableMoves, Game.Mode);
                 Assert.Equal(enuRooms.start, cSus.eRoom);
 
+                // The shown tile is tinted on the board, and after the move the piece stands on it.
                 Point ptTo = Cells(cSus).OrderBy(c => c.intSteps).Last().pt;
+                Assert.NotEqual(form.bmpBoard.GetPixel(TileCentre(ptTo).X, TileCentre(ptTo).Y), BoardPixel(ptTo));
                 ClickTile(ptTo);
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.playerTurnIdle, 10000));
                 Assert.Equal(enuRooms.tiles, cSus.eRoom);
                 Assert.Equal(ptTo, cSus.ptTile);
+                Assert.Equal(form.bmpPieces[0].GetPixel(14, 14), BoardPixel(ptTo));
             });
         }
 
@@ -69,7 +73,7 @@ namespace Clue.Tests
             Game.Run(() =>
             {
                 formClue_2022 form = NewGame(enuSuspects.MissScarlet);
-                classSuspect cSus = Human(form, enuRooms.Study);
+                classSuspect cSus = BeginHumanTurn(form, enuRooms.Study);
                 Assert.NotNull(cSus.cSEAllowableMoves[0, 0]);
                 ClickTile(new Point(0, 0));
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.playerTurnIdle, 10000));
@@ -83,7 +87,7 @@ namespace Clue.Tests
             Game.Run(() =>
             {
                 formClue_2022 form = NewGame(enuSuspects.MissScarlet);
-                Human(form, enuRooms.start);
+                BeginHumanTurn(form, enuRooms.start);
                 Game.Click("btnEndTurn_Click");
                 Assert.True(Game.PumpUntil(() => form.intSuspectTurn == 1 && Game.Mode == enuMode.warnPlayerNextTurn, 10000));
             });
@@ -103,6 +107,74 @@ namespace Clue.Tests
                     Assert.Equal(cSus.udrAILogic.ptDestinationTile, cSus.ptTile);
                 }
             });
+        }
+
+        /// <summary>A suspect on the tile outside the Study door may step into the Study.</summary>
+        [Fact]
+        public void AllowableMoves_DieValueGivesTilesAndDoors()
+        {
+            Game.Run(() =>
+            {
+                formClue_2022 form = Game.Start();
+                classSuspect cSus = form.cSuspects[0];
+                cSus.eRoom = enuRooms.tiles;
+                cSus.ptTile = new Point(6, 4);
+                form.cRollDieInfo.intDieValue = 1;
+                Assert.False(cSus.setAllowableMoves());
+                Assert.Equal(new[] { "5,4", "6,3", "6,4", "6,5", "7,4" }, Names(cSus));
+                Assert.Equal(enuFloor.door, classSuspect.cFloor[6, 3].eType);
+
+                // Leaving the Study by the same door: its doors are not offered again.
+                cSus.eRoom = enuRooms.Study;
+                Assert.False(cSus.setAllowableMoves());
+                Assert.Equal(new[] { "5,4", "6,4", "6,5", "7,4" }, Names(cSus));
+
+                form.cRollDieInfo.intDieValue = 3;
+                cSus.setAllowableMoves();
+                Assert.DoesNotContain(Cells(cSus), c => classSuspect.cFloor[c.pt.X, c.pt.Y].eRoom == enuRooms.Study && classSuspect.cFloor[c.pt.X, c.pt.Y].eType == enuFloor.door);
+                Assert.Contains(Cells(cSus), c => c.pt == new Point(9, 4));
+                Assert.All(Cells(cSus), c => Assert.InRange(c.intSteps, 0, 4));
+            });
+        }
+
+        /// <summary>From the tile outside the Study door, the Study is 1 step away, the Hall 3.</summary>
+        [Fact]
+        public void ShortestPath_CostsRoomsInStepsAndTurns()
+        {
+            Game.Run(() =>
+            {
+                formClue_2022 form = Game.Start();
+                classSuspect cSus = form.cSuspects[0];
+                cSus.eRoom = enuRooms.tiles;
+                cSus.ptTile = new Point(6, 4);
+                Assert.False(cSus.ShortestPath());
+                Assert.Equal(9, cSus.cNumTurnsToReachRooms.Length);
+                Assert.Equal(1, cSus.cNumTurnsToReachRooms[(int)enuRooms.Study].getCost);
+                Assert.Equal(3, cSus.cNumTurnsToReachRooms[(int)enuRooms.Hall].getCost);
+                Assert.All(cSus.cNumTurnsToReachRooms, c => Assert.InRange(c.getCost, 1, 999));
+                // Three steps make a turn: the fourth step is step 1 of turn 1.
+                Assert.Equal(1, cSus.cShortestPath[7, 7].intTurns);
+                Assert.Equal(1, cSus.cShortestPath[7, 7].intSteps);
+                // The path back from the Hall door leads to where the suspect stands.
+                Point pt = new Point(9, 4);
+                for (int i = 0; i < 3; i++) pt = form.movePoint(pt, cSus.cShortestPath[pt.X, pt.Y].SrcDir);
+                Assert.Equal(cSus.ptTile, pt);
+            });
+        }
+
+        static Point TileCentre(Point ptTile)
+        {
+            return new Point(Game.Form.ptBoardTL.X + ptTile.X * 28 + 14, Game.Form.ptBoardTL.Y + ptTile.Y * 28 + 14);
+        }
+
+        static Color BoardPixel(Point ptTile)
+        {
+            return ((Bitmap)Game.Form.picBoard.Image).GetPixel(TileCentre(ptTile).X, TileCentre(ptTile).Y);
+        }
+
+        static string[] Names(classSuspect cSus)
+        {
+            return Cells(cSus).Select(c => c.pt.X + "," + c.pt.Y).OrderBy(s => s).ToArray();
         }
 
         static classSearchElement[] Cells(classSuspect cSus)
