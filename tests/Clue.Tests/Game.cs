@@ -57,6 +57,10 @@ namespace Clue.Tests
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             if (Form != null && !Form.IsDisposed)
                 Form.Close();
+            // The event controller's ticket list is static: the closed game's tickets would go on
+            // firing into the next test's game.
+            ((System.Collections.IList)typeof(Wordinator.classEventController)
+                .GetField("lstTickets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
             Form = new formClue_2022();
             Form.Show();
             Assert.True(PumpUntil(() => (bool)Get("bolInit"), 120000), "the initialisation did not finish");
