@@ -223,6 +223,27 @@ namespace Clue_CS2022
             }
         }
 
+        /// <summary>
+        /// Lays the player's hand face up in a row in its own picture box under the controls, so
+        /// drawBoard replacing picBoard's image leaves it in view. Each new game's hand is a fresh
+        /// image, which replaces the previous game's.
+        /// </summary>
+        void drawPlayerCards()
+        {
+            var cPlayer = getPlayerSuspect();
+            var szCard = cPlayer.cCards[0].cBmp.getImage(0).Size;
+            var bmpHand = new Bitmap(cPlayer.cCards.Length * (szCard.Width + 5), szCard.Height);
+            using (var g = Graphics.FromImage(bmpHand))
+            {
+                for (var card = 0; card < cPlayer.cCards.Length; card++)
+                    g.DrawImage(cPlayer.cCards[card].cBmp.getImage(0), card * (szCard.Width + 5), 0);
+            }
+            picPlayerCards.Location = new Point(grbControls.Left, grbControls.Bottom + 5);
+            picPlayerCards.Size = bmpHand.Size;
+            picPlayerCards.Image = bmpHand;
+            picPlayerCards.Visible = true;
+        }
+
         private void commitMurder()
         {
             // Each pick uses a value in [0,10000) taken modulo the category size: 6 suspects, 9
@@ -664,6 +685,36 @@ namespace Clue_CS2022
 
             setDelayTimer(10);
         } //end AnimateAccusation_ShowNewspaper()
+
+        /// <summary>
+        /// Ends the game on the last newspaper frame: the turn machinery stops, the in-game
+        /// controls and the hand are hidden, and the winner, the suspect whose turn it is, is shown
+        /// with the Winner badge. After the delay tmrDelay_Tick goes back to the introduction.
+        /// </summary>
+        void GameOver()
+        {
+            autoProceedEnabled = false;
+            cEventTicket_NextPLayer.quit();
+            grbControls.Visible = picPlayerCards.Visible = btnWarnPlayerWhoseTurnItIs.Visible = btnAccuse_Ok.Visible =
+                cLibPicTrayRooms.Visible = cLibPicTrayWeapons.Visible = cLibPicTraySuspects.Visible = false;
+
+            var bmpWinner = new Bitmap(picBoard.Image);
+            using (var g = Graphics.FromImage(bmpWinner))
+            {
+                // The portrait sits at the top centre of the board, the badge on its corner and
+                // the caption below it.
+                var ptWinner = new Point((bmpBoard.Width - bmpSuspects[intSuspectTurn].Width) / 2, 20);
+                g.DrawImage(bmpSuspects[intSuspectTurn], ptWinner);
+                g.DrawImage(global::the_Game_of_Clue_C__2022.Properties.Resources.Winner, ptWinner);
+                g.DrawImage(getTextImage(cSuspects[intSuspectTurn].eName.ToString() + " wins", new Font("blackadder itc", 36)),
+                    ptWinner.X, ptWinner.Y + bmpSuspects[intSuspectTurn].Height);
+            }
+            picBoard.Image = bmpWinner;
+            picBoard.Refresh();
+
+            eMode = enuMode.gameOver;
+            setDelayTimer(5000);
+        }
         #endregion
         #endregion //Animate Accusation
     }

@@ -29,6 +29,7 @@ namespace Clue_CS2022
             {
                 cAnimationAccusation.bolInit = true;
                 cAnimationAccusation.lstElements.Clear();
+                cAnimationAccusation.lstElements.Add(new classAnimationInfo());
                 // Start is 15,420 as a top-left corner, shifted by half the bitmap so ptPos and
                 // ptStart hold the piece's centre.
                 Point ptStart = new Point(15, 420);

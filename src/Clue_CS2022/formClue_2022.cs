@@ -81,6 +81,8 @@ namespace Clue_CS2022
 
         private Label lblInitializing = new Label();
 
+        private PictureBox picPlayerCards = new PictureBox();
+
         public bool bolAutoProceed = false;
 
         public int intNumTurns = 0;

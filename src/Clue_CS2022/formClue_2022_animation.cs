@@ -413,7 +413,6 @@ namespace Clue_CS2022
                 // phase, so it is redrawn at its resting place on every later frame.
                 cAnimateDealCards.lstCardsCurrentAnimation.Add(cCards[(int)eCardName]);
                 var lastCard                            = cAnimateDealCards.lstCardsCurrentAnimation[cAnimateDealCards.lstCardsCurrentAnimation.Count-1];
-                cSuspects[(int)eSuspect].receiveCard(ref lastCard);
                 Point ptLastPos                         = new Point(1, 1);
                 int off                                 = 20;
                 switch (eSuspect)

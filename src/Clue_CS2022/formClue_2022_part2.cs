@@ -704,6 +704,8 @@ namespace Clue_CS2022
 				g.DrawImage(bmpLogo,ptLogo);
 			}//using(Graphics g = Graphics.FromImage(bmpTemp))
 
+			this.Controls.Add(picPlayerCards);
+			picPlayerCards.Visible = false;
 			picBoard.Image = bmpTemp;
 			picBoard.Location = new Point(0, 25);
 			picBoard.Controls.Add(btnAccuse_Ok);
