@@ -174,12 +174,13 @@ namespace Clue_CS2022
                     break;
 
                 // Runs on the tick after the shrink finishes. It marks the accuser eliminated,
-                // clears the piece from doorways and hands control back to the turn logic.
+                // clears the piece from doorways and hands control back to the turn logic, without
+                // re-arming the delay timer, whose tick would end the next player's warning.
                 case 2:
                     cSuspects[intSuspectTurn].bolEliminated = true;
                     cSuspects[intSuspectTurn].removeSuspectFromDoorways();
                     eMode = enuMode.endTurn;
-                    break;
+                    return;
             }
             setDelayTimer(10);
         }

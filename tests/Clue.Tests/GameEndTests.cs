@@ -7,23 +7,29 @@ namespace Clue.Tests
 {
     public class GameEndTests
     {
-        /// <summary>File > New Game at top speed and MissScarlet (seat 0, the first turn) chosen.</summary>
-        static void NewGameChosen()
+        /// <summary>File > New Game and a suspect chosen (MissScarlet, seat 0, has the first turn), at top speed unless told.</summary>
+        static void NewGameChosen(enuSuspects ePlayer = enuSuspects.MissScarlet, bool bolTopSpeed = true)
         {
             Game.Start();
             var hsbSpeed = (HScrollBar)Game.Get("hsbSpeed");
-            hsbSpeed.Value = hsbSpeed.Maximum;
+            if (bolTopSpeed) hsbSpeed.Value = hsbSpeed.Maximum;
             Game.Call("NewGame", Game.Form, System.EventArgs.Empty);
-            ((PicTray.classPicTray_V2)Game.Get("cLibPicTraySuspects")).setSelectedImage((int)enuSuspects.MissScarlet);
+            ((PicTray.classPicTray_V2)Game.Get("cLibPicTraySuspects")).setSelectedImage((int)ePlayer);
             Game.Click("btnChooseSuspect_Click");
         }
 
-        /// <summary>The deal skipped by a click on the board, then the human's turn begun and Accuse pressed.</summary>
+        /// <summary>A click on the board skips the deal.</summary>
+        static void SkipDeal()
+        {
+            Game.Call("pic_MouseClick", Game.Form.picBoard, new MouseEventArgs(MouseButtons.Left, 1, 300, 300, 0));
+            Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.warnPlayerNextTurn, 5000), "the deal was not skipped");
+        }
+
+        /// <summary>The deal skipped, then the human's turn begun and Accuse pressed.</summary>
         static void Accuse(bool bolRight)
         {
             NewGameChosen();
-            Game.Call("pic_MouseClick", Game.Form.picBoard, new MouseEventArgs(MouseButtons.Left, 1, 300, 300, 0));
-            Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.warnPlayerNextTurn, 5000), "the deal was not skipped");
+            SkipDeal();
             Game.Click("btnWarnPlayerWhoseTurnItIs_Click");
             Game.Click("btnAccuse_Click");
             Assert.Equal(enuMode.Accuse, Game.Mode);
@@ -42,8 +48,7 @@ namespace Clue.Tests
             {
                 NewGameChosen();
                 Game.Pump(500);
-                Game.Call("pic_MouseClick", Game.Form.picBoard, new MouseEventArgs(MouseButtons.Left, 1, 300, 300, 0));
-                Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.warnPlayerNextTurn, 5000), "the deal was not skipped");
+                SkipDeal();
 
                 var cMurder = Game.Form.cMurder;
                 var eDealt = Game.Form.cSuspects.SelectMany(s => s.cCards.Select(c => c.eCardName)).ToList();
@@ -82,6 +87,24 @@ namespace Clue.Tests
                 var cSuspects = Game.Form.cSuspects;
                 Assert.True(Game.PumpUntil(() => cSuspects[0].bolEliminated, 60000), "the accuser was not eliminated");
                 Assert.True(Game.PumpUntil(() => Game.Form.intSuspectTurn == 1 && Game.Mode == enuMode.rollDie_animate, 10000), "the next suspect did not play");
+            });
+        }
+
+        [Fact]
+        public void WrongAccusationByAComputer_LeavesTheHumanNextItsTurnWarning()
+        {
+            Game.Run(() =>
+            {
+                // At the default speed the delay timer outlasts the next-player ticket.
+                NewGameChosen(enuSuspects.ColMustard, false);
+                SkipDeal();
+                var cMurder = Game.Form.cMurder;
+                // MissScarlet, a computer, accuses the way its AI does, naming the wrong suspect.
+                var cAccusation = new classMurder { eSuspect = (enuSuspects)(((int)cMurder.eSuspect + 1) % 6), eWeapon = cMurder.eWeapon, eRoom = cMurder.eRoom };
+                Game.Form.Accuse(enuSuspects.MissScarlet, cAccusation);
+                Assert.True(Game.PumpUntil(() => Game.Form.intSuspectTurn == 1, 60000), "the turn did not pass on");
+                Game.Pump(1000);
+                Assert.Equal(enuMode.warnPlayerNextTurn, Game.Mode);
             });
         }
 
