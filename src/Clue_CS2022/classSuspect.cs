@@ -1130,8 +1130,6 @@ namespace Clue_CS2022
                         // any suggestion.
                         this.bolMustMove = false;
 
-                        if (bolCanSuggest) makeSuggestion();
-
 
                         return;
                     }
@@ -1163,7 +1161,6 @@ namespace Clue_CS2022
             // whatever ptDestinationTile holds, which PickDestinationTile may have left unchanged
             // if it returned false.
             this.MainForm.picMouseClick(MainForm.picBoard, new MouseEventArgs(MouseButtons.Left, 1, MainForm.ptBoardTL.X + 28 * udrAILogic.ptDestinationTile.X + 3, MainForm.ptBoardTL.Y + 28 * udrAILogic.ptDestinationTile.Y + 3, 0));
-            if (bolCanSuggest) makeSuggestion();
         }
         public void playTurnAfterMove()
         {
