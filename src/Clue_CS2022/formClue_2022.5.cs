@@ -693,6 +693,7 @@ namespace Clue_CS2022
         /// </summary>
         void GameOver()
         {
+            // No queued turn or auto-proceed may act on the finished game.
             autoProceedEnabled = false;
             cEventTicket_NextPLayer.quit();
             grbControls.Visible = picPlayerCards.Visible = btnWarnPlayerWhoseTurnItIs.Visible = btnAccuse_Ok.Visible =
