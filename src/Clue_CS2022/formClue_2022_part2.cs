@@ -883,15 +883,16 @@ namespace Clue_CS2022
 				return;
 			
 			// The mouse wheel button change the note
-			if( cButtons[3] != null )
+			if( cMouseOverNote != null )
 			{	//	possible values of enuNote notation:	( -1 + 4 ) % 4 == 3   //		( +1 ) % 4 == 0
 				// Notes cycle through four symbols. Wheel up steps back one, with 4 added so the
 				// result is never negative: from 0 this gives 3. Wheel down steps forward one and
 				// wraps from 3 to 0.
 				if(e.Delta > 0)
-					cButtons[3].cNote.Note = (enuNote)( ( (int)cButtons[3].cNote.Note - 1 + 4 ) % 4 );
+					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note - 1 + 4 ) % 4 );
 				else
-					cButtons[3].cNote.Note = (enuNote)( ( (int)cButtons[3].cNote.Note + 1 ) % 4 );
+					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note + 1 ) % 4 );
+				cMouseOverNote.highlight();
 			}
 		}//	private void picNotebook_MouseWheel(object sender, MouseEventArgs e)
 		
