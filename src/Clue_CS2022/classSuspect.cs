@@ -1788,7 +1788,7 @@ namespace Clue_CS2022
                 if (this.cNumTurnsToReachRooms[intLoop].getCost > 0 && this.cNumTurnsToReachRooms[intLoop].getCost < 1000)           // case there is a route and the room counter hasn't been initialized
                 { Array.Resize(ref udrCostRoomsWithMoreThanZero, udrCostRoomsWithMoreThanZero.Length+1);
                     udrCostRoomsWithMoreThanZero[udrCostRoomsWithMoreThanZero.Length - 1] = cNumTurnsToReachRooms[intLoop];
-                    strTheRooms += cNumTurnsToReachRooms[intLoop].ToString().ToUpper() + ".";
+                    strTheRooms += cNumTurnsToReachRooms[intLoop].eRoom.ToString().ToUpper() + ".";
                 } // end if
             } // end for
 
