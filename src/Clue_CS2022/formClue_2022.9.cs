@@ -469,6 +469,9 @@ namespace Clue_CS2022
             //
             // grbSetAI
             //
+            // Transparent, because a runtime that fills a group box with its BackColor would
+            // paint over the background image that carries the AI levels.
+            this.grbSetAI.BackColor = System.Drawing.Color.Transparent;
             this.grbSetAI.Location = new System.Drawing.Point(757, 12);
             this.grbSetAI.Name = "grbSetAI";
             this.grbSetAI.Size = new System.Drawing.Size(413, 206);

@@ -1003,8 +1003,6 @@ namespace Clue_CS2022
 				{
 					Bitmap bmpTemp2 = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), font1, Color.Black );
 
-					bmpTemp2.MakeTransparent();
-					
 					g.DrawImage( bmpTemp2, ptSetAI[(int)eSuspect] );
 				}
 			}
