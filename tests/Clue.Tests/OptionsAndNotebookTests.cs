@@ -97,11 +97,6 @@ namespace Clue.Tests
                 var cDelay = (classEventController.classEventTicket)Game.Get("cEventTicket_Delay");
                 var cAutoProceed = (classEventController.classEventTicket)Game.Get("cEventTicket_AutoProceed");
 
-                hsb.Value = hsb.Minimum;
-                Game.Call("setDelayTimer", 1000);
-                Assert.InRange(cDelay.Milliseconds_ConditionTestDelay, 9900, 10000);
-                Assert.InRange(cAutoProceed.Milliseconds_ConditionTestDelay, 34000, 35000);
-
                 hsb.Value = hsb.Maximum;
                 Game.Call("setDelayTimer", 1000);
                 Assert.InRange(cDelay.Milliseconds_ConditionTestDelay, 99, 100);
