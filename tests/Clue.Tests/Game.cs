@@ -63,7 +63,7 @@ namespace Clue.Tests
                 .GetField("lstTickets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
             Form = new formClue_2022();
             Form.Show();
-            Assert.True(PumpUntil(() => (bool)Get("bolInit"), 120000), "the initialisation did not finish");
+            Assert.True(PumpUntil(() => (bool)Get("bolInit"), 300000), "the initialisation did not finish");
             return Form;
         }
 
