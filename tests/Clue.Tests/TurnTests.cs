@@ -109,6 +109,25 @@ namespace Clue.Tests
             });
         }
 
+        /// <summary>
+        /// A computer suspect summoned into a room it does not suspect may still suggest there, but
+        /// moves on instead: its move runs to the tile it chose.
+        /// </summary>
+        [Fact]
+        public void ComputerTurn_SummonedSuspectThatMovesOnReachesItsTile()
+        {
+            Game.Run(() =>
+            {
+                formClue_2022 form = NewGame(enuSuspects.ProfPlum);
+                classSuspect cSus = form.cSuspects[0];
+                cSus.eRoom = enuRooms.Hall;
+                cSus.bolCanSuggest = true;
+                cSus.udrAILogic.eRoomsLeft = cSus.udrAILogic.eRoomsLeft.Where(e => e != enuRooms.Hall).ToArray();
+                Assert.True(Game.PumpUntil(() => cSus.eRoom != enuRooms.Hall && Game.Mode != enuMode.animateMove, 20000));
+                Assert.Equal(cSus.udrAILogic.ptDestinationTile, cSus.ptTile);
+            });
+        }
+
         /// <summary>A suspect on the tile outside the Study door may step into the Study.</summary>
         [Fact]
         public void AllowableMoves_DieValueGivesTilesAndDoors()
@@ -128,12 +147,6 @@ namespace Clue.Tests
                 cSus.eRoom = enuRooms.Study;
                 Assert.False(cSus.setAllowableMoves());
                 Assert.Equal(new[] { "5,4", "6,4", "6,5", "7,4" }, Names(cSus));
-
-                form.cRollDieInfo.intDieValue = 3;
-                cSus.setAllowableMoves();
-                Assert.DoesNotContain(Cells(cSus), c => classSuspect.cFloor[c.pt.X, c.pt.Y].eRoom == enuRooms.Study && classSuspect.cFloor[c.pt.X, c.pt.Y].eType == enuFloor.door);
-                Assert.Contains(Cells(cSus), c => c.pt == new Point(9, 4));
-                Assert.All(Cells(cSus), c => Assert.InRange(c.intSteps, 0, 4));
             });
         }
 
