@@ -424,10 +424,10 @@ namespace Clue_CS2022 {
                 }
             }
             bmpGameBoard = bmp;
-            // warnPlayerWhoseTurnItIs narrows picBoard; this gives back the width PlaceControls set.
+            // warnPlayerWhoseTurnItIs narrows picBoard; this gives back the width PlaceControls set,
+            // where picBoard overlaps the notebook, so the shown image carries the notebook too.
             picBoard.Width = pnlNotebook.Left + 240;
-            picBoard.Image = bmpGameBoard;
-            picBoard.Refresh();
+            eraseWarnPlayerWhoseTurnItIs();
         }
 
         // Mode Management
