@@ -234,6 +234,9 @@ namespace Clue_CS2022
             }
             else
             {
+                // The room the suspect stands in costs nothing to reach, so PickDestinationRoom,
+                // which keeps only costs above 0, does not choose to stay in it.
+                cNumTurnsToReachRooms[(int)this.eRoom].setCost(0);
                 classRoom udrRoom = MainForm.cRooms[(int)this.eRoom];
                 Point[] aValidDoors = udrRoom.getValidDoors();
                 for (int intCounterDoors = 0; intCounterDoors < aValidDoors.Length; intCounterDoors++)

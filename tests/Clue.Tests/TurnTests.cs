@@ -172,6 +172,13 @@ namespace Clue.Tests
                 Point pt = new Point(9, 4);
                 for (int i = 0; i < 3; i++) pt = form.movePoint(pt, cSus.cShortestPath[pt.X, pt.Y].SrcDir);
                 Assert.Equal(cSus.ptTile, pt);
+
+                // From inside the Study, the Study itself costs nothing: it is no destination. The
+                // way out through the door is one step more.
+                cSus.eRoom = enuRooms.Study;
+                cSus.ShortestPath();
+                Assert.Equal(0, cSus.cNumTurnsToReachRooms[(int)enuRooms.Study].getCost);
+                Assert.Equal(4, cSus.cNumTurnsToReachRooms[(int)enuRooms.Hall].getCost);
             });
         }
 
