@@ -9,7 +9,8 @@ namespace Clue.Tests
     {
         /// <summary>
         /// The embedded ClueFloor map, read by the game's own initFloor and classRoom, gives every
-        /// room its doors onto the walkway and the four corner rooms their secret passages.
+        /// room its doors onto the walkway and the four corner rooms their secret passages, each
+        /// corner naming the room at the passage's other end.
         /// </summary>
         [Fact]
         public void FloorMap_GivesEveryRoomDoorsAndTheCornersTheirPassages()
@@ -25,7 +26,7 @@ namespace Clue.Tests
                 {
                     Assert.Equal(enuFloor.door, cFloor[ptCorners[i].X, ptCorners[i].Y].eType);
                     Assert.Equal(enuDir.secretPassage, cFloor[ptCorners[i].X, ptCorners[i].Y].dirDoor);
-                    Assert.Equal(eCornerRooms[i], cFloor[ptCorners[i].X, ptCorners[i].Y].eRoom);
+                    Assert.Equal(eCornerRooms[(i + 2) % 4], cFloor[ptCorners[i].X, ptCorners[i].Y].eRoom);
                 }
                 Assert.Equal(9, form.cRooms.Length);
                 foreach (classRoom cRoom in form.cRooms)

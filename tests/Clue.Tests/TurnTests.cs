@@ -150,7 +150,7 @@ namespace Clue.Tests
             });
         }
 
-        /// <summary>From the tile outside the Study door, the Study is 1 step away, the Hall 3.</summary>
+        /// <summary>From the tile outside the Study door, the Study is 1 step away, the Hall 3; a passage costs a turn.</summary>
         [Fact]
         public void ShortestPath_CostsRoomsInStepsAndTurns()
         {
@@ -179,6 +179,11 @@ namespace Clue.Tests
                 cSus.ShortestPath();
                 Assert.Equal(0, cSus.cNumTurnsToReachRooms[(int)enuRooms.Study].getCost);
                 Assert.Equal(4, cSus.cNumTurnsToReachRooms[(int)enuRooms.Hall].getCost);
+                // The secret passage takes a suspect to the opposite corner room in one turn.
+                Assert.Equal(3, cSus.cNumTurnsToReachRooms[(int)enuRooms.Kitchen].getCost);
+                cSus.eRoom = enuRooms.Lounge;
+                cSus.ShortestPath();
+                Assert.Equal(3, cSus.cNumTurnsToReachRooms[(int)enuRooms.Conservatory].getCost);
             });
         }
 
