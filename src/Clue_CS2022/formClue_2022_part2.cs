@@ -967,8 +967,9 @@ namespace Clue_CS2022
 			
 			if( !bolInit )
 				return;
-			if( cButtons[3] != null )
-				cButtons[3].draw(); 
+			if( cMouseOverNote != null )
+				cMouseOverNote.draw();
+			cMouseOverNote = null;
 		}
 
 		private void picBoard_MouseLeave(object sender, EventArgs e)

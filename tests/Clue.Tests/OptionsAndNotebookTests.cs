@@ -24,11 +24,24 @@ namespace Clue.Tests
                 PictureBox pic = (PictureBox)Game.Get("picNotebook");
                 classNote cNote = ((classNote[,])Game.Get("cPlayerNotes"))[(int)enuSuspects.RevGreen, (int)enuCards.Rope];
                 Point ptOver = new Point(cNote.pt.X + 12, cNote.pt.Y + 12);
-                Color clrBefore = new Bitmap(pic.Image).GetPixel(ptOver.X, ptOver.Y);
+                Func<Image, Point, string> Pixels = (img, ptAt) =>
+                {
+                    Bitmap bmp = new Bitmap(img);
+                    string str = "";
+                    for (int x = 0; x < 25; x++)
+                        for (int y = 0; y < 25; y++) str += bmp.GetPixel(ptAt.X + x, ptAt.Y + y).ToArgb() + " ";
+                    return str;
+                };
+                string strBefore = Pixels(pic.Image, cNote.pt);
 
                 Game.Call("picNotebook_MouseMove", pic, Mouse(MouseButtons.None, ptOver));
                 Assert.Same(cNote, Game.Get("cMouseOverNote"));
-                Assert.NotEqual(clrBefore, new Bitmap(pic.Image).GetPixel(ptOver.X, ptOver.Y));
+                Assert.NotEqual(strBefore, Pixels(pic.Image, cNote.pt));
+                // leaving the notebook shows the blank note without its highlight
+                Game.Call("picNotebook_MouseLeave", pic, EventArgs.Empty);
+                Assert.Null(Game.Get("cMouseOverNote"));
+                Assert.Equal(Pixels((Image)Game.Get("bmpMyself", cNote), Point.Empty), Pixels(pic.Image, cNote.pt));
+                Game.Call("picNotebook_MouseMove", pic, Mouse(MouseButtons.None, ptOver));
 
                 string strMarks = "";
                 for (int i = 0; i < 4; i++)
