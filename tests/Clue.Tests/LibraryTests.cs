@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Clue.Tests
 {
-    /// <summary>The rules the intro's sprites rest on: the name tree, the radial maths, rotation, the sprite file.</summary>
+    /// <summary>The rules the intro's sprites rest on: the name tree, the radial maths, rotation, the sprite file; and the quad tree and the picture viewer.</summary>
     public class LibraryTests
     {
         [Fact]
@@ -87,6 +87,42 @@ namespace Clue.Tests
             Assert.All(cLoaded.cCostumeInfo_Default.lstLimbs.Skip(1), l => Assert.Same(cLoaded.cCostumeInfo_Default.cLimb_Master, l.Hinge.Limb_Master));
             Assert.Equal(new[] { "dance:3", "wave:2" }, cLoaded.lstAnimations.Select(a => a.Name + ":" + a.lstFrames.Count));
             Assert.All(cLoaded.lstAnimations.SelectMany(a => a.lstFrames), f => Assert.Equal(4, f.lstData.Count));
+        }
+
+        [Fact]
+        public void QuadTree_RefusesPointsOutOfRange_FindsByRectangleAndPoint_TraversesByXThenY()
+        {
+            classQuadTree cQT = new classQuadTree(new RectangleF(0, 0, 100, 100));
+            foreach (var udr in new[] { (new PointF(10, 10), "a"), (new PointF(80, 20), "b"), (new PointF(55, 70), "c") })
+            {
+                object obj = udr.Item2;
+                Assert.True(cQT.Insert(udr.Item1, ref obj));
+            }
+            object objOut = "d";
+            Assert.False(cQT.Insert(new PointF(150, 5), ref objOut));
+
+            Func<List<classQuadTree.classQuadTreeData>, string> Names = lst => string.Concat(lst.Select(c => c.Data));
+            Assert.Equal("a", Names(cQT.Search(new RectangleF(1, 1, 58, 58))));
+            Assert.Equal("bc", Names(cQT.Search(new RectangleF(51, 1, 48, 98)).OrderBy(c => c.Data).ToList()));
+            cQT.SearchVariance_X = cQT.SearchVariance_Y = 2;
+            Assert.Equal("c", Names(cQT.Search(new PointF(55, 70))));
+            Assert.Equal("acb", Names(cQT.TraverseQuadTree()));
+        }
+
+        [Fact]
+        public void PicBoxViewer_CentresTheImageInASmallerWindow_ResizeToFitShowsItWhole()
+        {
+            Game.Run(() =>
+            {
+                PicTray.cLibPicBoxViewer cViewer = new PicTray.cLibPicBoxViewer(new Bitmap(900, 700), "map");
+                cViewer.thisForm.Size = new Size(300, 200);
+                Assert.Equal(new Point(-300, -250), cViewer.picTerritoryMap.Location);
+                cViewer.resizeToFitImage();
+                Assert.Equal(new Size(900, 735), cViewer.thisForm.Size);
+                Assert.Equal(Point.Empty, cViewer.picTerritoryMap.Location);
+                cViewer.thisForm.Dispose();
+                cViewer.Dispose();
+            });
         }
     }
 }
