@@ -103,7 +103,7 @@ namespace Clue.Tests
 
             Func<List<classQuadTree.classQuadTreeData>, string> Names = lst => string.Concat(lst.Select(c => c.Data));
             Assert.Equal("a", Names(cQT.Search(new RectangleF(1, 1, 58, 58))));
-            Assert.Equal("bc", Names(cQT.Search(new RectangleF(51, 1, 48, 98)).OrderBy(c => c.Data).ToList()));
+            Assert.Equal("bc", Names(cQT.Search(new RectangleF(51, 1, 48, 98))));
             cQT.SearchVariance_X = cQT.SearchVariance_Y = 2;
             Assert.Equal("c", Names(cQT.Search(new PointF(55, 70))));
             Assert.Equal("acb", Names(cQT.TraverseQuadTree()));
