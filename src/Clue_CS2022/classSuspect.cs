@@ -66,7 +66,8 @@ namespace Clue_CS2022
         public void initNotes()
         {   // note taking arrays
             udrAILogic = new classAILogic();
-            // This player's own row starts all checked. Every other row starts blank.
+            // This player's own row starts all crossed (receiveCard checks the cards it is dealt).
+            // Every other row starts blank.
             udrAILogic.eNotes = new enuNote[(int)enuSuspects._numSuspects, (int)enuCards._numCards];
             udrAILogic.cSuspectsUnknowns = new classSuspectCardsCalled[(int)enuSuspects._numSuspects];
             for (enuSuspects eSuspectLoop = enuSuspects.MissScarlet; eSuspectLoop < enuSuspects._numSuspects; eSuspectLoop++)
@@ -74,7 +75,7 @@ namespace Clue_CS2022
                 udrAILogic.cSuspectsUnknowns[(int)eSuspectLoop].cSetsOfCardsCalled = new classCardsCalled[0];
                 for (enuCards eCard = enuCards.MissScarlet; eCard < enuCards._numCards; eCard++)
                     if (eSuspectLoop == this.eName)
-                        udrAILogic.eNotes[(int)eSuspectLoop, (int)eCard] = enuNote.check;
+                        udrAILogic.eNotes[(int)eSuspectLoop, (int)eCard] = enuNote.X;
                     else
                         udrAILogic.eNotes[(int)eSuspectLoop, (int)eCard] = enuNote.blank;
             }

@@ -90,7 +90,8 @@ namespace Clue.Tests
             Game.Run(() =>
             {
                 formClue_2022 form = HumanTurn();
-                PlumSuggests(form, enuCards.NoCardShown);
+                classSuspect cPlum = PlumSuggests(form, enuCards.NoCardShown);
+                cPlum.eAILevel = enuAILevel.genius;   // a genius always takes in a "no card" reply
                 Assert.Empty(form.eValidPlayerResponseCards);
                 Assert.False(((Button[])Game.Get("btnPlayerResponse"))[0].Visible);
                 Rectangle recBanner = (Rectangle)Game.Get("recBannerButton");
@@ -100,6 +101,11 @@ namespace Clue.Tests
                 // one (a shown card would jump the counter to 6), and then Plum's turn ends.
                 Assert.True(Game.PumpUntil(() => form.cSuggestionAnimation.intProveSuggestionCycleCounter == 5, 30000));
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.warnPlayerNextTurn, 30000), "the round did not end");
+
+                // Every other suspect lacks the three cards, and Plum holds none of them: Plum knows the murder.
+                Assert.Equal(new[] { form.cMurder.eSuspect }, cPlum.udrAILogic.eSuspectsLeft);
+                Assert.Equal(new[] { form.cMurder.eWeapon }, cPlum.udrAILogic.eWeaponsLeft);
+                Assert.Equal(new[] { form.cMurder.eRoom }, cPlum.udrAILogic.eRoomsLeft);
             });
         }
 
