@@ -80,22 +80,22 @@ public class classQuadTree
         return lstRetVal;
     }
     /// <summary>
-    /// Rectangles with zero width or height never intersect. The comparisons are strict, so edges
-    /// that only touch do not count as overlap.
+    /// Rectangles with zero width or height never intersect. The comparisons are inclusive, so
+    /// shared and touching edges count as overlap, as the point tests on the edges do.
     /// </summary>
     public static bool RectanglesIntersect(System.Drawing.RectangleF rec1, System.Drawing.RectangleF rec2)
     {
         if (rec1.Width == 0 || rec1.Height == 0 || rec2.Width == 0 || rec2.Height == 0) { return (false); }
-        return ((rec1.Left > rec2.Left && rec1.Right < rec2.Right) ||
-                (rec1.Left < rec2.Left && rec1.Right > rec2.Right) ||
-                (rec1.Left < rec2.Left && rec1.Right > rec2.Left) ||
-                (rec1.Left < rec2.Right && rec1.Right > rec2.Right)
+        return ((rec1.Left >= rec2.Left && rec1.Right <= rec2.Right) ||
+                (rec1.Left <= rec2.Left && rec1.Right >= rec2.Right) ||
+                (rec1.Left <= rec2.Left && rec1.Right >= rec2.Left) ||
+                (rec1.Left <= rec2.Right && rec1.Right >= rec2.Right)
                )
                &&
-               ((rec1.Top > rec2.Top && rec1.Bottom < rec2.Bottom) ||
-                (rec1.Top < rec2.Top && rec1.Bottom > rec2.Bottom) ||
-                (rec1.Top < rec2.Top && rec1.Bottom > rec2.Top) ||
-                (rec1.Top < rec2.Bottom && rec1.Bottom > rec2.Bottom)
+               ((rec1.Top >= rec2.Top && rec1.Bottom <= rec2.Bottom) ||
+                (rec1.Top <= rec2.Top && rec1.Bottom >= rec2.Bottom) ||
+                (rec1.Top <= rec2.Top && rec1.Bottom >= rec2.Top) ||
+                (rec1.Top <= rec2.Bottom && rec1.Bottom >= rec2.Bottom)
                );
 
     }

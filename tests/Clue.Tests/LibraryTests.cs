@@ -107,6 +107,8 @@ namespace Clue.Tests
             cQT.SearchVariance_X = cQT.SearchVariance_Y = 2;
             Assert.Equal("c", Names(cQT.Search(new PointF(55, 70))));
             Assert.Equal("acb", Names(cQT.TraverseQuadTree()));
+            // a search rectangle sharing its edges with the quarters, the tree's full range, finds all
+            Assert.Equal("abc", Names(cQT.Search(cQT.Range)));
         }
 
         [Fact]
