@@ -35,7 +35,7 @@ public class classQuadTree
         this.cQuad.Clear();
     }
     /// <summary>
-    /// Returns true when at least one leaf accepted the item; a point outside the root rectangle
+    /// Returns true when a leaf accepted the new item; a point outside the root rectangle
     /// still lands in the root while it is unsplit.
     /// </summary>
     public bool Insert(System.Drawing.PointF ptf, ref object data)
@@ -262,7 +262,9 @@ public class classQuadTree
                         {
                             classQuadTreeData cData = lstQDatasToProcess[intK];
                             bool bolTest = this.cCorners[intI].Data_Set(ref cData);
-                            bolRetVal |= bolTest;
+                            // Only the new item, first in the list, decides the result; the old
+                            // items' reinserts do not report it as stored.
+                            if (intK == 0) bolRetVal = bolTest;
                             break;
                         }
                     }

@@ -109,6 +109,13 @@ namespace Clue.Tests
             Assert.Equal("acb", Names(cQT.TraverseQuadTree()));
             // a search rectangle sharing its edges with the quarters, the tree's full range, finds all
             Assert.Equal("abc", Names(cQT.Search(cQT.Range)));
+
+            // a point outside the root while the root holds one item is refused, and the item kept
+            classQuadTree cQT1 = new classQuadTree(new RectangleF(0, 0, 100, 100));
+            object objIn = "e", objOut1 = "f";
+            Assert.True(cQT1.Insert(new PointF(30, 40), ref objIn));
+            Assert.False(cQT1.Insert(new PointF(150, 5), ref objOut1));
+            Assert.Equal("e", Names(cQT1.TraverseQuadTree()));
         }
 
         [Fact]
