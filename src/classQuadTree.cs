@@ -32,7 +32,9 @@ public class classQuadTree
     }
     public void Clear()
     {
+        SemSet();
         this.cQuad.Clear();
+        semRelease();
     }
     /// <summary>
     /// Returns true when a leaf accepted the new item; a point outside the root rectangle
@@ -106,7 +108,9 @@ public class classQuadTree
     public List<classQuadTree.classQuadTreeData> TraverseQuadTree()
     {
         List<classQuadTree.classQuadTreeData> lstRetVal = new List<classQuadTree.classQuadTreeData>();
+        SemSet();
         if (cQuad != null) { this.cQuad.TraverseQuadTree(ref lstRetVal); }
+        semRelease();
         var data = lstRetVal.OrderBy(num => num, new SpecialComparer());
         lstRetVal = data.ToList<classQuadTree.classQuadTreeData>();
         return lstRetVal;
