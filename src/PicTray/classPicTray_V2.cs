@@ -642,11 +642,11 @@ namespace PicTray
 			// Otherwise the height limit binds.
 			if (boundRatio > imgRatio)
 			{
-				return new Size(szLimit.Width, (int)(img.Height / imgRatio));
+				return new Size(szLimit.Width, (int)(szLimit.Width * imgRatio));
 			}
 			else
 			{
-				return new Size((int)(img.Width * imgRatio), szLimit.Height);
+				return new Size((int)(szLimit.Height / imgRatio), szLimit.Height);
 			}
 		}
 

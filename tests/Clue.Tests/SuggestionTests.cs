@@ -73,6 +73,9 @@ namespace Clue.Tests
                 form.cLibPicTraySuspects.setSelectedImage((int)enuSuspects.ProfPlum);
                 form.cLibPicTrayWeapons.setSelectedImage((int)enuWeapons.Rope);
                 Assert.True(Game.PumpUntil(() => form.cSuggestion.eSuspect == enuSuspects.ProfPlum && form.cSuggestion.eWeapon == enuWeapons.Rope, 5000));
+                // sized by both limits, each suspect keeps within the width and the height range
+                Assert.All(form.cLibPicTraySuspects.Tray, t => Assert.InRange(t.sz.Width, 75, 151));
+                Assert.All(form.cLibPicTraySuspects.Tray, t => Assert.InRange(t.sz.Height, 75, 250));
                 classButton cOk = form.cButtons[(int)enuButtons.MakeSuggestion_Ok];
                 Click(cOk.pt.X + 5, cOk.pt.Y + 5);
 
