@@ -660,7 +660,8 @@ namespace PicTray
 			Point ptSelected = new Point(0, 0);
 			using (Graphics g = Graphics.FromImage(b))
 			{
-				g.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, b.Width, b.Height));
+				using (SolidBrush br = new SolidBrush(BackColor))
+					g.FillRectangle(br, new Rectangle(0, 0, b.Width, b.Height));
 
 				// 1. Calculate the position of each image
 				//-------------------------------------------
@@ -775,9 +776,11 @@ namespace PicTray
 					{
 						if (MakeImagesTransparent)
 						{
-							Bitmap sourceImg = new Bitmap(Tray_Reordered[k].Image);
-							sourceImg.MakeTransparent();
-							g.DrawImage(sourceImg, rectDest, rectSource, GraphicsUnit.Pixel);
+							using (Bitmap sourceImg = new Bitmap(Tray_Reordered[k].Image))
+							{
+								sourceImg.MakeTransparent();
+								g.DrawImage(sourceImg, rectDest, rectSource, GraphicsUnit.Pixel);
+							}
 						}
 						else
 						{
@@ -799,7 +802,10 @@ namespace PicTray
 				}
 				#endregion
 
+				// The old tray picture is only ever this method's or clearTray's own bitmap; callers copy it.
+				Image imgOld = Image;
 				Image = b;
+				if (imgOld != null) imgOld.Dispose();
 
 				if (intSelectedImageIndex >= 0 && Tray != null && Tray.Length != 0 && intSelectedImageIndex < Tray.Length)
 				{

@@ -76,6 +76,10 @@ namespace Clue.Tests
                 // sized by both limits, each suspect keeps within the width and the height range
                 Assert.All(form.cLibPicTraySuspects.Tray, t => Assert.InRange(t.sz.Width, 75, 151));
                 Assert.All(form.cLibPicTraySuspects.Tray, t => Assert.InRange(t.sz.Height, 75, 250));
+                // a redraw of the tray releases the picture it replaces
+                Image imgShown = form.cLibPicTraySuspects.Image;
+                form.cLibPicTraySuspects.rotateTray(0);
+                Assert.Throws<ArgumentException>(() => imgShown.Width);
                 classButton cOk = form.cButtons[(int)enuButtons.MakeSuggestion_Ok];
                 Click(cOk.pt.X + 5, cOk.pt.Y + 5);
 
