@@ -309,7 +309,7 @@ namespace PicTray
 		}
 		public rotatingTray_PicBox SelectedImage
 		{
-			get { return Tray[intSelectedImageIndex]; }
+			get { return IndexIsValidPic(intSelectedImageIndex) ? Tray[intSelectedImageIndex] : null; }
 			// Only the Index of the given element is used. It is the index assigned during the
 			// last redraw.
 			set { intSelectedImageIndex = value.Index; }
