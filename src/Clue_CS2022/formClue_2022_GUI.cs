@@ -303,7 +303,11 @@ namespace Clue_CS2022
                 g.DrawImage(cAnimationIntro.cMagnifyingGlass.bmpHandle, new Point(ptLenseDest.X - 198, ptLenseDest.Y + 229));
             }
 
+            // The frame replaced here is the previous frame, or on the first frame the intro's own
+            // bmpBoard, which every frame is copied from and so is kept.
+            Image imgOld = picBoard.Image;
             picBoard.Image = bmpBoundingBoxes;
+            if (imgOld != null && imgOld != cAnimationIntro.bmpBoard) imgOld.Dispose();
             picBoard.Refresh();
 
             // Movement and hovering take turns. intStep must reach intMaxSteps before any hover

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Clue_CS2022;
@@ -21,6 +22,15 @@ namespace Clue.Tests
                 // the glass slides in to its first stop, hovers, and sets off for the next
                 Assert.True(Game.PumpUntil(() => cIntro.cMagnifyingGlass.ptPos == new Point(1092, 60), 60000), "the glass did not reach its first stop");
                 Assert.True(Game.PumpUntil(() => cIntro.eMode == enuIntroAnimationMode.moveToRat, 10000), "the glass did not set off for the next stop");
+
+                // each frame takes the last one's place in the picture box and lets it go; the intro's
+                // own board, which every frame is copied from, stays
+                PictureBox picBoard = (PictureBox)Game.Get("picBoard");
+                Image imgFrame = picBoard.Image;
+                Assert.NotSame(cIntro.bmpBoard, imgFrame);
+                Assert.True(Game.PumpUntil(() => picBoard.Image != imgFrame, 10000), "the next frame was not shown");
+                Assert.ThrowsAny<ArgumentException>(() => imgFrame.Width);
+                Assert.Equal(cIntro.bmpBoard.Size, picBoard.Image.Size);
 
                 // the glass at waldo's stop, held there
                 classIntro_Animation_Sprites cWaldo = cIntro.lstSprites[(int)enuIntroAnimationSprites.waldo];
