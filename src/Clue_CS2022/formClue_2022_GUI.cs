@@ -302,6 +302,7 @@ namespace Clue_CS2022
                 // 229 pixels down.
                 g.DrawImage(cAnimationIntro.cMagnifyingGlass.bmpHandle, new Point(ptLenseDest.X - 198, ptLenseDest.Y + 229));
             }
+            bmpTemp.Dispose();
 
             // The frame replaced here is the previous frame, or on the first frame the intro's own
             // bmpBoard, which every frame is copied from and so is kept.
