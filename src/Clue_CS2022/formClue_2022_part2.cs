@@ -184,10 +184,11 @@ namespace Clue_CS2022
 				break;
 
 				case enuMode.respondToSuggestion:
-					// This branch handles the click but still falls through to return false. The
-					// caller therefore goes on to treat the same click as a board click.
 					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[3] )
+					{
 						btnRespondSuggestion_OK_click();
+						return true;
+					}
 				break;
 			}//	switch
 			return false;
