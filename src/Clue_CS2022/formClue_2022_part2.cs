@@ -1008,9 +1008,14 @@ namespace Clue_CS2022
 					Bitmap bmpTemp2 = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), font1, Color.Black );
 
 					g.DrawImage( bmpTemp2, ptSetAI[(int)eSuspect] );
+					bmpTemp2.Dispose();
 				}
 			}
+			// The previous background is the image this method made last time, held by nothing else.
+			Image imgOld = grbSetAI.BackgroundImage;
 			grbSetAI.BackgroundImage = bmpTemp;
+			if( imgOld != null )
+				imgOld.Dispose();
 
 		}//	private void drawSuspectAILevel()
 		
