@@ -603,7 +603,12 @@ namespace Clue_CS2022
 					);
 					
 				}//	using(	Graphics g = Graphics.FromImage( bmpImage ) )
+				// The image replaced is the previous frame, or on the first frame the copy that
+				// drawBoard showed; neither is held anywhere else.
+				Image imgOld = picBoard.Image;
 				picBoard.Image = bmpImage;
+				if( imgOld != null )
+					imgOld.Dispose();
 				picBoard.Refresh();
 				setDelayTimer( 40 );
 			}
