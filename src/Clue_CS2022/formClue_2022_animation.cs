@@ -210,7 +210,11 @@ namespace Clue_CS2022
                     }
                 }
             }
+            // The image replaced is the previous frame of the deal, a copy of the base that
+            // nothing else holds, or the base itself where it is still shown, which is kept.
+            Image imgOld                                = picBoard.Image;
             picBoard.Image                              = bmp;
+            if (imgOld != null && imgOld != bmpDealAnimationBoard_Base) imgOld.Dispose();
             picBoard.Refresh();
             // The phase ends only on a frame in which no card moved, so one extra still frame is
             // shown.
@@ -293,7 +297,9 @@ namespace Clue_CS2022
                 // The murder pile is drawn after the moving cards, so it stays on top.
                 AnimateDealCards_drawMurderCards(grap);
             }
+            Image imgOld                                = picBoard.Image;
             picBoard.Image                              = bmp;
+            if (imgOld != null && imgOld != bmpDealAnimationBoard_Base) imgOld.Dispose();
             picBoard.Refresh();
             if (AllCardsMoved)
             {
@@ -382,7 +388,9 @@ namespace Clue_CS2022
                     }
                 }
             }
+            Image imgOld                                = picBoard.Image;
             picBoard.Image                              = bmp;
+            if (imgOld != null && imgOld != bmpDealAnimationBoard_Base) imgOld.Dispose();
             picBoard.Refresh();
             cAnimateDealCards.udrShuffle.intTimeShuffled++;
             if (cAnimateDealCards.udrShuffle.intTimeShuffled > cAnimateDealCards.udrShuffle.intMaxShuffle)
@@ -506,7 +514,9 @@ namespace Clue_CS2022
                 }
 
             }
+            Image imgOld                                = picBoard.Image;
             picBoard.Image                              = bmpDealAnimationBoard;
+            if (imgOld != null && imgOld != bmpDealAnimationBoard_Base) imgOld.Dispose();
             picBoard.Refresh();
             // The phase ends only when the deck is empty and every card has landed. The frame
             // counter is reset for any later use.
@@ -583,7 +593,9 @@ namespace Clue_CS2022
                 }
             }
 
+            Image imgOld                            = picBoard.Image;
             picBoard.Image                          = bmp;
+            if (imgOld != null && imgOld != bmpDealAnimationBoard_Base) imgOld.Dispose();
             picBoard.Refresh();
             if (cardSelected.cAnimationInfo.intStep >= cardSelected.cAnimationInfo.intMaxSteps)
             {
