@@ -390,6 +390,7 @@ namespace Clue_CS2022
 
                         // The weapon phases draw over this base, which holds the top suspect and
                         // room cards face up at their stack positions.
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         // draw the last of each of the stacks onto the background
@@ -435,6 +436,7 @@ namespace Clue_CS2022
 
                         // The suspect phases use a new base, with the weapon stack face down and
                         // the room stack still face up.
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         // draw the last of each of the stacks onto the background
@@ -476,6 +478,7 @@ namespace Clue_CS2022
 
                         cAnimateDealCards.intAnimationCounter = 0;
 
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         // draw the last of each of the stacks onto the background
@@ -534,6 +537,7 @@ namespace Clue_CS2022
                         break;
 
                     case enuDealCardsMode.moveMurderCardsToCenter:
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         cAnimateDealCards.lstCardsCurrentAnimation.Clear();

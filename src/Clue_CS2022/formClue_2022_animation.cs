@@ -28,8 +28,10 @@ namespace Clue_CS2022
                     // The blank base image is captured once here and again before the mixed
                     // shuffle. Every later frame is a fresh copy of it, so cards drawn in earlier
                     // frames never linger.
+                    Bitmap bmpOldBase                   = bmpDealAnimationBoard_Base;
                     bmpDealAnimationBoard_Base          = AnimateDealCards_getBlankDealCardsImage();
                     picBoard.Image                      = bmpDealAnimationBoard_Base;
+                    if (bmpOldBase != null) bmpOldBase.Dispose();
                     picBoard.BringToFront();
                     AnimateDealCards_SortCardsIntoTypes();
                     break;
@@ -112,6 +114,7 @@ namespace Clue_CS2022
                     AnimateDealCards_GatherType(ptAnimationTypeStackPos[1], enuCardType.room, false);
                     break;
                 case enuDealCardsMode.shuffleCards:
+                    bmpDealAnimationBoard_Base.Dispose();
                     bmpDealAnimationBoard_Base          = AnimateDealCards_getBlankDealCardsImage();
                     AnimateDealCards_ShuffleCards();
                     break;
