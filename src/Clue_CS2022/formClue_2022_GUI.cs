@@ -302,8 +302,13 @@ namespace Clue_CS2022
                 // 229 pixels down.
                 g.DrawImage(cAnimationIntro.cMagnifyingGlass.bmpHandle, new Point(ptLenseDest.X - 198, ptLenseDest.Y + 229));
             }
+            bmpTemp.Dispose();
 
+            // The frame replaced here is the previous frame, or on the first frame the intro's own
+            // bmpBoard, which every frame is copied from and so is kept.
+            Image imgOld = picBoard.Image;
             picBoard.Image = bmpBoundingBoxes;
+            if (imgOld != null && imgOld != cAnimationIntro.bmpBoard) imgOld.Dispose();
             picBoard.Refresh();
 
             // Movement and hovering take turns. intStep must reach intMaxSteps before any hover
@@ -385,6 +390,7 @@ namespace Clue_CS2022
 
                         // The weapon phases draw over this base, which holds the top suspect and
                         // room cards face up at their stack positions.
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         // draw the last of each of the stacks onto the background
@@ -430,6 +436,7 @@ namespace Clue_CS2022
 
                         // The suspect phases use a new base, with the weapon stack face down and
                         // the room stack still face up.
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         // draw the last of each of the stacks onto the background
@@ -471,6 +478,7 @@ namespace Clue_CS2022
 
                         cAnimateDealCards.intAnimationCounter = 0;
 
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         // draw the last of each of the stacks onto the background
@@ -529,6 +537,7 @@ namespace Clue_CS2022
                         break;
 
                     case enuDealCardsMode.moveMurderCardsToCenter:
+                        bmpDealAnimationBoard_Base.Dispose();
                         bmpDealAnimationBoard_Base = AnimateDealCards_getBlankDealCardsImage();        // use this for all draw phases through remainder of deal
 
                         cAnimateDealCards.lstCardsCurrentAnimation.Clear();

@@ -184,10 +184,11 @@ namespace Clue_CS2022
 				break;
 
 				case enuMode.respondToSuggestion:
-					// This branch handles the click but still falls through to return false. The
-					// caller therefore goes on to treat the same click as a board click.
 					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[3] )
+					{
 						btnRespondSuggestion_OK_click();
+						return true;
+					}
 				break;
 			}//	switch
 			return false;
@@ -602,7 +603,12 @@ namespace Clue_CS2022
 					);
 					
 				}//	using(	Graphics g = Graphics.FromImage( bmpImage ) )
+				// The image replaced is the previous frame, or on the first frame the copy that
+				// drawBoard showed; neither is held anywhere else.
+				Image imgOld = picBoard.Image;
 				picBoard.Image = bmpImage;
+				if( imgOld != null )
+					imgOld.Dispose();
 				picBoard.Refresh();
 				setDelayTimer( 40 );
 			}
@@ -1007,9 +1013,14 @@ namespace Clue_CS2022
 					Bitmap bmpTemp2 = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), font1, Color.Black );
 
 					g.DrawImage( bmpTemp2, ptSetAI[(int)eSuspect] );
+					bmpTemp2.Dispose();
 				}
 			}
+			// The previous background is the image this method made last time, held by nothing else.
+			Image imgOld = grbSetAI.BackgroundImage;
 			grbSetAI.BackgroundImage = bmpTemp;
+			if( imgOld != null )
+				imgOld.Dispose();
 
 		}//	private void drawSuspectAILevel()
 		
