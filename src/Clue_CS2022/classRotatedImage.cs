@@ -78,7 +78,8 @@ namespace Clue_CS2022 {
 
         private Bitmap[] bmp = new Bitmap[16];
 
-        public enum enuFlipRotateType : int { rotate270 = 0, rotate180 = 1, rotate90 = 2 };
+        // Each names the first slot of its group of four, the base turned by that RotateFlipType.
+        public enum enuFlipRotateType : int { rotate270 = 4, rotate180 = 8, rotate90 = 12 };
 
         public Bitmap getImage(enuFlipRotateType eFlipRotate)
         {

@@ -1,3 +1,5 @@
+using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Clue_CS2022;
@@ -73,6 +75,22 @@ namespace Clue.Tests
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.gameOver, 60000), "the game did not end");
                 Assert.Equal(enuAccuseAnimationMode.showNewspaper, cAnimation._eMode);
                 Assert.True(cAnimation.cNewspaper.dblSizeFactor > 15, "the newspaper did not run");
+                // The newspaper's named rotations are its image turned by those RotateFlipTypes.
+                var cNews = cAnimation.cNewspaper.cBmp;
+                foreach (var udtTurn in new[] {
+                    Tuple.Create(classRotatedImage.enuFlipRotateType.rotate270, RotateFlipType.Rotate270FlipNone),
+                    Tuple.Create(classRotatedImage.enuFlipRotateType.rotate180, RotateFlipType.Rotate180FlipNone),
+                    Tuple.Create(classRotatedImage.enuFlipRotateType.rotate90, RotateFlipType.Rotate90FlipNone) })
+                {
+                    var bmpTurned = new Bitmap(cNews.getImage(0));
+                    bmpTurned.RotateFlip(udtTurn.Item2);
+                    bmpTurned.MakeTransparent();
+                    var bmpNamed = cNews.getImage(udtTurn.Item1);
+                    Assert.Equal(bmpTurned.Size, bmpNamed.Size);
+                    for (int x = 0; x < bmpTurned.Width; x++)
+                        for (int y = 0; y < bmpTurned.Height; y++)
+                            Assert.Equal(bmpTurned.GetPixel(x, y).ToArgb(), bmpNamed.GetPixel(x, y).ToArgb());
+                }
                 Assert.False(((GroupBox)Game.Get("grbControls")).Visible);
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.animateIntroduction, 5000), "the intro did not return");
             });
