@@ -17,12 +17,14 @@ namespace Clue_CS2022 {
     {
         /// <summary>
         /// Reads four length-prefixed PNG blocks in the layout saveBaseImages writes; a negative
-        /// length marks an empty slot. Nothing happens when the file is missing.
+        /// length marks an empty slot. Nothing happens when the file is missing; otherwise the
+        /// rotations of an earlier base are dropped.
         /// </summary>
         public void loadBaseImages(string strFilename)
         {
             if (File.Exists(strFilename))
             {
+                bmp = new Bitmap[16];
                 FileStream fileRead = new FileStream(strFilename, FileMode.Open);
                 BinaryReader binaryRead = new BinaryReader(fileRead);
                 for (int spot = 0; spot < 4; spot++)
@@ -125,10 +127,11 @@ namespace Clue_CS2022 {
         }
         /// <summary>
         /// Takes the passed bitmap as slot 0 and draws a white border on it, so the caller's bitmap
-        /// is changed too.
+        /// is changed too. The rotations of an earlier base are dropped.
         /// </summary>
         public void createBaseImage(Bitmap bmpBaseImage)
         {
+            bmp = new Bitmap[16];
             bmp[0] = bmpBaseImage;
             using (Graphics g = Graphics.FromImage(bmp[0]))
             {
@@ -138,11 +141,13 @@ namespace Clue_CS2022 {
         }
         
         /// <summary>
-        /// Leaves every slot unchanged when the file is missing.
+        /// Leaves every slot unchanged when the file is missing; otherwise the rotations of an
+        /// earlier base are dropped.
         /// </summary>
         public void createBaseImage(string strFilename)
         {
             if (File.Exists(strFilename)==false) return;
+            bmp = new Bitmap[16];
             bmp[0] = new Bitmap(strFilename);
             using (Graphics g = Graphics.FromImage(bmp[0]))
             {
