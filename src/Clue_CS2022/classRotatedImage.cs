@@ -267,12 +267,12 @@ namespace Clue_CS2022 {
                 }
                 //Next spotX
             }
-            szBmpCut = new Size(ptMaxCoor.X - ptMinCoor.X, ptMaxCoor.Y - ptMinCoor.Y);
+            szBmpCut = new Size(ptMaxCoor.X - ptMinCoor.X + 1, ptMaxCoor.Y - ptMinCoor.Y + 1);
             recCoor = new Rectangle(ptMinCoor, szBmpCut);
             recShrink = new Rectangle(new Point(0, 0), szBmpCut);
-            for (int spotX = ptMinCoor.X; spotX < ptMaxCoor.X; spotX++)
+            for (int spotX = ptMinCoor.X; spotX <= ptMaxCoor.X; spotX++)
             {
-                for(int spotY = ptMinCoor.Y; spotY < ptMaxCoor.Y; spotY++)
+                for(int spotY = ptMinCoor.Y; spotY <= ptMaxCoor.Y; spotY++)
                 {
                     Color clrCur = bmpLargeRepositionedInput.GetPixel(spotX, spotY);
                     // Pixels that already hold source colour are left as they are.
@@ -331,7 +331,8 @@ namespace Clue_CS2022 {
                 }
             }
 
-            // A single source pixel gives a zero-size box, and a Bitmap needs at least 1 x 1.
+            // The box holds both the lowest and the highest spot reached, so it is at least the
+            // 1 x 1 a Bitmap needs.
             if (recShrink.Width < 1) recShrink.Width = 1;
             if (recShrink.Height < 1) recShrink.Height = 1;
             bmpReturn = new Bitmap(recShrink.Width, recShrink.Height);
