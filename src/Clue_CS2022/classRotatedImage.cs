@@ -25,8 +25,8 @@ namespace Clue_CS2022 {
             if (File.Exists(strFilename))
             {
                 bmp = new Bitmap[16];
-                FileStream fileRead = new FileStream(strFilename, FileMode.Open);
-                BinaryReader binaryRead = new BinaryReader(fileRead);
+                using (FileStream fileRead = new FileStream(strFilename, FileMode.Open))
+                using (BinaryReader binaryRead = new BinaryReader(fileRead))
                 for (int spot = 0; spot < 4; spot++)
                 {
                     int intLength = binaryRead.ReadInt32();
@@ -43,7 +43,6 @@ namespace Clue_CS2022 {
                         bmp[spot] = new Bitmap(bmpStream);
                     }
                 }
-                fileRead.Close();
             }
         }
         /// <summary>
@@ -134,8 +133,9 @@ namespace Clue_CS2022 {
             bmp = new Bitmap[16];
             bmp[0] = bmpBaseImage;
             using (Graphics g = Graphics.FromImage(bmp[0]))
+            using (Pen penBorder = new Pen(Color.White, 2f))
             {
-                g.DrawRectangle(new Pen(Color.White, 2f), new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
+                g.DrawRectangle(penBorder, new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
             }
             bmp[0].MakeTransparent();
         }
@@ -150,8 +150,9 @@ namespace Clue_CS2022 {
             bmp = new Bitmap[16];
             bmp[0] = new Bitmap(strFilename);
             using (Graphics g = Graphics.FromImage(bmp[0]))
+            using (Pen penBorder = new Pen(Color.White, 2f))
             {
-                g.DrawRectangle(new Pen(Color.White, 2f), new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
+                g.DrawRectangle(penBorder, new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
             }
             bmp[0].MakeTransparent();
         }
@@ -239,7 +240,8 @@ namespace Clue_CS2022 {
             int dirX, dirY;
             using (Graphics gLInput = Graphics.FromImage(bmpLargeRepositionedInput))
             {
-                gLInput.FillRectangle(new SolidBrush(clrTransparencyByte), new Rectangle(new Point(0, 0), bmpLargeRepositionedInput.Size));
+                using (Brush brMarker = new SolidBrush(clrTransparencyByte))
+                    gLInput.FillRectangle(brMarker, new Rectangle(new Point(0, 0), bmpLargeRepositionedInput.Size));
                 ptMinCoor = new Point(ptImageCenter.X, ptImageCenter.Y);
                 ptMaxCoor = new Point(ptImageCenter.X, ptImageCenter.Y);
                 for (int spotX = 0; spotX < bmpInput.Width; spotX++)
@@ -338,12 +340,13 @@ namespace Clue_CS2022 {
             bmpReturn = new Bitmap(recShrink.Width, recShrink.Height);
             using (Graphics gReturn = Graphics.FromImage(bmpReturn))
             {
-                gReturn.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, bmpReturn.Width, bmpReturn.Height));
+                gReturn.FillRectangle(Brushes.White, new Rectangle(0, 0, bmpReturn.Width, bmpReturn.Height));
                 // Canvas pixel (0,0) lies outside the three-times border, so it still holds the
                 // marker colour, and that colour becomes transparent.
                 bmpLargeRepositionedInput.MakeTransparent(bmpLargeRepositionedInput.GetPixel(0, 0));
                 gReturn.DrawImage(bmpLargeRepositionedInput, recShrink, recCoor, GraphicsUnit.Pixel);
             }
+            bmpLargeRepositionedInput.Dispose();
             // The vectors run from each pixel to the centre, not from the centre out, which
             // mirrors the result through the centre; a half turn undoes that.
             bmpReturn.RotateFlip(RotateFlipType.Rotate180FlipNone);
