@@ -1346,6 +1346,7 @@ namespace Clue_CS2022
                         if ((int)(MainForm.rnd.NextDouble() * 1000) % 3 == 0)
                         {
                             MainForm.cSuggestion.eSuspect = udrAILogic.eSuspectsLeft[0];
+                            return;
                         } // test
                         else
                         {
