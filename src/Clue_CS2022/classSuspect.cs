@@ -1767,9 +1767,12 @@ namespace Clue_CS2022
                 {
                     // possibly update 
                     Point ptNeighbor = MainForm.movePoint(ptThisTile, cFloor[ptThisTile.X, ptThisTile.Y].dirDoor);
+                    // The tiles outside the two doors are compared.
+                    Point ptBestNeighbor = MainForm.movePoint(ptTileOfBestDoor, cFloor[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].dirDoor);
                     if (cShortestPath[ptNeighbor.X, ptNeighbor.Y] != null)
-                    if (cShortestPath[ptNeighbor.X, ptNeighbor.Y].intTurns * 3 + cShortestPath[ptNeighbor.X, ptNeighbor.Y].intSteps <
-                        cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intTurns * 3 + cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intSteps)
+                    if (cShortestPath[ptBestNeighbor.X, ptBestNeighbor.Y] == null ||
+                        cShortestPath[ptNeighbor.X, ptNeighbor.Y].intTurns * 3 + cShortestPath[ptNeighbor.X, ptNeighbor.Y].intSteps <
+                        cShortestPath[ptBestNeighbor.X, ptBestNeighbor.Y].intTurns * 3 + cShortestPath[ptBestNeighbor.X, ptBestNeighbor.Y].intSteps)
                     {   // this door leads to a better route to move forward
                         ptTileOfBestDoor = ptArrSomeTilesAccess[intCounter];
                     }
