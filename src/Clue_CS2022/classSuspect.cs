@@ -105,8 +105,11 @@ namespace Clue_CS2022
         private void initFloor()
         {
   
-            // cFloor is static, so the bitmap is read once and shared by every suspect.
-            Bitmap bmpFloor = new Bitmap(the_Game_of_Clue_C__2022.Properties.Resources.ClueFloor);
+            // cFloor is static, so the bitmap is read once and the map it gives is shared by every
+            // suspect; the bitmap is released when read.
+            Bitmap bmpResource = the_Game_of_Clue_C__2022.Properties.Resources.ClueFloor;
+            Bitmap bmpFloor = new Bitmap(bmpResource);
+            bmpResource.Dispose();
             cFloor = new classFloor[bmpFloor.Width, bmpFloor.Height];
             for (int i = 0; i < bmpFloor.Width; i++)
             {
@@ -143,6 +146,7 @@ namespace Clue_CS2022
                         MessageBox.Show("this should not happen");
                 } // j
             } // i
+            bmpFloor.Dispose();
         } // initFloor()
 
 
