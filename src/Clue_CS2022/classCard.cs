@@ -213,8 +213,9 @@ namespace Clue_CS2022
         }
 
         /// <summary>
-        /// Card order is six suspects (0-5), six weapons (6-11), then rooms from 12; these three
-        /// ranges must match the static eCardIsA... checks and the getECardFrom... offsets.
+        /// Card order is six suspects (0-5), six weapons (6-11), then rooms from 12 to 20; these
+        /// three ranges must match the static eCardIsA... checks and the getECardFrom... offsets.
+        /// The card back (Unknown) is none of them and takes _numCardTypes.
         /// </summary>
         private void setCardType()
         {
@@ -223,8 +224,10 @@ namespace Clue_CS2022
                 eType = enuCardType.Suspect;
             else if (intCard < 12)
                 eType = enuCardType.weapon;
-            else
+            else if (intCard < (int)enuCards._numCards)
                 eType = enuCardType.room;
+            else
+                eType = enuCardType._numCardTypes;
 
             SetIsARoom();
             SetIsAWeapon();
@@ -247,7 +250,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsARoom(enuCards eCard)
         {
-            return ((int)eCard >= 12);
+            return ((int)eCard >= 12 && (int)eCard < (int)enuCards._numCards);
         }
 
         public bool IsAWeapon
