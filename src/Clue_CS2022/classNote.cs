@@ -214,7 +214,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyself, pt);
 
+            // The old image is released unless it is the clean notebook the form keeps.
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld != mainForm.bmpNotebook) imgOld.Dispose();
             picBox.Refresh();
         }
 
@@ -232,7 +235,9 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyHighlight, pt);
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld != mainForm.bmpNotebook) imgOld.Dispose();
         }
 
         /// <summary>
