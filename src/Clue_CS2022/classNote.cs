@@ -250,6 +250,7 @@ namespace Clue_CS2022
 
             // Cleared before drawing, so a mark changed while this runs still calls for another
             // rebuild.
+            if (bmpMyself != null) bmpMyself.Dispose();
             bmpMyself = new Bitmap(25, 25);
             using (Graphics gr = Graphics.FromImage(bmpMyself))
             {
@@ -265,6 +266,7 @@ namespace Clue_CS2022
             }
 
             // The highlight copy is the normal box with the highlight overlay on top.
+            if (bmpMyHighlight != null) bmpMyHighlight.Dispose();
             bmpMyHighlight = new Bitmap(bmpMyself);
             using (Graphics gr = Graphics.FromImage(bmpMyHighlight))
                 gr.DrawImage(bmpHighlight, new Point(0, 0));
