@@ -14,6 +14,11 @@ namespace Clue_CS2022
         /// Shared by every button; it is created once, when the first button is built.
         /// </summary>
         static Brush brWhite;
+        /// <summary>
+        /// The image a button last put in its PictureBox. Nothing else holds it, so a button that
+        /// finds it still there releases it when swapping in the next.
+        /// </summary>
+        static Image imgButtonDrawn;
 
         public formClue_2022    mainForm;
         public enuMode          eMode;
@@ -102,7 +107,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyself, pt);
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld == imgButtonDrawn) imgOld.Dispose();
+            imgButtonDrawn = tempMap;
             picBox.Refresh();
         }
 
@@ -120,7 +128,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyHighlight, pt);
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld == imgButtonDrawn) imgOld.Dispose();
+            imgButtonDrawn = tempMap;
         }
 
         /// <summary>
@@ -133,7 +144,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.FillRectangle(brWhite, new Rectangle(pt, sz));
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld == imgButtonDrawn) imgOld.Dispose();
+            imgButtonDrawn = tempMap;
         }
 
         
