@@ -79,14 +79,15 @@ namespace Clue_CS2022
             Rectangle thisRec = new Rectangle(0, 0, bmpMyself.Width - 1, bmpMyself.Height - 7);
 
             using (Graphics gr = Graphics.FromImage(bmpMyself))
+            using (Pen penBorder = new Pen(clrBorder))
             {
-                gr.DrawRectangle(new Pen(clrBorder), thisRec);
+                gr.DrawRectangle(penBorder, thisRec);
             }
 
             bmpMyHighlight = new Bitmap(bmpMyself);
             using (Graphics gr = Graphics.FromImage(bmpMyHighlight))
             {
-                gr.DrawRectangle(new Pen(Color.Red), thisRec);
+                gr.DrawRectangle(Pens.Red, thisRec);
             }
 
             sz = thisRec.Size;
