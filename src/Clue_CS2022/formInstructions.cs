@@ -55,8 +55,8 @@ namespace Clue_CS2022
             Width = (int)(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width * 0.7);
             Height = (int)(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height * 0.7);
 
-            Left = (System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - Width) / 2;
-            Top = (System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height - Height) / 2;
+            Left = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Left + (System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - Width) / 2;
+            Top = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Top + (System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height - Height) / 2;
         }
         private void lstHeadings_SelectedIndexChanged(object sender, EventArgs e)
         {
