@@ -14,6 +14,11 @@ namespace Clue_CS2022
         /// Shared by every button; it is created once, when the first button is built.
         /// </summary>
         static Brush brWhite;
+        /// <summary>
+        /// The image a button last put in its PictureBox. Nothing else holds it, so a button that
+        /// finds it still there releases it when swapping in the next.
+        /// </summary>
+        static Image imgButtonDrawn;
 
         public formClue_2022    mainForm;
         public enuMode          eMode;
@@ -74,14 +79,15 @@ namespace Clue_CS2022
             Rectangle thisRec = new Rectangle(0, 0, bmpMyself.Width - 1, bmpMyself.Height - 7);
 
             using (Graphics gr = Graphics.FromImage(bmpMyself))
+            using (Pen penBorder = new Pen(clrBorder))
             {
-                gr.DrawRectangle(new Pen(clrBorder), thisRec);
+                gr.DrawRectangle(penBorder, thisRec);
             }
 
             bmpMyHighlight = new Bitmap(bmpMyself);
             using (Graphics gr = Graphics.FromImage(bmpMyHighlight))
             {
-                gr.DrawRectangle(new Pen(Color.Red), thisRec);
+                gr.DrawRectangle(Pens.Red, thisRec);
             }
 
             sz = thisRec.Size;
@@ -102,7 +108,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyself, pt);
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld == imgButtonDrawn) imgOld.Dispose();
+            imgButtonDrawn = tempMap;
             picBox.Refresh();
         }
 
@@ -120,7 +129,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyHighlight, pt);
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld == imgButtonDrawn) imgOld.Dispose();
+            imgButtonDrawn = tempMap;
         }
 
         /// <summary>
@@ -133,7 +145,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.FillRectangle(brWhite, new Rectangle(pt, sz));
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld == imgButtonDrawn) imgOld.Dispose();
+            imgButtonDrawn = tempMap;
         }
 
         

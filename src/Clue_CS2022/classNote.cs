@@ -214,7 +214,10 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyself, pt);
 
+            // The old image is released unless it is the clean notebook the form keeps.
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld != mainForm.bmpNotebook) imgOld.Dispose();
             picBox.Refresh();
         }
 
@@ -232,7 +235,9 @@ namespace Clue_CS2022
             using (Graphics gr = Graphics.FromImage(tempMap))
                 gr.DrawImage(bmpMyHighlight, pt);
 
+            Image imgOld = picBox.Image;
             picBox.Image = tempMap;
+            if (imgOld != mainForm.bmpNotebook) imgOld.Dispose();
         }
 
         /// <summary>
@@ -245,6 +250,7 @@ namespace Clue_CS2022
 
             // Cleared before drawing, so a mark changed while this runs still calls for another
             // rebuild.
+            if (bmpMyself != null) bmpMyself.Dispose();
             bmpMyself = new Bitmap(25, 25);
             using (Graphics gr = Graphics.FromImage(bmpMyself))
             {
@@ -260,6 +266,7 @@ namespace Clue_CS2022
             }
 
             // The highlight copy is the normal box with the highlight overlay on top.
+            if (bmpMyHighlight != null) bmpMyHighlight.Dispose();
             bmpMyHighlight = new Bitmap(bmpMyself);
             using (Graphics gr = Graphics.FromImage(bmpMyHighlight))
                 gr.DrawImage(bmpHighlight, new Point(0, 0));

@@ -17,14 +17,16 @@ namespace Clue_CS2022 {
     {
         /// <summary>
         /// Reads four length-prefixed PNG blocks in the layout saveBaseImages writes; a negative
-        /// length marks an empty slot. Nothing happens when the file is missing.
+        /// length marks an empty slot. Nothing happens when the file is missing; otherwise the
+        /// rotations of an earlier base are dropped.
         /// </summary>
         public void loadBaseImages(string strFilename)
         {
             if (File.Exists(strFilename))
             {
-                FileStream fileRead = new FileStream(strFilename, FileMode.Open);
-                BinaryReader binaryRead = new BinaryReader(fileRead);
+                bmp = new Bitmap[16];
+                using (FileStream fileRead = new FileStream(strFilename, FileMode.Open))
+                using (BinaryReader binaryRead = new BinaryReader(fileRead))
                 for (int spot = 0; spot < 4; spot++)
                 {
                     int intLength = binaryRead.ReadInt32();
@@ -41,7 +43,6 @@ namespace Clue_CS2022 {
                         bmp[spot] = new Bitmap(bmpStream);
                     }
                 }
-                fileRead.Close();
             }
         }
         /// <summary>
@@ -78,7 +79,8 @@ namespace Clue_CS2022 {
 
         private Bitmap[] bmp = new Bitmap[16];
 
-        public enum enuFlipRotateType : int { rotate270 = 0, rotate180 = 1, rotate90 = 2 };
+        // Each names the first slot of its group of four, the base turned by that RotateFlipType.
+        public enum enuFlipRotateType : int { rotate270 = 4, rotate180 = 8, rotate90 = 12 };
 
         public Bitmap getImage(enuFlipRotateType eFlipRotate)
         {
@@ -124,28 +126,33 @@ namespace Clue_CS2022 {
         }
         /// <summary>
         /// Takes the passed bitmap as slot 0 and draws a white border on it, so the caller's bitmap
-        /// is changed too.
+        /// is changed too. The rotations of an earlier base are dropped.
         /// </summary>
         public void createBaseImage(Bitmap bmpBaseImage)
         {
+            bmp = new Bitmap[16];
             bmp[0] = bmpBaseImage;
             using (Graphics g = Graphics.FromImage(bmp[0]))
+            using (Pen penBorder = new Pen(Color.White, 2f))
             {
-                g.DrawRectangle(new Pen(Color.White, 2f), new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
+                g.DrawRectangle(penBorder, new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
             }
             bmp[0].MakeTransparent();
         }
         
         /// <summary>
-        /// Leaves every slot unchanged when the file is missing.
+        /// Leaves every slot unchanged when the file is missing; otherwise the rotations of an
+        /// earlier base are dropped.
         /// </summary>
         public void createBaseImage(string strFilename)
         {
             if (File.Exists(strFilename)==false) return;
+            bmp = new Bitmap[16];
             bmp[0] = new Bitmap(strFilename);
             using (Graphics g = Graphics.FromImage(bmp[0]))
+            using (Pen penBorder = new Pen(Color.White, 2f))
             {
-                g.DrawRectangle(new Pen(Color.White, 2f), new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
+                g.DrawRectangle(penBorder, new Rectangle(0, 0, bmp[0].Width - 1, bmp[0].Height - 1));
             }
             bmp[0].MakeTransparent();
         }
@@ -233,7 +240,8 @@ namespace Clue_CS2022 {
             int dirX, dirY;
             using (Graphics gLInput = Graphics.FromImage(bmpLargeRepositionedInput))
             {
-                gLInput.FillRectangle(new SolidBrush(clrTransparencyByte), new Rectangle(new Point(0, 0), bmpLargeRepositionedInput.Size));
+                using (Brush brMarker = new SolidBrush(clrTransparencyByte))
+                    gLInput.FillRectangle(brMarker, new Rectangle(new Point(0, 0), bmpLargeRepositionedInput.Size));
                 ptMinCoor = new Point(ptImageCenter.X, ptImageCenter.Y);
                 ptMaxCoor = new Point(ptImageCenter.X, ptImageCenter.Y);
                 for (int spotX = 0; spotX < bmpInput.Width; spotX++)
@@ -261,12 +269,12 @@ namespace Clue_CS2022 {
                 }
                 //Next spotX
             }
-            szBmpCut = new Size(ptMaxCoor.X - ptMinCoor.X, ptMaxCoor.Y - ptMinCoor.Y);
+            szBmpCut = new Size(ptMaxCoor.X - ptMinCoor.X + 1, ptMaxCoor.Y - ptMinCoor.Y + 1);
             recCoor = new Rectangle(ptMinCoor, szBmpCut);
             recShrink = new Rectangle(new Point(0, 0), szBmpCut);
-            for (int spotX = ptMinCoor.X; spotX < ptMaxCoor.X; spotX++)
+            for (int spotX = ptMinCoor.X; spotX <= ptMaxCoor.X; spotX++)
             {
-                for(int spotY = ptMinCoor.Y; spotY < ptMaxCoor.Y; spotY++)
+                for(int spotY = ptMinCoor.Y; spotY <= ptMaxCoor.Y; spotY++)
                 {
                     Color clrCur = bmpLargeRepositionedInput.GetPixel(spotX, spotY);
                     // Pixels that already hold source colour are left as they are.
@@ -325,18 +333,20 @@ namespace Clue_CS2022 {
                 }
             }
 
-            // A single source pixel gives a zero-size box, and a Bitmap needs at least 1 x 1.
+            // The box holds both the lowest and the highest spot reached, so it is at least the
+            // 1 x 1 a Bitmap needs.
             if (recShrink.Width < 1) recShrink.Width = 1;
             if (recShrink.Height < 1) recShrink.Height = 1;
             bmpReturn = new Bitmap(recShrink.Width, recShrink.Height);
             using (Graphics gReturn = Graphics.FromImage(bmpReturn))
             {
-                gReturn.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, bmpReturn.Width, bmpReturn.Height));
+                gReturn.FillRectangle(Brushes.White, new Rectangle(0, 0, bmpReturn.Width, bmpReturn.Height));
                 // Canvas pixel (0,0) lies outside the three-times border, so it still holds the
                 // marker colour, and that colour becomes transparent.
                 bmpLargeRepositionedInput.MakeTransparent(bmpLargeRepositionedInput.GetPixel(0, 0));
                 gReturn.DrawImage(bmpLargeRepositionedInput, recShrink, recCoor, GraphicsUnit.Pixel);
             }
+            bmpLargeRepositionedInput.Dispose();
             // The vectors run from each pixel to the centre, not from the centre out, which
             // mirrors the result through the centre; a half turn undoes that.
             bmpReturn.RotateFlip(RotateFlipType.Rotate180FlipNone);

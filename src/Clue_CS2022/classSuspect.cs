@@ -105,8 +105,11 @@ namespace Clue_CS2022
         private void initFloor()
         {
   
-            // cFloor is static, so the bitmap is read once and shared by every suspect.
-            Bitmap bmpFloor = new Bitmap(the_Game_of_Clue_C__2022.Properties.Resources.ClueFloor);
+            // cFloor is static, so the bitmap is read once and the map it gives is shared by every
+            // suspect; the bitmap is released when read.
+            Bitmap bmpResource = the_Game_of_Clue_C__2022.Properties.Resources.ClueFloor;
+            Bitmap bmpFloor = new Bitmap(bmpResource);
+            bmpResource.Dispose();
             cFloor = new classFloor[bmpFloor.Width, bmpFloor.Height];
             for (int i = 0; i < bmpFloor.Width; i++)
             {
@@ -143,6 +146,7 @@ namespace Clue_CS2022
                         MessageBox.Show("this should not happen");
                 } // j
             } // i
+            bmpFloor.Dispose();
         } // initFloor()
 
 
@@ -1346,6 +1350,7 @@ namespace Clue_CS2022
                         if ((int)(MainForm.rnd.NextDouble() * 1000) % 3 == 0)
                         {
                             MainForm.cSuggestion.eSuspect = udrAILogic.eSuspectsLeft[0];
+                            return;
                         } // test
                         else
                         {
@@ -1766,9 +1771,12 @@ namespace Clue_CS2022
                 {
                     // possibly update 
                     Point ptNeighbor = MainForm.movePoint(ptThisTile, cFloor[ptThisTile.X, ptThisTile.Y].dirDoor);
+                    // The tiles outside the two doors are compared.
+                    Point ptBestNeighbor = MainForm.movePoint(ptTileOfBestDoor, cFloor[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].dirDoor);
                     if (cShortestPath[ptNeighbor.X, ptNeighbor.Y] != null)
-                    if (cShortestPath[ptNeighbor.X, ptNeighbor.Y].intTurns * 3 + cShortestPath[ptNeighbor.X, ptNeighbor.Y].intSteps <
-                        cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intTurns * 3 + cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intSteps)
+                    if (cShortestPath[ptBestNeighbor.X, ptBestNeighbor.Y] == null ||
+                        cShortestPath[ptNeighbor.X, ptNeighbor.Y].intTurns * 3 + cShortestPath[ptNeighbor.X, ptNeighbor.Y].intSteps <
+                        cShortestPath[ptBestNeighbor.X, ptBestNeighbor.Y].intTurns * 3 + cShortestPath[ptBestNeighbor.X, ptBestNeighbor.Y].intSteps)
                     {   // this door leads to a better route to move forward
                         ptTileOfBestDoor = ptArrSomeTilesAccess[intCounter];
                     }
