@@ -974,7 +974,7 @@ namespace SpriteEditor_2017
                             }
                             else if (cLimb.Hinge == null)
                             {
-                                break;
+                                continue; //a limb without a hinge (the master) is not drawn, the limbs listed after it are
                             }
                             else if (lstSourcesSlaves.Contains(cLimb) && !lstLimbs_Drawn.Contains(cLimb))
                             {
@@ -1212,9 +1212,9 @@ namespace SpriteEditor_2017
                 cLimb.SetDrawPosition = true;
                 if (cLimb == cSpriteData.cCostumeInfo.cLimb_Master)
                 {
-                    // Reaching the master limb in the sequence stops the marking, so entries
-                    // listed after the master are not positioned.
-                    break;
+                    // The master limb has no master above it; the entries listed after it are
+                    // still marked.
+                    continue;
                 }
                 else if (cLimb.Hinge != null)
                 {
