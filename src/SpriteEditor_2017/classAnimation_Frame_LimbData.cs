@@ -288,9 +288,9 @@ namespace SpriteEditor_2017
 			cData.cFrame = this.cFrame;
 			cData.DrawAngle = this.DrawAngle;
 			cData.intLimbIndex = this.intLimbIndex;
-			// This copies the effective index, which may be the override, and runs range checks;
-			// the name and override are then set directly so they match the source exactly.
-			cData.ImageList_Index = this.ImageList_Index;
+			// This copies the stored index, not the override, and runs range checks; the name and
+			// override are then set directly so they match the source exactly.
+			cData.ImageList_Index = this.intImageList_Index;
 			cData.strImageList_Name = this.strImageList_Name;
 			cData._intImageList_Index_Override = this.intImageList_Index_Override;
 			cData.Override = this.Override;
