@@ -192,6 +192,7 @@ namespace SpriteEditor_2017
 		private classSprite_Limb (string name, ref classSprite Sprite)
 		{
 			cSprite = Sprite ;
+			cCostumeInfo = cSprite != null ? cSprite.cCostumeInfo_Default : null ;
 			strLimbName = name ;
 
 			//Create a new limb image and the rotation images...
