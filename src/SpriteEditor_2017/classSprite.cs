@@ -933,6 +933,7 @@ namespace SpriteEditor_2017
             {
                 //---Cache - Do Not Bother with Rendering the cFrame
                 cSpriteData.cCostumeInfo.moveData();
+                cSpriteData.cCostumeInfo.cDrawData_current.bmp = null; //disposes the bitmap of the draw data replaced next
                 cSpriteData.cCostumeInfo.cDrawData_current = cFrame.cCache.cDrawData.Copy();
                 // The cached bitmap is returned by reference, so a caller that disposes or draws
                 // on it damages the cache.
@@ -1046,6 +1047,7 @@ namespace SpriteEditor_2017
             cFrame.cCache.strLimbDrawIndex = cFrame.strLimbDrawIndex_CacheTest;
             cFrame.cCache.DrawAngle = cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle;
             cFrame.cCache.DrawSizeFactor = this.DrawSizeFactor;
+            cFrame.cCache.cDrawData.bmp = null; //disposes the cache's own copy before it is replaced
             cFrame.cCache.cDrawData = cSpriteData.cCostumeInfo.cDrawData_current.Copy();
             // The cache keeps its own copy, so later changes to the returned bitmap do not leak
             // into the cache. This line also runs after a cache hit, copying the cached bitmap

@@ -199,13 +199,13 @@ namespace SpriteEditor_2017
 				}
 			}
 			/// <summary>
-			/// Shallow copy: the bitmap, frame and position trees are shared with the source, and
-			/// only the transition point is new.
+			/// The frame and position trees are shared with the source; the bitmap is copied, since
+			/// the setter disposes the one it replaces, and the transition point is new.
 			/// </summary>
 			public classDrawData Copy ()
 			{
 				classDrawData cReturn = new classDrawData () ;
-				cReturn.bmp = bmp ;
+				cReturn.bmp = bmp != null ? new System.Drawing.Bitmap (bmp) : null ;
 				cReturn.cBT_LimbPositions = cBT_LimbPositions ;		//***If we copy the ref, make sure to point draw ref to copy info...
 				cReturn.cFrame = cFrame ;
 				cReturn.cQT_LimbPositions = cQT_LimbPositions ;
