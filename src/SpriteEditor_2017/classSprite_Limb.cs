@@ -542,10 +542,14 @@ namespace SpriteEditor_2017
 			{
 				classSprite_Limb_Images cLimbImage = lstImages [i].Copy () ;
 				cLimbCopy.lstImages.Add (cLimbImage) ;
+				object objImages = cLimbImage ;
+				cLimbCopy.cBT_LimbImages.Insert (ref objImages, cLimbImage.Name) ;
 			}
 			// Set through the property so bmpDraw is chosen from the copied images.
 			cLimbCopy.DrawAngle = this.DrawAngle ;
 			cLimbCopy.ptDrawCenter = new Point (this.ptDrawCenter.X, this.ptDrawCenter.Y) ;
+			cLimbCopy.bytOpacity = this.bytOpacity ;
+			cLimbCopy._ColorFilter = this._ColorFilter != null ? this._ColorFilter.Copy () : null ;
 			
 			return cLimbCopy ;
 		}
