@@ -490,10 +490,9 @@ namespace SpriteEditor_2017
                 formatter.Serialize(fs, cSprite.cCostumeInfo_Default.lstLimbs.Count);
                 debug("after Limbs.Count " + cSprite.cCostumeInfo_Default.lstLimbs.Count.ToString());
 
-                // Limb images are written through the shared recursion, which follows
-                // eRotatedLimbImage. Load_SP5 always reads NumImagesPerQuadrant bitmaps per list,
-                // so it matches this file only when the mode is SaveToFile.
-                Save_LimbRecursion(ref cSprite.cCostumeInfo_Default.cLimb_Master, ref fs);
+                // Load_SP5 always reads NumImagesPerQuadrant bitmaps per list, so the limbs are
+                // written through the recursion that writes that many whatever the rotation mode.
+                Save_CostumeInfo_Recursion(ref cSprite.cCostumeInfo_Default.cLimb_Master, ref fs);
 
                 eDebugOutput = enuDebugOutput.none;
                 intDebugIndent = 0;
@@ -780,9 +779,10 @@ namespace SpriteEditor_2017
 
 
                 debug("entering Recursion ");
-                // This uses the same recursion as the sprite save, so the costume limbs are
-                // written depth first, masters before slaves.
-                Save_LimbRecursion(ref cCostumeInfo.cLimb_Master, ref fs);
+                // Load_CostumeInfo reads NumImagesPerQuadrant bitmaps per list, so the costume
+                // limbs are written through the recursion that writes that many, depth first,
+                // masters before slaves.
+                Save_CostumeInfo_Recursion(ref cCostumeInfo.cLimb_Master, ref fs);
 
                 intDebugIndent = 0;
                 debug("AFter Animation Loop");
@@ -804,7 +804,7 @@ namespace SpriteEditor_2017
         }
         /// <summary>
         /// This mirrors Save_LimbRecursion but always writes NumImagesPerQuadrant bitmaps per list,
-        /// whatever the rotation mode. Its slaves are written through Save_LimbRecursion.
+        /// whatever the rotation mode, for its slaves too.
         /// </summary>
         void Save_CostumeInfo_Recursion(ref classSprite_Limb cLimb, ref FileStream fs)
         {
@@ -889,7 +889,8 @@ namespace SpriteEditor_2017
                 {
                     intDebugIndent = 2;
 
-                    Bitmap bmp1 = cLimbImages.bmpImages[i];
+                    // GetImage makes the rotations that are not kept in generate-on-request mode.
+                    Bitmap bmp1 = cLimb.GetImage(i, intCounter);
 
                     debug("before bmp");
 
@@ -904,7 +905,7 @@ namespace SpriteEditor_2017
             for (int intCounter = 0; intCounter < cLimb.lstHinge_Slaves.Count; intCounter++)
             {
                 classSprite_Limb cSlave = cLimb.lstHinge_Slaves[intCounter].Limb_Slave;
-                Save_LimbRecursion(ref cSlave, ref fs);
+                Save_CostumeInfo_Recursion(ref cSlave, ref fs);
             }
             intDebugIndent = 1;
             debug("exit recursion :" + cLimb.Name);
