@@ -977,13 +977,12 @@ namespace SpriteEditor_2017
         }
 
         /// <summary>
-        /// Maps any sprite extension to the text sprite side file, so "hero.sp6" becomes
-        /// "hero.spT". The replacement is a plain substring swap, case sensitive, and applies
-        /// wherever the extension text appears in the path.
+        /// Maps any sprite extension to the text sprite side file, so "hero.sp6" or "hero.SP6"
+        /// becomes "hero.spT". Only the file's own extension is replaced.
         /// </summary>
         string TextSpriteFilename(string SpriteFilename)
         {
-            return SpriteFilename.Replace(conSpriteFileExtension3, conTextSpriteFileExtension).Replace(conSpriteFileExtension4, conTextSpriteFileExtension).Replace(conSpriteFileExtension5, conTextSpriteFileExtension).Replace(conSpriteFileExtension6, conTextSpriteFileExtension);
+            return Path.ChangeExtension(SpriteFilename, conTextSpriteFileExtension);
         }
         /// <summary>
         /// When no side file exists, a default classTextSpriteInfo is returned, so callers always
