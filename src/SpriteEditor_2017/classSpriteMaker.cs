@@ -996,31 +996,36 @@ namespace SpriteEditor_2017
             {
                 classTextSpriteInfo cTextSpriteInfo;
                 FileStream fs = new FileStream(SpritefileName, FileMode.Open);
-                fs.Position = 0;
+                try
+                {
+                    fs.Position = 0;
 
-                cTextSpriteInfo = new classTextSpriteInfo();
-                // The field order here must match TextSpriteInfo_Save: font family name, four
-                // style flags, size as float, fore colour, transparent colour.
-                string fontName = ((string)formatter.Deserialize(fs)).Trim();
-                bool bold = (bool)formatter.Deserialize(fs);
-                bool underline = (bool)formatter.Deserialize(fs);
-                bool italic = (bool)formatter.Deserialize(fs);
-                bool strikeout = (bool)formatter.Deserialize(fs);
-                float fontSize = (float)formatter.Deserialize(fs);
+                    cTextSpriteInfo = new classTextSpriteInfo();
+                    // The field order here must match TextSpriteInfo_Save: font family name, four
+                    // style flags, size as float, fore colour, transparent colour.
+                    string fontName = ((string)formatter.Deserialize(fs)).Trim();
+                    bool bold = (bool)formatter.Deserialize(fs);
+                    bool underline = (bool)formatter.Deserialize(fs);
+                    bool italic = (bool)formatter.Deserialize(fs);
+                    bool strikeout = (bool)formatter.Deserialize(fs);
+                    float fontSize = (float)formatter.Deserialize(fs);
 
-                FontStyle fontStyle = FontStyle.Regular;
-                if (bold) fontStyle |= FontStyle.Bold; 
-                if (underline) fontStyle |= FontStyle.Underline;
-                if (italic) fontStyle |= FontStyle.Italic;
-                if (strikeout) fontStyle |= FontStyle.Strikeout;
+                    FontStyle fontStyle = FontStyle.Regular;
+                    if (bold) fontStyle |= FontStyle.Bold; 
+                    if (underline) fontStyle |= FontStyle.Underline;
+                    if (italic) fontStyle |= FontStyle.Italic;
+                    if (strikeout) fontStyle |= FontStyle.Strikeout;
 
-                // The style flags are rebuilt one by one because FontStyle is an enum and cannot
-                // pass the binder.
-                cTextSpriteInfo.fnt = new Font(fontName, fontSize, fontStyle);
-                cTextSpriteInfo.Color_Fore = Color_Read(ref fs);
-                cTextSpriteInfo.Color_Transparent = Color_Read(ref fs);
-
-                fs.Close();
+                    // The style flags are rebuilt one by one because FontStyle is an enum and cannot
+                    // pass the binder.
+                    cTextSpriteInfo.fnt = new Font(fontName, fontSize, fontStyle);
+                    cTextSpriteInfo.Color_Fore = Color_Read(ref fs);
+                    cTextSpriteInfo.Color_Transparent = Color_Read(ref fs);
+                }
+                finally
+                {
+                    fs.Close();
+                }
 
                 cTextSpriteInfo.Valid = true;
                 return cTextSpriteInfo;
