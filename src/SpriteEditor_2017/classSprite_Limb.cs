@@ -385,11 +385,12 @@ namespace SpriteEditor_2017
 		/// </summary>
 		public Bitmap GetImage (int index, int intImageListIndex)
 		{
-			//If rotation images are from static files, send back images calculated, otherwise create image...
+			//If rotation images are from static files, send back images calculated, otherwise create image on its first request and keep it...
 			switch (cSprite.eRotatedLimbImage)
 			{
 				case classSprite.enuRotatedLimbImage.GenerateOnRequest :
-					return Math3.classGraphics.Rotate (lstImages[intImageListIndex].bmpImages[0], getAngleFromIndex (index)) ;
+					if ( lstImages[intImageListIndex].bmpImages [index] == null ) lstImages[intImageListIndex].bmpImages [index] = Math3.classGraphics.Rotate (lstImages[intImageListIndex].bmpImages[0], getAngleFromIndex (index)) ;
+					return lstImages[intImageListIndex].bmpImages [index] ;
 			}
 
 			//Otherwise Do Logic to pull apart the appropriate quadrant...
