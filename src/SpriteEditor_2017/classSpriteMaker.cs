@@ -229,9 +229,9 @@ namespace SpriteEditor_2017
 
         public void Save(ref classSprite cSprite, ref string strFilename)
         {
-            // Everything from the first '.' onwards is dropped before ".sp6" is added, so
-            // "hero.sp5" becomes "hero.sp6".
-            int index = strFilename.IndexOf('.');
+            // Everything from the file name's first '.' onwards is dropped before ".sp6" is
+            // added, so "hero.sp5" becomes "hero.sp6"; a '.' in a folder name is kept.
+            int index = strFilename.IndexOf('.', strFilename.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) + 1);
             if (index > 0)
                 strFilename = strFilename.Substring(0, index);
 
@@ -450,7 +450,7 @@ namespace SpriteEditor_2017
         /// </summary>
         public void Save_OBSOLETE_SP5(ref classSprite cSprite, ref string strFilename)
         {
-            int index = strFilename.IndexOf('.');
+            int index = strFilename.IndexOf('.', strFilename.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) + 1);
             if (index > 0)
                 strFilename = strFilename.Substring(0, index);
 
@@ -750,8 +750,9 @@ namespace SpriteEditor_2017
         //-----------------------------------------[ COSTUME INFO TN SPRITE / SAVE/LOAD ]-------------------------------
         public void Save_CostumeInfo(ref classSprite_CostumeInfo cCostumeInfo, string strFilename)
         {
-            // As in Save, everything from the first '.' is replaced, this time by ".cst".
-            int index = strFilename.IndexOf('.');
+            // As in Save, everything from the file name's first '.' is replaced, this time by
+            // ".cst".
+            int index = strFilename.IndexOf('.', strFilename.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) + 1);
             if (index > 0)
             {
                 strFilename = strFilename.Substring(0, index);
