@@ -96,7 +96,7 @@ namespace SpriteEditor_2017
 			classSpriteData cData = this;
 
 			//allow wrap around index access
-			cAnimationData.intFrameIndex =(cAnimationData.intFrameIndex + cAnimationData.cAnimation.lstFrames.Count)% cAnimationData.cAnimation.lstFrames.Count;
+			cAnimationData.intFrameIndex =(cAnimationData.intFrameIndex % cAnimationData.cAnimation.lstFrames.Count + cAnimationData.cAnimation.lstFrames.Count)% cAnimationData.cAnimation.lstFrames.Count;
 
 			//get frame
 			classAnimation_Frame cFrame = cAnimationData.cAnimation.lstFrames[cAnimationData.intFrameIndex];
