@@ -993,19 +993,20 @@ namespace SpriteEditor_2017
                                 if (cLimb.Opacity != 255 && cLimb.ColorFilter.Valid)
                                 {
                                     //only calculate if its needed
-                                    Bitmap bmpOpacity = Math3.classGraphics.ColorFilter(Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f), cLimb.ColorFilter.clr);
-                                    gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
+                                    using (Bitmap bmpOpacityOnly = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
+                                    using (Bitmap bmpOpacity = Math3.classGraphics.ColorFilter(bmpOpacityOnly, cLimb.ColorFilter.clr))
+                                        gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
                                 }
                                 else if (cLimb.Opacity != 255)
                                 {
                                     //only calculate if its needed
-                                    Bitmap bmpOpacity = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f);
-                                    gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
+                                    using (Bitmap bmpOpacity = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
+                                        gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
                                 }
                                 else if (cLimb.ColorFilter.Valid)
                                 {
-                                    Bitmap bmpFiltered = Math3.classGraphics.ColorFilter(cLimb.bmpDraw, cLimb.ColorFilter.clr);
-                                    gr.DrawImage(bmpFiltered, dest, src, GraphicsUnit.Pixel);
+                                    using (Bitmap bmpFiltered = Math3.classGraphics.ColorFilter(cLimb.bmpDraw, cLimb.ColorFilter.clr))
+                                        gr.DrawImage(bmpFiltered, dest, src, GraphicsUnit.Pixel);
                                 }
                                 else gr.DrawImage(cLimb.bmpDraw, dest, src, GraphicsUnit.Pixel);
                             }
