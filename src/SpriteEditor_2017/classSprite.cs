@@ -1051,9 +1051,13 @@ namespace SpriteEditor_2017
             cFrame.cCache.cDrawData.bmp = null; //disposes the cache's own copy before it is replaced
             cFrame.cCache.cDrawData = cSpriteData.cCostumeInfo.cDrawData_current.Copy();
             // The cache keeps its own copy, so later changes to the returned bitmap do not leak
-            // into the cache. This line also runs after a cache hit, copying the cached bitmap
-            // again.
-            cFrame.cCache.bmp = new Bitmap(lstRetVal[0]);
+            // into the cache. After a cache hit the returned bitmap is the cached one and stays;
+            // after a render the cache's earlier copy is disposed and replaced.
+            if (lstRetVal[0] != cFrame.cCache.bmp)
+            {
+                if (cFrame.cCache.bmp != null) cFrame.cCache.bmp.Dispose();
+                cFrame.cCache.bmp = new Bitmap(lstRetVal[0]);
+            }
             #endregion
             semDrawAnimation_Frame.Release();
             bolDrawAnimationFrame = false;
