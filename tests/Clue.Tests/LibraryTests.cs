@@ -78,15 +78,90 @@ namespace Clue.Tests
             cDance.Frame_Add(0);
             cDance.Frame_Add(1);
 
-            string strFile = Path.Combine(Path.GetTempPath(), "trial" + Guid.NewGuid().ToString("N"));
+            // saved into a folder whose name has a dot, then loaded under an upper-case extension
+            string strFolder = Path.Combine(Path.GetTempPath(), "trial" + Guid.NewGuid().ToString("N") + ".d");
+            Directory.CreateDirectory(strFolder);
+            string strFile = Path.Combine(strFolder, "trial");
             spmkr.Save(ref cSprite, ref strFile);
-            classSprite cLoaded = spmkr.Load(strFile);
-            File.Delete(strFile);
+            Assert.Equal(Path.Combine(strFolder, "trial.sp6"), strFile);
+            File.Copy(strFile, Path.Combine(strFolder, "TRIAL2.SP6"));
+            classSprite cLoaded = spmkr.Load(Path.Combine(strFolder, "TRIAL2.SP6"));
+
+            // a rotation made on request is kept for the next request
+            classSprite_Limb cArm = cLoaded.cCostumeInfo_Default.lstLimbs[2];
+            Assert.Same(cArm.GetImage(1.0), cArm.GetImage(1.0));
+
+            // the costume saved on its own loads back as limbs of its own
+            classSprite_CostumeInfo cCostume = cLoaded.cCostumeInfo_Default;
+            spmkr.Save_CostumeInfo(ref cCostume, Path.Combine(strFolder, "outfit"));
+            classSprite_CostumeInfo cOutfit = spmkr.Load_CostumeInfo(ref cLoaded, Path.Combine(strFolder, "outfit.cst"));
+            Directory.Delete(strFolder, true);
 
             Assert.Equal(new[] { "MasterLimb", "masterlimb", "arm", "leg" }, cLoaded.cCostumeInfo_Default.lstLimbs.Select(l => l.Name));
             Assert.All(cLoaded.cCostumeInfo_Default.lstLimbs.Skip(1), l => Assert.Same(cLoaded.cCostumeInfo_Default.cLimb_Master, l.Hinge.Limb_Master));
             Assert.Equal(new[] { "dance:3", "wave:2" }, cLoaded.lstAnimations.Select(a => a.Name + ":" + a.lstFrames.Count));
             Assert.All(cLoaded.lstAnimations.SelectMany(a => a.lstFrames), f => Assert.Equal(4, f.lstData.Count));
+            Assert.Equal(new[] { "MasterLimb", "masterlimb", "arm", "leg" }, cOutfit.lstLimbs.Select(l => l.Name));
+            Assert.All(cOutfit.lstLimbs, l => Assert.DoesNotContain(l, cLoaded.cCostumeInfo_Default.lstLimbs));
+        }
+
+        [Fact]
+        public void Sprite_CopiesKeepTheirOwnData_AndLimbsListedAfterTheMasterAreDrawn()
+        {
+            classSpriteMaker spmkr = new classSpriteMaker();
+            classSprite cSprite = spmkr.New("copies");
+            cSprite.Animation_Delete(classSprite.conDefaultAnimationName);
+            classSprite_Limb cMaster = cSprite.cCostumeInfo_Default.cLimb_Master;
+            Bitmap bmpRed = new Bitmap(6, 6);
+            using (Graphics g = Graphics.FromImage(bmpRed))
+                g.Clear(Color.Red);
+            bmpRed.SetPixel(0, 0, Color.White);
+            cSprite.Limb_New("arm", bmpRed, ref cMaster);
+            classSprite_Limb cArm = cSprite.cCostumeInfo_Default.lstLimbs[1];
+            cArm.Hinge.Contact.Slave.Magnitude = 20;
+            cArm.ListImages_Add("sleeve", new Bitmap(bmpRed));
+            classAnimation_Frame cFrame = cSprite.Animation_New("wave").lstFrames[0];
+
+            // a limb's copy keeps its named image sets, its opacity and its colour filter
+            cArm.Opacity = 128;
+            cArm.ColorFilter = new classAnimation_Frame_LimbData.classColorFilter { Valid = true, clr = Color.Blue };
+            classSprite_Limb cArmCopy = cArm.Copy();
+            cArmCopy.Image_SetNew(new[] { new Bitmap(2, 2) }, "sleeve");
+            Assert.Equal(new Size(2, 2), cArmCopy.lstImages[1].bmpImages[0].Size);
+            Assert.Equal(new Size(6, 6), cArm.lstImages[1].bmpImages[0].Size);
+            Assert.Equal(128, cArmCopy.Opacity);
+            Assert.True(cArmCopy.ColorFilter.Valid);
+
+            // a frame data's copy taken under a costume override goes back to the stored costume
+            classAnimation_Frame_LimbData cData = cFrame.getData("arm");
+            cData.ImageList_Index_Override(1);
+            classAnimation_Frame_LimbData cDataCopy = cData.Copy();
+            Assert.Equal(1, cDataCopy.ImageList_Index);
+            cDataCopy.ImageList_Index_Override_Reset();
+            Assert.Equal(0, cDataCopy.ImageList_Index);
+            cData.ImageList_Index_Override_Reset();
+
+            // a draw data's copy has a bitmap of its own
+            classSprite_CostumeInfo.classDrawData cDrawData = new classSprite_CostumeInfo.classDrawData();
+            cDrawData.bmp = new Bitmap(3, 3);
+            cDrawData.Copy().bmp = new Bitmap(4, 4);
+            Assert.Equal(3, cDrawData.bmp.Width);
+
+            // a limb made from a name alone belongs to the default costume and can be renamed
+            classSprite cOther = spmkr.New("other");
+            classSprite_Limb cElbow = classSprite_Limb.New("elbow", ref cOther);
+            cElbow.Name = "knee";
+            Assert.Same(cElbow, cOther.cCostumeInfo_Default.cBT_Limbs.Search("knee"));
+            Assert.Equal(1, cElbow.intMyIndex);
+
+            // a draw sequence that lists the master first still places and draws the limb after it
+            cFrame.lstDrawSequence = new List<int> { 0, 1, -1 };
+            classSpriteData cSD = new classSpriteData();
+            cSD.cAnimationData.cSprite = cSprite;
+            cSD.cAnimationData.cAnimation = cFrame.Animation;
+            Bitmap bmp = cSD.Draw()[0];
+            Assert.Equal(new Point(20, 0), cFrame.getData("arm").ptDrawCenter);
+            Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(20 - cFrame.ptTL.X, -cFrame.ptTL.Y).ToArgb());
         }
 
         [Fact]
