@@ -933,6 +933,7 @@ namespace SpriteEditor_2017
             {
                 //---Cache - Do Not Bother with Rendering the cFrame
                 cSpriteData.cCostumeInfo.moveData();
+                cSpriteData.cCostumeInfo.cDrawData_current.bmp = null; //disposes the bitmap of the draw data replaced next
                 cSpriteData.cCostumeInfo.cDrawData_current = cFrame.cCache.cDrawData.Copy();
                 // The cached bitmap is returned by reference, so a caller that disposes or draws
                 // on it damages the cache.
@@ -974,7 +975,7 @@ namespace SpriteEditor_2017
                             }
                             else if (cLimb.Hinge == null)
                             {
-                                break;
+                                continue; //a limb without a hinge (the master) is not drawn, the limbs listed after it are
                             }
                             else if (lstSourcesSlaves.Contains(cLimb) && !lstLimbs_Drawn.Contains(cLimb))
                             {
@@ -992,19 +993,20 @@ namespace SpriteEditor_2017
                                 if (cLimb.Opacity != 255 && cLimb.ColorFilter.Valid)
                                 {
                                     //only calculate if its needed
-                                    Bitmap bmpOpacity = Math3.classGraphics.ColorFilter(Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f), cLimb.ColorFilter.clr);
-                                    gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
+                                    using (Bitmap bmpOpacityOnly = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
+                                    using (Bitmap bmpOpacity = Math3.classGraphics.ColorFilter(bmpOpacityOnly, cLimb.ColorFilter.clr))
+                                        gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
                                 }
                                 else if (cLimb.Opacity != 255)
                                 {
                                     //only calculate if its needed
-                                    Bitmap bmpOpacity = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f);
-                                    gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
+                                    using (Bitmap bmpOpacity = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
+                                        gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
                                 }
                                 else if (cLimb.ColorFilter.Valid)
                                 {
-                                    Bitmap bmpFiltered = Math3.classGraphics.ColorFilter(cLimb.bmpDraw, cLimb.ColorFilter.clr);
-                                    gr.DrawImage(bmpFiltered, dest, src, GraphicsUnit.Pixel);
+                                    using (Bitmap bmpFiltered = Math3.classGraphics.ColorFilter(cLimb.bmpDraw, cLimb.ColorFilter.clr))
+                                        gr.DrawImage(bmpFiltered, dest, src, GraphicsUnit.Pixel);
                                 }
                                 else gr.DrawImage(cLimb.bmpDraw, dest, src, GraphicsUnit.Pixel);
                             }
@@ -1046,11 +1048,16 @@ namespace SpriteEditor_2017
             cFrame.cCache.strLimbDrawIndex = cFrame.strLimbDrawIndex_CacheTest;
             cFrame.cCache.DrawAngle = cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle;
             cFrame.cCache.DrawSizeFactor = this.DrawSizeFactor;
+            cFrame.cCache.cDrawData.bmp = null; //disposes the cache's own copy before it is replaced
             cFrame.cCache.cDrawData = cSpriteData.cCostumeInfo.cDrawData_current.Copy();
             // The cache keeps its own copy, so later changes to the returned bitmap do not leak
-            // into the cache. This line also runs after a cache hit, copying the cached bitmap
-            // again.
-            cFrame.cCache.bmp = new Bitmap(lstRetVal[0]);
+            // into the cache. After a cache hit the returned bitmap is the cached one and stays;
+            // after a render the cache's earlier copy is disposed and replaced.
+            if (lstRetVal[0] != cFrame.cCache.bmp)
+            {
+                if (cFrame.cCache.bmp != null) cFrame.cCache.bmp.Dispose();
+                cFrame.cCache.bmp = new Bitmap(lstRetVal[0]);
+            }
             #endregion
             semDrawAnimation_Frame.Release();
             bolDrawAnimationFrame = false;
@@ -1212,9 +1219,9 @@ namespace SpriteEditor_2017
                 cLimb.SetDrawPosition = true;
                 if (cLimb == cSpriteData.cCostumeInfo.cLimb_Master)
                 {
-                    // Reaching the master limb in the sequence stops the marking, so entries
-                    // listed after the master are not positioned.
-                    break;
+                    // The master limb has no master above it; the entries listed after it are
+                    // still marked.
+                    continue;
                 }
                 else if (cLimb.Hinge != null)
                 {

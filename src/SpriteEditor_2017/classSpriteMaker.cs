@@ -229,9 +229,9 @@ namespace SpriteEditor_2017
 
         public void Save(ref classSprite cSprite, ref string strFilename)
         {
-            // Everything from the first '.' onwards is dropped before ".sp6" is added, so
-            // "hero.sp5" becomes "hero.sp6".
-            int index = strFilename.IndexOf('.');
+            // Everything from the file name's first '.' onwards is dropped before ".sp6" is
+            // added, so "hero.sp5" becomes "hero.sp6"; a '.' in a folder name is kept.
+            int index = strFilename.IndexOf('.', strFilename.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) + 1);
             if (index > 0)
                 strFilename = strFilename.Substring(0, index);
 
@@ -450,7 +450,7 @@ namespace SpriteEditor_2017
         /// </summary>
         public void Save_OBSOLETE_SP5(ref classSprite cSprite, ref string strFilename)
         {
-            int index = strFilename.IndexOf('.');
+            int index = strFilename.IndexOf('.', strFilename.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) + 1);
             if (index > 0)
                 strFilename = strFilename.Substring(0, index);
 
@@ -490,10 +490,9 @@ namespace SpriteEditor_2017
                 formatter.Serialize(fs, cSprite.cCostumeInfo_Default.lstLimbs.Count);
                 debug("after Limbs.Count " + cSprite.cCostumeInfo_Default.lstLimbs.Count.ToString());
 
-                // Limb images are written through the shared recursion, which follows
-                // eRotatedLimbImage. Load_SP5 always reads NumImagesPerQuadrant bitmaps per list,
-                // so it matches this file only when the mode is SaveToFile.
-                Save_LimbRecursion(ref cSprite.cCostumeInfo_Default.cLimb_Master, ref fs);
+                // Load_SP5 always reads NumImagesPerQuadrant bitmaps per list, so the limbs are
+                // written through the recursion that writes that many whatever the rotation mode.
+                Save_CostumeInfo_Recursion(ref cSprite.cCostumeInfo_Default.cLimb_Master, ref fs);
 
                 eDebugOutput = enuDebugOutput.none;
                 intDebugIndent = 0;
@@ -751,8 +750,9 @@ namespace SpriteEditor_2017
         //-----------------------------------------[ COSTUME INFO TN SPRITE / SAVE/LOAD ]-------------------------------
         public void Save_CostumeInfo(ref classSprite_CostumeInfo cCostumeInfo, string strFilename)
         {
-            // As in Save, everything from the first '.' is replaced, this time by ".cst".
-            int index = strFilename.IndexOf('.');
+            // As in Save, everything from the file name's first '.' is replaced, this time by
+            // ".cst".
+            int index = strFilename.IndexOf('.', strFilename.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) + 1);
             if (index > 0)
             {
                 strFilename = strFilename.Substring(0, index);
@@ -780,9 +780,10 @@ namespace SpriteEditor_2017
 
 
                 debug("entering Recursion ");
-                // This uses the same recursion as the sprite save, so the costume limbs are
-                // written depth first, masters before slaves.
-                Save_LimbRecursion(ref cCostumeInfo.cLimb_Master, ref fs);
+                // Load_CostumeInfo reads NumImagesPerQuadrant bitmaps per list, so the costume
+                // limbs are written through the recursion that writes that many, depth first,
+                // masters before slaves.
+                Save_CostumeInfo_Recursion(ref cCostumeInfo.cLimb_Master, ref fs);
 
                 intDebugIndent = 0;
                 debug("AFter Animation Loop");
@@ -804,7 +805,7 @@ namespace SpriteEditor_2017
         }
         /// <summary>
         /// This mirrors Save_LimbRecursion but always writes NumImagesPerQuadrant bitmaps per list,
-        /// whatever the rotation mode. Its slaves are written through Save_LimbRecursion.
+        /// whatever the rotation mode, for its slaves too.
         /// </summary>
         void Save_CostumeInfo_Recursion(ref classSprite_Limb cLimb, ref FileStream fs)
         {
@@ -889,7 +890,8 @@ namespace SpriteEditor_2017
                 {
                     intDebugIndent = 2;
 
-                    Bitmap bmp1 = cLimbImages.bmpImages[i];
+                    // GetImage makes the rotations that are not kept in generate-on-request mode.
+                    Bitmap bmp1 = cLimb.GetImage(i, intCounter);
 
                     debug("before bmp");
 
@@ -904,7 +906,7 @@ namespace SpriteEditor_2017
             for (int intCounter = 0; intCounter < cLimb.lstHinge_Slaves.Count; intCounter++)
             {
                 classSprite_Limb cSlave = cLimb.lstHinge_Slaves[intCounter].Limb_Slave;
-                Save_LimbRecursion(ref cSlave, ref fs);
+                Save_CostumeInfo_Recursion(ref cSlave, ref fs);
             }
             intDebugIndent = 1;
             debug("exit recursion :" + cLimb.Name);
@@ -976,13 +978,12 @@ namespace SpriteEditor_2017
         }
 
         /// <summary>
-        /// Maps any sprite extension to the text sprite side file, so "hero.sp6" becomes
-        /// "hero.spT". The replacement is a plain substring swap, case sensitive, and applies
-        /// wherever the extension text appears in the path.
+        /// Maps any sprite extension to the text sprite side file, so "hero.sp6" or "hero.SP6"
+        /// becomes "hero.spT". Only the file's own extension is replaced.
         /// </summary>
         string TextSpriteFilename(string SpriteFilename)
         {
-            return SpriteFilename.Replace(conSpriteFileExtension3, conTextSpriteFileExtension).Replace(conSpriteFileExtension4, conTextSpriteFileExtension).Replace(conSpriteFileExtension5, conTextSpriteFileExtension).Replace(conSpriteFileExtension6, conTextSpriteFileExtension);
+            return Path.ChangeExtension(SpriteFilename, conTextSpriteFileExtension);
         }
         /// <summary>
         /// When no side file exists, a default classTextSpriteInfo is returned, so callers always
@@ -996,31 +997,36 @@ namespace SpriteEditor_2017
             {
                 classTextSpriteInfo cTextSpriteInfo;
                 FileStream fs = new FileStream(SpritefileName, FileMode.Open);
-                fs.Position = 0;
+                try
+                {
+                    fs.Position = 0;
 
-                cTextSpriteInfo = new classTextSpriteInfo();
-                // The field order here must match TextSpriteInfo_Save: font family name, four
-                // style flags, size as float, fore colour, transparent colour.
-                string fontName = ((string)formatter.Deserialize(fs)).Trim();
-                bool bold = (bool)formatter.Deserialize(fs);
-                bool underline = (bool)formatter.Deserialize(fs);
-                bool italic = (bool)formatter.Deserialize(fs);
-                bool strikeout = (bool)formatter.Deserialize(fs);
-                float fontSize = (float)formatter.Deserialize(fs);
+                    cTextSpriteInfo = new classTextSpriteInfo();
+                    // The field order here must match TextSpriteInfo_Save: font family name, four
+                    // style flags, size as float, fore colour, transparent colour.
+                    string fontName = ((string)formatter.Deserialize(fs)).Trim();
+                    bool bold = (bool)formatter.Deserialize(fs);
+                    bool underline = (bool)formatter.Deserialize(fs);
+                    bool italic = (bool)formatter.Deserialize(fs);
+                    bool strikeout = (bool)formatter.Deserialize(fs);
+                    float fontSize = (float)formatter.Deserialize(fs);
 
-                FontStyle fontStyle = FontStyle.Regular;
-                if (bold) fontStyle |= FontStyle.Bold; 
-                if (underline) fontStyle |= FontStyle.Underline;
-                if (italic) fontStyle |= FontStyle.Italic;
-                if (strikeout) fontStyle |= FontStyle.Strikeout;
+                    FontStyle fontStyle = FontStyle.Regular;
+                    if (bold) fontStyle |= FontStyle.Bold; 
+                    if (underline) fontStyle |= FontStyle.Underline;
+                    if (italic) fontStyle |= FontStyle.Italic;
+                    if (strikeout) fontStyle |= FontStyle.Strikeout;
 
-                // The style flags are rebuilt one by one because FontStyle is an enum and cannot
-                // pass the binder.
-                cTextSpriteInfo.fnt = new Font(fontName, fontSize, fontStyle);
-                cTextSpriteInfo.Color_Fore = Color_Read(ref fs);
-                cTextSpriteInfo.Color_Transparent = Color_Read(ref fs);
-
-                fs.Close();
+                    // The style flags are rebuilt one by one because FontStyle is an enum and cannot
+                    // pass the binder.
+                    cTextSpriteInfo.fnt = new Font(fontName, fontSize, fontStyle);
+                    cTextSpriteInfo.Color_Fore = Color_Read(ref fs);
+                    cTextSpriteInfo.Color_Transparent = Color_Read(ref fs);
+                }
+                finally
+                {
+                    fs.Close();
+                }
 
                 cTextSpriteInfo.Valid = true;
                 return cTextSpriteInfo;

@@ -192,6 +192,7 @@ namespace SpriteEditor_2017
 		private classSprite_Limb (string name, ref classSprite Sprite)
 		{
 			cSprite = Sprite ;
+			cCostumeInfo = cSprite != null ? cSprite.cCostumeInfo_Default : null ;
 			strLimbName = name ;
 
 			//Create a new limb image and the rotation images...
@@ -384,11 +385,12 @@ namespace SpriteEditor_2017
 		/// </summary>
 		public Bitmap GetImage (int index, int intImageListIndex)
 		{
-			//If rotation images are from static files, send back images calculated, otherwise create image...
+			//If rotation images are from static files, send back images calculated, otherwise create image on its first request and keep it...
 			switch (cSprite.eRotatedLimbImage)
 			{
 				case classSprite.enuRotatedLimbImage.GenerateOnRequest :
-					return Math3.classGraphics.Rotate (lstImages[intImageListIndex].bmpImages[0], getAngleFromIndex (index)) ;
+					if ( lstImages[intImageListIndex].bmpImages [index] == null ) lstImages[intImageListIndex].bmpImages [index] = Math3.classGraphics.Rotate (lstImages[intImageListIndex].bmpImages[0], getAngleFromIndex (index)) ;
+					return lstImages[intImageListIndex].bmpImages [index] ;
 			}
 
 			//Otherwise Do Logic to pull apart the appropriate quadrant...
@@ -541,10 +543,14 @@ namespace SpriteEditor_2017
 			{
 				classSprite_Limb_Images cLimbImage = lstImages [i].Copy () ;
 				cLimbCopy.lstImages.Add (cLimbImage) ;
+				object objImages = cLimbImage ;
+				cLimbCopy.cBT_LimbImages.Insert (ref objImages, cLimbImage.Name) ;
 			}
 			// Set through the property so bmpDraw is chosen from the copied images.
 			cLimbCopy.DrawAngle = this.DrawAngle ;
 			cLimbCopy.ptDrawCenter = new Point (this.ptDrawCenter.X, this.ptDrawCenter.Y) ;
+			cLimbCopy.bytOpacity = this.bytOpacity ;
+			cLimbCopy._ColorFilter = this._ColorFilter != null ? this._ColorFilter.Copy () : null ;
 			
 			return cLimbCopy ;
 		}
