@@ -40,7 +40,7 @@ namespace Clue_CS2022
             eMode = enuMode.respondToSuggestion;
             cSuspects[intSuspectTurn].bolCanSuggest = false;
             cSuspects[intSuspectTurn].bolHasNotYetMadeASuggestionThisTurn
-                = true;
+                = false;
             // Snapshot of the board with both trays drawn in; later overlays draw on copies of it,
             // so restoring this image removes them.
             bmpSuggestionBoard =

@@ -81,6 +81,8 @@ namespace Clue.Tests
                 Assert.Equal(enuRooms.Hall, form.cWeapons[(int)enuWeapons.Rope].eRoom);
                 Assert.Equal(enuRooms.Hall, form.cSuggestion.eRoom);
                 Assert.Equal(6, form.cSuggestionAnimation.intProveSuggestionCycleCounter);
+                // She has suggested this turn: a room she enters later this turn offers no second suggestion.
+                Assert.False(form.cSuspects[0].bolHasNotYetMadeASuggestionThisTurn);
             });
         }
 
