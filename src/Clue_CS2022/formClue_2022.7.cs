@@ -278,7 +278,7 @@ namespace Clue_CS2022 {
                     // Each floodlight starts 50 pixels outside the left or right edge, chosen at
                     // random, at a random height. Its steps are zero, so on the first frame it is
                     // immediately given a leg toward the board.
-                    udrAnimationFacingMove.ptStart = new Point(((((int)(rnd.NextDouble() * 1000)) % 2) == 0) ? bmpBoard.Width + 50 : -50, (int)(rnd.NextDouble() * bmpBoard.Height));
+                    udrAnimationFacingMove.ptPos = udrAnimationFacingMove.ptEnd = udrAnimationFacingMove.ptStart = new Point(((((int)(rnd.NextDouble() * 1000)) % 2) == 0) ? bmpBoard.Width + 50 : -50, (int)(rnd.NextDouble() * bmpBoard.Height));
                     udrAnimationFacingMove.intMaxSteps = udrAnimationFacingMove.intStep = 0;
                 }
 
