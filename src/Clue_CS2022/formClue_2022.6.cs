@@ -75,8 +75,11 @@ namespace Clue_CS2022
                             g.DrawImage(cAnimationAccusation.lstElements[0].bmp, rectTarget, rectSource, GraphicsUnit.Pixel);
                             cAnimationAccusation.lstElements[0].dblSizeFactor *= 1.05;
                         }
+                        // The frame replaced is the previous stage's last one or this stage's own.
+                        Image imgOldFrame = picBoard.Image;
                         picBoard.Image = bmp;
                         picBoard.Refresh();
+                        if (imgOldFrame != null) imgOldFrame.Dispose();
                     }
 
                     else
@@ -166,7 +169,9 @@ namespace Clue_CS2022
                         // The overlay is drawn after the piece, so the bubble always sits on top.
                         g.DrawImage(cAnimationAccusation.bmpAccusationForeground, new Point(0, 0));
                     }
+                    Image imgOldAnimation = picBoard.Image;
                     picBoard.Image = bmpAnimation;
+                    if (imgOldAnimation != null) imgOldAnimation.Dispose();
                     if (cAnimationAccusation.lstElements[0].intStep > cAnimationAccusation.lstElements[0].intMaxSteps)
                     {
                         cAnimationAccusation.intAnimationStep++;
@@ -249,7 +254,8 @@ namespace Clue_CS2022
 
             // Card images used for this frame. The shadow is a grayscale copy of the card back.
             Bitmap bmpCardBack = cCardUnknown.cBmp.getImage(0);
-            Bitmap bmpMurderShadow = MakeGrayscale3(new Bitmap(cCardUnknown.cBmp.getImage(0)));
+            Bitmap bmpMurderShadow;
+            using (Bitmap bmpCardBackCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpMurderShadow = MakeGrayscale3(bmpCardBackCopy);
             // Both boards are copied every frame, so the stored base images stay untouched.
             Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
             Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
@@ -305,12 +311,19 @@ namespace Clue_CS2022
                 {
                     g_AccusationFloodlights.DrawImage(bmpFloodlights_Accusation, new Point(0, 0));
                 }
+                bmpFloodlights_Accusation.Dispose();
                 // Keying out clrField leaves only lit areas of the accusation board, so the shaded
                 // board shows everywhere else.
                 bmpAccusationBoardFloodlights.MakeTransparent(clrField);
                 g.DrawImage(bmpAccusationBoardFloodlights, new Point(0, 0));
+                bmpAccusationBoardFloodlights.Dispose();
             }
+            bmpMurderShadow.Dispose();
+            bmpAccusationBoard.Dispose();
+            // The frame replaced is the previous stage's last one or this stage's own.
+            Image imgOldFrame = picBoard.Image;
             picBoard.Image = bmpShadedAccusationBoard;
+            if (imgOldFrame != null) imgOldFrame.Dispose();
             cAnimationAccusation.intAnimationStep++;
             // The stage ends only on the first frame in which no card moved.
             if (bolTerminateAnimation) { eAccusationMode = enuAccuseAnimationMode.withdrawAccusingSuspect; }
@@ -356,6 +369,7 @@ namespace Clue_CS2022
                         if (intWidth < 1) intWidth = 1;
                         Bitmap bmp_CardSide = new Bitmap(cCardUnknown.cBmp.getImage(0), intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);
                         g_bmpAccusationBoard.DrawImage(bmp_CardSide, cAnimationAccusation.lstElements[(int)eCardType].ptPos.X - bmp_CardSide.Width / 2, cAnimationAccusation.lstElements[(int)eCardType].ptPos.Y - bmp_CardSide.Height / 2);
+                        bmp_CardSide.Dispose();
                     }
                     else
                     {
@@ -367,6 +381,7 @@ namespace Clue_CS2022
                         if (intWidth < 1) intWidth = 1;
                         Bitmap bmp_CardBack = new Bitmap(cAnimationAccusation.lstElements[(int)eCardType].bmp, intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);
                         g_bmpAccusationBoard.DrawImage(bmp_CardBack, cAnimationAccusation.lstElements[(int)eCardType].ptPos.X - bmp_CardBack.Width / 2, cAnimationAccusation.lstElements[(int)eCardType].ptPos.Y - bmp_CardBack.Height / 2);
+                        bmp_CardBack.Dispose();
                     }
 
                     // The flip is finished only once every card has reached intMaxSteps.
@@ -387,6 +402,8 @@ namespace Clue_CS2022
             {
                 g_AccusationFloodlights.DrawImage(bmpFloodlights_Accusation, new Point(0, 0));
             }
+            bmpFloodlights_Accusation.Dispose();
+            bmpAccusationBoard.Dispose();
             bmpAccusationBoardFloodlights.MakeTransparent(clrField);
 
             // The lit layer is composed over a fresh copy of the shaded board each frame.
@@ -395,8 +412,12 @@ namespace Clue_CS2022
             {
                 g.DrawImage(bmpAccusationBoardFloodlights, new Point(0, 0));
             }
+            bmpAccusationBoardFloodlights.Dispose();
+            // The frame replaced is the previous stage's last one or this stage's own.
+            Image imgOldFrame = picBoard.Image;
             picBoard.Image = bmpBoardAnimation_Base;
             picBoard.Refresh();
+            if (imgOldFrame != null) imgOldFrame.Dispose();
             cAnimationAccusation.intAnimationStep++;
             // Retract starts on the next tick. It uses bolInit for its own setup.
             if (bolStopAnimation) { eAccusationMode = enuAccuseAnimationMode.retractCards; }

@@ -128,6 +128,7 @@ namespace Clue_CS2022 {
                         Bitmap bmpChangingWidth = new Bitmap(cAnimationAccusation.lstElements[(int)i].bmp, intOrientationWidthInPixels, cAnimationAccusation.lstElements[(int)i].bmp.Height);
 
                         g.DrawImage(bmpChangingWidth, cAnimationAccusation.lstElements[(int)i].ptPos.X - bmpChangingWidth.Width / 2, cAnimationAccusation.lstElements[(int)i].ptPos.Y - bmpChangingWidth.Height / 2);
+                        bmpChangingWidth.Dispose();
 
                         Point ptPos = cAnimationAccusation.lstElements[(int)i].ptPos;
                         lstPtPos.Add(ptPos);
@@ -139,6 +140,7 @@ namespace Clue_CS2022 {
                         Bitmap bmpChangingWidth = new Bitmap(cCardUnknown.cBmp.getImage(0), intOrientationWidthInPixels, cAnimationAccusation.lstElements[(int)i].bmp.Height);
 
                         g.DrawImage(bmpChangingWidth, cAnimationAccusation.lstElements[(int)i].ptPos.X - bmpChangingWidth.Width / 2, cAnimationAccusation.lstElements[(int)i].ptPos.Y - bmpChangingWidth.Height / 2);
+                        bmpChangingWidth.Dispose();
 
                         Point ptPos = cAnimationAccusation.lstElements[(int)i].ptPos;
                         lstPtPos.Add(ptPos);
@@ -172,14 +174,20 @@ namespace Clue_CS2022 {
             using (Graphics g = Graphics.FromImage(bmpBoardFloodlightsUnk)) {
                 g.DrawImage(bmpFloodlightsForCards, new Point(0, 0));
             }
+            bmpFloodlightsForCards.Dispose();
+            bmpBoardTemp.Dispose();
             bmpBoardFloodlightsUnk.MakeTransparent(clrField);
             Bitmap bmpBoardFloodlightsGrayUnk = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
             using (Graphics g = Graphics.FromImage(bmpBoardFloodlightsGrayUnk)) {
                 g.DrawImage(bmpBoardFloodlightsUnk, new Point(0, 0));
             }
+            bmpBoardFloodlightsUnk.Dispose();
             #endregion
+            // The frame replaced is the previous stage's last one or this stage's own.
+            Image imgOldFrame = picBoard.Image;
             picBoard.Image = bmpBoardFloodlightsGrayUnk;
             picBoard.Refresh();
+            if (imgOldFrame != null) imgOldFrame.Dispose();
 
             cAnimationAccusation.intAnimationStep++;
 
@@ -291,7 +299,8 @@ namespace Clue_CS2022 {
             Bitmap bmpCardUnknown = cCardUnknown.cBmp.getImage(0);
             // The gray card back is drawn onto the shaded board so the cards look unlit outside
             // the floodlights.
-            Bitmap bmpCardUnknownGray = MakeGrayscale3(new Bitmap(cCardUnknown.cBmp.getImage(0)));
+            Bitmap bmpCardUnknownGray;
+            using (Bitmap bmpCardUnknownCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpCardUnknownGray = MakeGrayscale3(bmpCardUnknownCopy);
 
             Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard); // DR12
             Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard); // DR12
@@ -413,14 +422,21 @@ namespace Clue_CS2022 {
                 using (Graphics g2 = Graphics.FromImage(bmpBoardFloodlightsUnk)) {
                     g2.DrawImage(bmpFloodlightsForCards, new Point(0, 0));
                 }
+                bmpFloodlightsForCards.Dispose();
                 // Making clrField transparent lets the gray board show through the unlit area. The
                 // lit circles keep the color board. This is how the spotlights appear as colored
                 // holes in a grayed board.
                 bmpBoardFloodlightsUnk.MakeTransparent(clrField);
                 g.DrawImage(bmpBoardFloodlightsUnk, new Point(0, 0));
+                bmpBoardFloodlightsUnk.Dispose();
                 #endregion
             }
+            bmpCardUnknownGray.Dispose();
+            bmpAccusationBoard.Dispose();
+            // The frame replaced is the previous stage's last one or this stage's own.
+            Image imgOldFrame = picBoard.Image;
             picBoard.Image = bmpShadedAccusationBoard;
+            if (imgOldFrame != null) imgOldFrame.Dispose();
             cAnimationAccusation.intAnimationStep++;
 
             // Terminate animation:

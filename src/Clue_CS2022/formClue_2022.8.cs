@@ -15,6 +15,9 @@ namespace Clue_CS2022
         private void AnimateAccusation_drawAccusation()
         {
             intSizeFloodlights = 40;
+            // Only a frame of this stage's own is disposed when replaced. On the first tick the
+            // picture box still shows the game's board image, which fields may hold.
+            Image imgOldFrame = cAnimationAccusation.bolInit ? picBoard.Image : null;
             // bolInit is cleared by the eAccusationMode setter whenever the mode changes. Each new
             // accusation therefore rebuilds everything here, but only if the mode actually changed
             // into drawAccusation.
@@ -333,6 +336,7 @@ namespace Clue_CS2022
             // picture is repainted at once instead of waiting for the message loop.
             picBoard.Image = bmpAccusation;
             picBoard.Refresh();
+            if (imgOldFrame != null) imgOldFrame.Dispose();
 
             // Once every card has arrived, the final positions in ptPos are used to build two
             // full-board overlays, one grey and one colour, for the next stage.
