@@ -52,6 +52,7 @@ namespace Clue_CS2022
                 { gfx.DrawImage(bmpSuspectAccusing, new Point(0, 0)); }
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.bmpShadedAccusationBoard))
                 { gfx.DrawImage(bmpSuspectAccusing, new Point(0, 0)); }
+                bmpSuspectAccusing.Dispose();
 
                 // All three cards are drawn at this size, 200 px square.
                 int intSizeRoom = (int)((double)200);
@@ -104,20 +105,20 @@ namespace Clue_CS2022
 
                 // The grey image is made from a fresh resized copy, so the colour copy made
                 // further down is not affected.
-                cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray = MakeGrayscale3(
-                        new Bitmap(
+                using (Bitmap bmpResized = new Bitmap(
                             bmpRooms[(int)cAnimationAccusation.udrAccusation.eRoom],
-                            intSizeRoom, intSizeRoom)
-                        );
+                            intSizeRoom, intSizeRoom))
+                    cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray = MakeGrayscale3(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray))
+                using (Pen penBorder = new Pen(cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray.GetPixel(0, 0), 2))
                 {
                     // The border is drawn in the colour of the corner pixel. The MakeTransparent
                     // call that follows then clears both the picture's own corner-coloured
                     // background and this 2 px frame.
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray.GetPixel(0, 0), 2),
+                        penBorder,
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
@@ -134,9 +135,10 @@ namespace Clue_CS2022
 
                 //Make a border around the color picture, which will be in the background of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.room].bmp))
+                using (Pen penBorder = new Pen(cAnimationAccusation.lstElements[(int)enuCardType.room].bmp.GetPixel(0, 0), 2))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.room].bmp.GetPixel(0, 0), 2),
+                        penBorder,
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
@@ -176,17 +178,17 @@ namespace Clue_CS2022
                         cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart
                         );
 
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray = MakeGrayscale3(
-                            new Bitmap(
+                using (Bitmap bmpResized = new Bitmap(
                                 bmpSuspects[(int)cAnimationAccusation.udrAccusation.eSuspect],
-                                intSizeRoom, intSizeRoom)
-                        );
+                                intSizeRoom, intSizeRoom))
+                    cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray = MakeGrayscale3(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray))
+                using (Pen penBorder = new Pen(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray.GetPixel(0, 0), 2))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray.GetPixel(0, 0), 2),
+                        penBorder,
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
@@ -201,9 +203,10 @@ namespace Clue_CS2022
 
                 //Make a border around the color picture, which will be in the background of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp))
+                using (Pen penBorder = new Pen(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp.GetPixel(0, 0), 2))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp.GetPixel(0, 0), 2),
+                        penBorder,
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
@@ -243,16 +246,16 @@ namespace Clue_CS2022
 
                 // Weapon pictures come from the tray image set, bmpWeapons_PicTray, not from a
                 // separate card set.
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray = MakeGrayscale3(
-                            new Bitmap(bmpWeapons_PicTray[(int)cAnimationAccusation.udrAccusation.eWeapon],
-                            intSizeRoom, intSizeRoom)
-                            );
+                using (Bitmap bmpResized = new Bitmap(bmpWeapons_PicTray[(int)cAnimationAccusation.udrAccusation.eWeapon],
+                            intSizeRoom, intSizeRoom))
+                    cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray = MakeGrayscale3(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray))
+                using (Pen penBorder = new Pen(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray.GetPixel(0, 0), 2))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray.GetPixel(0, 0), 2),
+                        penBorder,
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
@@ -267,9 +270,10 @@ namespace Clue_CS2022
 
                 //Make a border around the color picture, which will be in the background of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp))
+                using (Pen penBorder = new Pen(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp.GetPixel(0, 0), 2))
                 {
                     gfx.DrawRectangle(
-                        new Pen(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp.GetPixel(0, 0), 2),
+                        penBorder,
                         new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
                         );
                 }
@@ -351,7 +355,7 @@ namespace Clue_CS2022
                 {
                     // The overlays are filled white first and then have white made transparent.
                     // The result is that only the card sprites remain opaque.
-                    gfx.FillRectangle(new SolidBrush(Color.White), new Rectangle(
+                    gfx.FillRectangle(Brushes.White, new Rectangle(
                         0, 0,
                         cAnimationAccusation.bmpAccusationForegroundGray.Width,
                         cAnimationAccusation.bmpAccusationForegroundGray.Height
@@ -375,7 +379,7 @@ namespace Clue_CS2022
 
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.bmpAccusationForeground))
                 {
-                    gfx.FillRectangle(new SolidBrush(Color.White), new Rectangle(
+                    gfx.FillRectangle(Brushes.White, new Rectangle(
                         0, 0,
                         cAnimationAccusation.bmpAccusationForeground.Width,
                         cAnimationAccusation.bmpAccusationForeground.Height
@@ -408,7 +412,7 @@ namespace Clue_CS2022
 
             using (Graphics gfx = Graphics.FromImage(bmpAccusation))
             {
-                gfx.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0,
+                gfx.FillRectangle(Brushes.White, new Rectangle(0, 0,
                         bmpAccusation.Width,
                         bmpAccusation.Height
                         ));
@@ -452,6 +456,7 @@ namespace Clue_CS2022
                 recDestination = new Rectangle(ptSuggestionBubbleTL.X + intOffsetForLabel_X, ptSuggestionBubbleTL.Y + intOffset_Y, bmp.Width, bmp.Height);
                 recSource = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 gfx.DrawImage(bmp, recDestination, recSource, GraphicsUnit.Pixel);
+                bmp.Dispose();
 
                 //suspect
                 bmp = getTextImage(
@@ -461,12 +466,14 @@ namespace Clue_CS2022
                 recDestination = new Rectangle(ptSuggestionBubbleTL.X + intOffsetForValue_X, ptSuggestionBubbleTL.Y + intOffset_Y + intDistanceBetweenY + 10, bmp.Width, bmp.Height);
                 recSource = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 gfx.DrawImage(bmp, recDestination, recSource, GraphicsUnit.Pixel);
+                bmp.Dispose();
 
                 //in the
                 bmp = getTextImage("in the", fntSuggestion);
                 recDestination = new Rectangle(ptSuggestionBubbleTL.X + intOffsetForLabel_X, ptSuggestionBubbleTL.Y + intOffset_Y + 2 * intDistanceBetweenY, bmp.Width, bmp.Height);
                 recSource = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 gfx.DrawImage(bmp, recDestination, recSource, GraphicsUnit.Pixel);
+                bmp.Dispose();
 
                 //room
                 bmp = getTextImage(udrAccusation.eRoom.ToString(),
@@ -474,12 +481,14 @@ namespace Clue_CS2022
                 recDestination = new Rectangle(ptSuggestionBubbleTL.X + intOffsetForValue_X, ptSuggestionBubbleTL.Y + intOffset_Y + 3 * intDistanceBetweenY, bmp.Width, bmp.Height);
                 recSource = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 gfx.DrawImage(bmp, recDestination, recSource, GraphicsUnit.Pixel);
+                bmp.Dispose();
 
                 //with the
                 bmp = getTextImage("with the", fntSuggestion);
                 recDestination = new Rectangle(ptSuggestionBubbleTL.X + intOffsetForLabel_X, ptSuggestionBubbleTL.Y + intOffset_Y + 4 * intDistanceBetweenY, bmp.Width, bmp.Height);
                 recSource = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 gfx.DrawImage(bmp, recDestination, recSource, GraphicsUnit.Pixel);
+                bmp.Dispose();
 
                 //weapon
                 bmp = getTextImage(udrAccusation.eWeapon.ToString(),
@@ -487,6 +496,9 @@ namespace Clue_CS2022
                 recDestination = new Rectangle(ptSuggestionBubbleTL.X + intOffsetForValue_X, ptSuggestionBubbleTL.Y + intOffset_Y + 5 * intDistanceBetweenY, bmp.Width, bmp.Height);
                 recSource = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 gfx.DrawImage(bmp, recDestination, recSource, GraphicsUnit.Pixel);
+                bmp.Dispose();
+                // The italic fonts stay: getTextImage leaves the last one it was given in lblSizer.
+                fntSuggestion.Dispose();
             }
 
             return bmpAccusation;
