@@ -52,8 +52,9 @@ namespace Clue_CS2022
                 Rectangle rectImageSource = new Rectangle(0, 0, cLibPicTraySuspects.Width, cLibPicTraySuspects.Height);
                 Rectangle rectImageDest =
                     new Rectangle(cLibPicTraySuspects.Left, cLibPicTraySuspects.Top, cLibPicTraySuspects.Width, cLibPicTraySuspects.Height);
-                g.DrawImage(new Bitmap(cLibPicTraySuspects.Image),
-                    rectImageDest, rectImageSource, GraphicsUnit.Pixel);
+                using (Bitmap bmpTray = new Bitmap(cLibPicTraySuspects.Image))
+                    g.DrawImage(bmpTray,
+                        rectImageDest, rectImageSource, GraphicsUnit.Pixel);
                 // The tray control is hidden once its image is part of the snapshot, so it is not
                 // drawn twice.
                 cLibPicTraySuspects.Visible = false;
@@ -62,8 +63,9 @@ namespace Clue_CS2022
                 rectImageDest =
                     new Rectangle(cLibPicTrayWeapons.Left,
                     cLibPicTrayWeapons.Top, cLibPicTrayWeapons.Width, cLibPicTrayWeapons.Height);
-                g.DrawImage(new Bitmap(cLibPicTrayWeapons.Image),
-                    rectImageDest, rectImageSource, GraphicsUnit.Pixel);
+                using (Bitmap bmpTray = new Bitmap(cLibPicTrayWeapons.Image))
+                    g.DrawImage(bmpTray,
+                        rectImageDest, rectImageSource, GraphicsUnit.Pixel);
                 cLibPicTrayWeapons.Visible = false;
             }
 
@@ -211,6 +213,7 @@ namespace Clue_CS2022
                 g.DrawImage(bmpTemporary, recPictureArea, new Rectangle(0, 0,
                     bmpTemporary.Width, bmpTemporary.Height), GraphicsUnit.Pixel);
             }
+            bmpTemporary.Dispose();
             // Clickable area of the banner, given as fixed offsets inside the picture area.
             recBannerButton = new Rectangle
                 (recPictureArea.Left + 127, recPictureArea.Top + 29, 363, 68);
