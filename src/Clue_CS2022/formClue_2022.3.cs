@@ -225,8 +225,9 @@ namespace Clue_CS2022 {
                 cAnimationSummonSuspect.dblDistanceBetweenPoints = Math.Sqrt(Math.Pow(cAnimationSummonSuspect.ptEnd.X - cAnimationSummonSuspect.ptStart.X, 2) + Math.Pow(cAnimationSummonSuspect.ptEnd.Y - cAnimationSummonSuspect.ptStart.Y, 2)) / 2;
                 cAnimationSummonSuspect.ptMidway = new Point((int)(cAnimationSummonSuspect.ptStart.X + cAnimationSummonSuspect.dblDistanceBetweenPoints * Math.Cos(cAnimationSummonSuspect.dblAngleBetweenPoints)), (int)(cAnimationSummonSuspect.ptStart.Y + cAnimationSummonSuspect.dblDistanceBetweenPoints * Math.Sin(cAnimationSummonSuspect.dblAngleBetweenPoints)));
                 drawBoard();
-                // Unlike the weapon init, this does not store picBoard.Image in bmpGameBoard. The
-                // suspect frames use whatever bmpGameBoard already holds.
+                // As in the weapon init, the drawn board with the notebook beside it is the
+                // background that every animation frame is copied from.
+                bmpGameBoard = (Bitmap)picBoard.Image;
                 setDelayTimer(40);
             }
         }

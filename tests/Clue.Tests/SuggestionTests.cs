@@ -76,6 +76,17 @@ namespace Clue.Tests
                 classButton cOk = form.cButtons[(int)enuButtons.MakeSuggestion_Ok];
                 Click(cOk.pt.X + 5, cOk.pt.Y + 5);
 
+                // ProfPlum comes from his start: each frame of his way is the shown board, the
+                // notebook beside it included.
+                Assert.Equal(enuMode.animateSummonSuspect, Game.Mode);
+                Image imgBoard = form.picBoard.Image;
+                Assert.True(Game.PumpUntil(() => form.picBoard.Image != imgBoard, 5000));
+                Assert.Equal(enuMode.animateSummonSuspect, Game.Mode);
+                Bitmap bmpFrame = (Bitmap)form.picBoard.Image;
+                Assert.Equal(imgBoard.Size, bmpFrame.Size);
+                Point ptNote = new Point(form.bmpBoard.Width + 5 + 20, 20);
+                Assert.Equal(((Bitmap)imgBoard).GetPixel(ptNote.X, ptNote.Y), bmpFrame.GetPixel(ptNote.X, ptNote.Y));
+
                 Assert.True(Game.PumpUntil(() => Game.Mode == enuMode.playerTurnIdle, 30000), "the round did not end");
                 Assert.Equal(enuRooms.Hall, form.cSuspects[(int)enuSuspects.ProfPlum].eRoom);
                 Assert.Equal(enuRooms.Hall, form.cWeapons[(int)enuWeapons.Rope].eRoom);
