@@ -468,7 +468,6 @@ namespace Clue_CS2022
                 picBoard.Image = bmpBoard;
                 picBoard.Refresh();
                 setDelayTimer(100);
-                cAnimateDealCards.intAnimationCounter++;
             }
         }
 
