@@ -460,10 +460,10 @@ namespace Clue_CS2022
                             switch (intCount)
                             {
                                 case 0:
-                                    var dblStart = 1.0;
+                                    var dblStart = 200.0 / cAnimationAccusation.lstElements[intCount].bmp.Width;
                                     var dblFinish = 2.0;
-                                    // Over 30 steps the culprit grows linearly from 1.0 to 2.0, so
-                                    // at step 15 the size factor is 1.5.
+                                    // Over 30 steps the culprit grows linearly from the 200 px
+                                    // start scale to 2.0; a 150 px picture is at 1.67 by step 15.
                                     cAnimationAccusation.lstElements[intCount].dblSizeFactor = dblStart + (dblFinish - dblStart) * ((double)cAnimationAccusation.lstElements[intCount].intStep / cAnimationAccusation.lstElements[intCount].intMaxSteps);
                                     break;
                                 case 1:
