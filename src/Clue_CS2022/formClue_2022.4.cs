@@ -708,7 +708,7 @@ namespace Clue_CS2022
                 g.DrawImage(bmpGameBoard, new Point(0, 0));
                 // The notebook is drawn just to the right of the board, 5 px past bmpBoard's
                 // width, so picBoard must be wide enough to hold both.
-                g.DrawImage(new Bitmap(picNotebook.Image), new Point(bmpBoard.Width + 5, 0));
+                using (Bitmap bmpNotebookCopy = new Bitmap(picNotebook.Image)) g.DrawImage(bmpNotebookCopy, new Point(bmpBoard.Width + 5, 0));
 
             }
             picBoard.Image = bmpB;

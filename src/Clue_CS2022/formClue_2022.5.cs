@@ -60,8 +60,8 @@ namespace Clue_CS2022
             {
                 // The board and notebook images are combined into one bitmap, because picBoard is
                 // brought to the front and covers the notebook panel.
-                g.DrawImage(new Bitmap(picBoard.Image), new Point(0, 0));
-                g.DrawImage(new Bitmap(picNotebook.Image), new Point(pnlNotebook.Left, 0));
+                using (var bmpBoardCopy = new Bitmap(picBoard.Image)) g.DrawImage(bmpBoardCopy, new Point(0, 0));
+                using (var bmpNotebookCopy = new Bitmap(picNotebook.Image)) g.DrawImage(bmpNotebookCopy, new Point(pnlNotebook.Left, 0));
                 // The source rectangle is one pixel smaller than sizWarner in each direction,
                 // which slightly stretches the image into the destination.
                 g.DrawImage(bmpWarner2, new Rectangle(ptPicBoostPos, sizWarner),
@@ -69,7 +69,10 @@ namespace Clue_CS2022
             }
 
             picBoard.BringToFront();
+            // The image replaced is the one drawBoard has just shown, which nothing else holds.
+            var imgOld = picBoard.Image;
             picBoard.Image = bmnAlert;
+            imgOld.Dispose();
             picBoard.Refresh();
             // picBoard is narrowed to end 10 px after the warner, which uncovers the controls to
             // the right of it.
