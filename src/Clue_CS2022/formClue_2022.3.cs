@@ -287,9 +287,9 @@ namespace Clue_CS2022 {
             string strText = "";
             if (File.Exists(strDebugFilename)) strText = File.ReadAllText(strDebugFilename);
             int intIndex = strText.IndexOf(strStatsHeading);
-            // Anything from the statistics block onward is dropped so it can be rebuilt. The -1
-            // also removes the character before the heading.
-            if (intIndex >= 0) strText = strText.Substring(0, intIndex - 1);
+            // Anything from the statistics block onward is dropped so it can be rebuilt. The
+            // heading starts with its own line break, so the entry before it stays whole.
+            if (intIndex >= 0) strText = strText.Substring(0, intIndex);
             strText = strText + "\r\n" + strMessage + "(" + DateTime.Now.ToString() + ")";
 
             // count the number of turns each solved game took
