@@ -676,14 +676,14 @@ namespace Clue_CS2022
                 // suspect were eliminated this loop would never end, so at least one must stay
                 // active.
                 intSuspectTurn = (intSuspectTurn + 1) % 6;
+                // Count a new round when the turn comes round to the first seat again, even when
+                // its suspect is eliminated and skipped.
+                if (intSuspectTurn == 0)
+                    intNumTurns++;
             } while (cSuspects[intSuspectTurn].bolEliminated);
 
             // The suspect whose turn it is must move
             cSuspects[intSuspectTurn].bolMustMove = true;
-
-            // Count a new round when it is the first suspect's turn again.
-            if (intSuspectTurn == 0)
-                intNumTurns++;
 
             RollDieButtonEnabled = true;
             // Suggest is enabled from the incoming suspect's bolCanSuggest, so this must come
