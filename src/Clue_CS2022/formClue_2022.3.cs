@@ -619,6 +619,7 @@ namespace Clue_CS2022 {
                 Rectangle r2 = new Rectangle(leftMargin, 0, rectBmp.Width, bmp.Height);
                 g.DrawImage(bmpLbl, r1, r2, GraphicsUnit.Pixel);
             }
+            bmpLbl.Dispose();
 
             return bmp;
         }

@@ -419,7 +419,7 @@ namespace Clue_CS2022
             using (Graphics g = Graphics.FromImage(bmpB))
             {
                 //get background
-                g.FillRectangle(new SolidBrush(Color.White), new Rectangle(ptResponseBubbleTL.X + 14, ptResponseBubbleTL.Y + 9, 330, 55));
+                g.FillRectangle(Brushes.White, new Rectangle(ptResponseBubbleTL.X + 14, ptResponseBubbleTL.Y + 9, 330, 55));
 
                 Font fo = new Font("blackadder itc", 36F);
                 int intHeight = 40, intSpacing = intHeight - 5;
@@ -450,8 +450,12 @@ namespace Clue_CS2022
                     g.DrawImage(bmpCard, rectDest, rectSource, GraphicsUnit.Pixel);
 
                 }
+                bmpText.Dispose();
             }
+            // The image replaced is a copy drawn for this suggestion, which nothing else holds.
+            Image imgOld = picBoard.Image;
             picBoard.Image = bmpB;
+            imgOld.Dispose();
             picBoard.Refresh();
         }
         void writeSuggestion()
@@ -462,7 +466,7 @@ namespace Clue_CS2022
             using (Graphics g = Graphics.FromImage(bmpB))
             {
                 //get background
-                g.FillRectangle(new SolidBrush(Color.White), new Rectangle(ptSuggestionBubbleTL.X + 54, ptSuggestionBubbleTL.Y + 9, 335, 280));
+                g.FillRectangle(Brushes.White, new Rectangle(ptSuggestionBubbleTL.X + 54, ptSuggestionBubbleTL.Y + 9, 335, 280));
 
                 Font fo = new Font("blackadder itc", 36F);
                 int intHeight = 45, intSpacing = intHeight, intRow = 0, intIndentSuggested = 50;
@@ -471,6 +475,7 @@ namespace Clue_CS2022
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentSuggested, ptSuggestionBubbleTL.Y + intRow, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 Rectangle rectFreeSpace = new Rectangle(ptSuggestionBubbleTL, bmpSuggestionBubble.Size);
                 // MrsWhite is drawn in gray, because her colour from clrSuspects would not show on
@@ -481,30 +486,38 @@ namespace Clue_CS2022
                 rectDest = new Rectangle(rectFreeSpace.Right - bmpText.Width, ptSuggestionBubbleTL.Y + intRow + intSpacing + 10, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage("in the", fo);
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentSuggested, ptSuggestionBubbleTL.Y + intRow + 2 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage(cSuggestion.eRoom.ToString(), fo);
                 rectDest = new Rectangle(rectFreeSpace.Right - bmpText.Width, ptSuggestionBubbleTL.Y + intRow + 3 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage("with the", fo);
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentSuggested, ptSuggestionBubbleTL.Y + intRow + 4 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage(cSuggestion.eWeapon.ToString(), fo);
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentItem, ptSuggestionBubbleTL.Y + intRow + 5 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
             }
             // Unlike writeResponse, this does not call Refresh, so the board repaints only when
-            // the control next invalidates.
+            // the control next invalidates. The image replaced is a copy drawn for this
+            // suggestion, which nothing else holds.
+            Image imgOld = picBoard.Image;
             picBoard.Image = bmpB;
+            imgOld.Dispose();
         }
 
         void setBtnChooseSuspectColorAndText()
