@@ -66,7 +66,9 @@ namespace Clue_CS2022 {
 
             cAnimateDealCards.intAnimationCounter++;
             // The frame is rebuilt from the base bitmap each tick, so earlier card positions do
-            // not smear across the board.
+            // not smear across the board. The last frame is disposed once picBoard shows the new
+            // one.
+            Bitmap bmpLastFrame = bmpDealAnimationBoard;
             bmpDealAnimationBoard = new Bitmap(bmpDealAnimationBoard_Base);
             bool bolAnimationComplete = true;
             using (Graphics g = Graphics.FromImage(bmpDealAnimationBoard)) {
@@ -103,6 +105,7 @@ namespace Clue_CS2022 {
             }
             picBoard.Image = bmpDealAnimationBoard;
             picBoard.Refresh();
+            if (bmpLastFrame != null) bmpLastFrame.Dispose();
 
             // The deal moves on only after the queue is empty and every card has reached its final
             // step. A card sent on this tick has started, so it keeps this false.
@@ -173,8 +176,12 @@ namespace Clue_CS2022 {
                     // copy into canvas
                     g.DrawImage(bmpWeapons_Board[(int)cSuggestion.eWeapon], rectDest, rectSource, GraphicsUnit.Pixel);
                 }
+                // The frame replaced is disposed unless it is the background that the frames are
+                // copied from.
+                Image imgOld = picBoard.Image;
                 picBoard.Image = bmp;
                 picBoard.Refresh();
+                if (imgOld != bmpGameBoard) imgOld.Dispose();
                 setDelayTimer(40);
             } else {
                 if (cAnimationSummonWeapon.bolMoveToCenterOfScreen) {
@@ -256,8 +263,12 @@ namespace Clue_CS2022 {
                     // copy into canvas
                     g.DrawImage(bmpSuspects[(int)cSuggestion.eSuspect], rectDest, rectSource, GraphicsUnit.Pixel);
                 }
+                // The frame replaced is disposed unless it is the background that the frames are
+                // copied from.
+                Image imgOld = picBoard.Image;
                 picBoard.Image = bmp;
                 picBoard.Refresh();
+                if (imgOld != bmpGameBoard) imgOld.Dispose();
                 setDelayTimer(40);
             } else {
                 if (cAnimationSummonSuspect.bolMoveToCenterOfScreen) {
