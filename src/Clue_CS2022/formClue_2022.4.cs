@@ -548,7 +548,10 @@ namespace Clue_CS2022
 
         void eraseDie()
         {
+            // Every die box image is a copy made for the box, so the one replaced is disposed.
+            Image imgOld = picDieBox.Image;
             picDieBox.Image = new Bitmap(bmpBaize);
+            if (imgOld != null) imgOld.Dispose();
         }
 
         /// <summary>
@@ -623,7 +626,9 @@ namespace Clue_CS2022
             {
                 g.DrawImage(cRollDieInfo.bmpCurrent, new Rectangle(cRollDieInfo.ptDie, cRollDieInfo.bmpCurrent.Size));
             }
+            Image imgOld = picDieBox.Image;
             picDieBox.Image = bmpDieBox;
+            imgOld.Dispose();
             picDieBox.Refresh();
 
             if (bolStopped)
