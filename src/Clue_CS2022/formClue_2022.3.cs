@@ -66,7 +66,9 @@ namespace Clue_CS2022 {
 
             cAnimateDealCards.intAnimationCounter++;
             // The frame is rebuilt from the base bitmap each tick, so earlier card positions do
-            // not smear across the board.
+            // not smear across the board. The last frame is disposed once picBoard shows the new
+            // one.
+            Bitmap bmpLastFrame = bmpDealAnimationBoard;
             bmpDealAnimationBoard = new Bitmap(bmpDealAnimationBoard_Base);
             bool bolAnimationComplete = true;
             using (Graphics g = Graphics.FromImage(bmpDealAnimationBoard)) {
@@ -103,6 +105,7 @@ namespace Clue_CS2022 {
             }
             picBoard.Image = bmpDealAnimationBoard;
             picBoard.Refresh();
+            if (bmpLastFrame != null) bmpLastFrame.Dispose();
 
             // The deal moves on only after the queue is empty and every card has reached its final
             // step. A card sent on this tick has started, so it keeps this false.
@@ -173,8 +176,12 @@ namespace Clue_CS2022 {
                     // copy into canvas
                     g.DrawImage(bmpWeapons_Board[(int)cSuggestion.eWeapon], rectDest, rectSource, GraphicsUnit.Pixel);
                 }
+                // The frame replaced is disposed unless it is the background that the frames are
+                // copied from.
+                Image imgOld = picBoard.Image;
                 picBoard.Image = bmp;
                 picBoard.Refresh();
+                if (imgOld != bmpGameBoard) imgOld.Dispose();
                 setDelayTimer(40);
             } else {
                 if (cAnimationSummonWeapon.bolMoveToCenterOfScreen) {
@@ -225,8 +232,9 @@ namespace Clue_CS2022 {
                 cAnimationSummonSuspect.dblDistanceBetweenPoints = Math.Sqrt(Math.Pow(cAnimationSummonSuspect.ptEnd.X - cAnimationSummonSuspect.ptStart.X, 2) + Math.Pow(cAnimationSummonSuspect.ptEnd.Y - cAnimationSummonSuspect.ptStart.Y, 2)) / 2;
                 cAnimationSummonSuspect.ptMidway = new Point((int)(cAnimationSummonSuspect.ptStart.X + cAnimationSummonSuspect.dblDistanceBetweenPoints * Math.Cos(cAnimationSummonSuspect.dblAngleBetweenPoints)), (int)(cAnimationSummonSuspect.ptStart.Y + cAnimationSummonSuspect.dblDistanceBetweenPoints * Math.Sin(cAnimationSummonSuspect.dblAngleBetweenPoints)));
                 drawBoard();
-                // Unlike the weapon init, this does not store picBoard.Image in bmpGameBoard. The
-                // suspect frames use whatever bmpGameBoard already holds.
+                // As in the weapon init, the drawn board with the notebook beside it is the
+                // background that every animation frame is copied from.
+                bmpGameBoard = (Bitmap)picBoard.Image;
                 setDelayTimer(40);
             }
         }
@@ -255,8 +263,12 @@ namespace Clue_CS2022 {
                     // copy into canvas
                     g.DrawImage(bmpSuspects[(int)cSuggestion.eSuspect], rectDest, rectSource, GraphicsUnit.Pixel);
                 }
+                // The frame replaced is disposed unless it is the background that the frames are
+                // copied from.
+                Image imgOld = picBoard.Image;
                 picBoard.Image = bmp;
                 picBoard.Refresh();
+                if (imgOld != bmpGameBoard) imgOld.Dispose();
                 setDelayTimer(40);
             } else {
                 if (cAnimationSummonSuspect.bolMoveToCenterOfScreen) {
@@ -286,9 +298,9 @@ namespace Clue_CS2022 {
             string strText = "";
             if (File.Exists(strDebugFilename)) strText = File.ReadAllText(strDebugFilename);
             int intIndex = strText.IndexOf(strStatsHeading);
-            // Anything from the statistics block onward is dropped so it can be rebuilt. The -1
-            // also removes the character before the heading.
-            if (intIndex >= 0) strText = strText.Substring(0, intIndex - 1);
+            // Anything from the statistics block onward is dropped so it can be rebuilt. The
+            // heading starts with its own line break, so the entry before it stays whole.
+            if (intIndex >= 0) strText = strText.Substring(0, intIndex);
             strText = strText + "\r\n" + strMessage + "(" + DateTime.Now.ToString() + ")";
 
             // count the number of turns each solved game took
@@ -618,6 +630,7 @@ namespace Clue_CS2022 {
                 Rectangle r2 = new Rectangle(leftMargin, 0, rectBmp.Width, bmp.Height);
                 g.DrawImage(bmpLbl, r1, r2, GraphicsUnit.Pixel);
             }
+            bmpLbl.Dispose();
 
             return bmp;
         }

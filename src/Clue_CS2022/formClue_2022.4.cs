@@ -419,7 +419,7 @@ namespace Clue_CS2022
             using (Graphics g = Graphics.FromImage(bmpB))
             {
                 //get background
-                g.FillRectangle(new SolidBrush(Color.White), new Rectangle(ptResponseBubbleTL.X + 14, ptResponseBubbleTL.Y + 9, 330, 55));
+                g.FillRectangle(Brushes.White, new Rectangle(ptResponseBubbleTL.X + 14, ptResponseBubbleTL.Y + 9, 330, 55));
 
                 Font fo = new Font("blackadder itc", 36F);
                 int intHeight = 40, intSpacing = intHeight - 5;
@@ -450,8 +450,12 @@ namespace Clue_CS2022
                     g.DrawImage(bmpCard, rectDest, rectSource, GraphicsUnit.Pixel);
 
                 }
+                bmpText.Dispose();
             }
+            // The image replaced is a copy drawn for this suggestion, which nothing else holds.
+            Image imgOld = picBoard.Image;
             picBoard.Image = bmpB;
+            imgOld.Dispose();
             picBoard.Refresh();
         }
         void writeSuggestion()
@@ -462,7 +466,7 @@ namespace Clue_CS2022
             using (Graphics g = Graphics.FromImage(bmpB))
             {
                 //get background
-                g.FillRectangle(new SolidBrush(Color.White), new Rectangle(ptSuggestionBubbleTL.X + 54, ptSuggestionBubbleTL.Y + 9, 335, 280));
+                g.FillRectangle(Brushes.White, new Rectangle(ptSuggestionBubbleTL.X + 54, ptSuggestionBubbleTL.Y + 9, 335, 280));
 
                 Font fo = new Font("blackadder itc", 36F);
                 int intHeight = 45, intSpacing = intHeight, intRow = 0, intIndentSuggested = 50;
@@ -471,6 +475,7 @@ namespace Clue_CS2022
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentSuggested, ptSuggestionBubbleTL.Y + intRow, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 Rectangle rectFreeSpace = new Rectangle(ptSuggestionBubbleTL, bmpSuggestionBubble.Size);
                 // MrsWhite is drawn in gray, because her colour from clrSuspects would not show on
@@ -481,30 +486,38 @@ namespace Clue_CS2022
                 rectDest = new Rectangle(rectFreeSpace.Right - bmpText.Width, ptSuggestionBubbleTL.Y + intRow + intSpacing + 10, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage("in the", fo);
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentSuggested, ptSuggestionBubbleTL.Y + intRow + 2 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage(cSuggestion.eRoom.ToString(), fo);
                 rectDest = new Rectangle(rectFreeSpace.Right - bmpText.Width, ptSuggestionBubbleTL.Y + intRow + 3 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage("with the", fo);
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentSuggested, ptSuggestionBubbleTL.Y + intRow + 4 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
 
                 bmpText = getTextImage(cSuggestion.eWeapon.ToString(), fo);
                 rectDest = new Rectangle(ptSuggestionBubbleTL.X + intIndentItem, ptSuggestionBubbleTL.Y + intRow + 5 * intSpacing, bmpText.Width, bmpText.Height);
                 rectSource = new Rectangle(0, 0, bmpText.Width, bmpText.Height);
                 g.DrawImage(bmpText, rectDest, rectSource, GraphicsUnit.Pixel);
+                bmpText.Dispose();
             }
             // Unlike writeResponse, this does not call Refresh, so the board repaints only when
-            // the control next invalidates.
+            // the control next invalidates. The image replaced is a copy drawn for this
+            // suggestion, which nothing else holds.
+            Image imgOld = picBoard.Image;
             picBoard.Image = bmpB;
+            imgOld.Dispose();
         }
 
         void setBtnChooseSuspectColorAndText()
@@ -535,7 +548,10 @@ namespace Clue_CS2022
 
         void eraseDie()
         {
+            // Every die box image is a copy made for the box, so the one replaced is disposed.
+            Image imgOld = picDieBox.Image;
             picDieBox.Image = new Bitmap(bmpBaize);
+            if (imgOld != null) imgOld.Dispose();
         }
 
         /// <summary>
@@ -610,7 +626,9 @@ namespace Clue_CS2022
             {
                 g.DrawImage(cRollDieInfo.bmpCurrent, new Rectangle(cRollDieInfo.ptDie, cRollDieInfo.bmpCurrent.Size));
             }
+            Image imgOld = picDieBox.Image;
             picDieBox.Image = bmpDieBox;
+            imgOld.Dispose();
             picDieBox.Refresh();
 
             if (bolStopped)
@@ -676,14 +694,14 @@ namespace Clue_CS2022
                 // suspect were eliminated this loop would never end, so at least one must stay
                 // active.
                 intSuspectTurn = (intSuspectTurn + 1) % 6;
+                // Count a new round when the turn comes round to the first seat again, even when
+                // its suspect is eliminated and skipped.
+                if (intSuspectTurn == 0)
+                    intNumTurns++;
             } while (cSuspects[intSuspectTurn].bolEliminated);
 
             // The suspect whose turn it is must move
             cSuspects[intSuspectTurn].bolMustMove = true;
-
-            // Count a new round when it is the first suspect's turn again.
-            if (intSuspectTurn == 0)
-                intNumTurns++;
 
             RollDieButtonEnabled = true;
             // Suggest is enabled from the incoming suspect's bolCanSuggest, so this must come
@@ -708,7 +726,7 @@ namespace Clue_CS2022
                 g.DrawImage(bmpGameBoard, new Point(0, 0));
                 // The notebook is drawn just to the right of the board, 5 px past bmpBoard's
                 // width, so picBoard must be wide enough to hold both.
-                g.DrawImage(new Bitmap(picNotebook.Image), new Point(bmpBoard.Width + 5, 0));
+                using (Bitmap bmpNotebookCopy = new Bitmap(picNotebook.Image)) g.DrawImage(bmpNotebookCopy, new Point(bmpBoard.Width + 5, 0));
 
             }
             picBoard.Image = bmpB;
