@@ -242,8 +242,8 @@ namespace Clue_CS2022
             // Example: a 1920x1040 area gives 1344x728 at left 288, top 156.
             frmInstructions.Width = (int)(Screen.PrimaryScreen.WorkingArea.Width * .7);
             frmInstructions.Height = (int)(Screen.PrimaryScreen.WorkingArea.Height * .7);
-            frmInstructions.Left = (Screen.PrimaryScreen.WorkingArea.Width - frmInstructions.Width) / 2;
-            frmInstructions.Top = (Screen.PrimaryScreen.WorkingArea.Height - frmInstructions.Height) / 2;
+            frmInstructions.Left = Screen.PrimaryScreen.WorkingArea.Left + (Screen.PrimaryScreen.WorkingArea.Width - frmInstructions.Width) / 2;
+            frmInstructions.Top = Screen.PrimaryScreen.WorkingArea.Top + (Screen.PrimaryScreen.WorkingArea.Height - frmInstructions.Height) / 2;
         }
         void SetSpeed(object sender, EventArgs e)
         {
