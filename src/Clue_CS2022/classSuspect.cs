@@ -438,7 +438,9 @@ namespace Clue_CS2022
                     for (enuDir eDir = enuDir.north; eDir <= enuDir.west; eDir++)
                     {
                         Point ptNeighbor = MainForm.movePoint(ptTile, eDir);
-                        if (cFloor[ptNeighbor.X, ptNeighbor.Y].eType == enuFloor.door)
+                        // A tile on the board's edge has no neighbour beyond it.
+                        if (!(ptNeighbor.X >= MainForm.sz.Width || ptNeighbor.X < 0 || ptNeighbor.Y >= MainForm.sz.Height || ptNeighbor.Y < 0)
+                            && cFloor[ptNeighbor.X, ptNeighbor.Y].eType == enuFloor.door)
                         {
                             this.eRoom = cFloor[ptNeighbor.X, ptNeighbor.Y].eRoom;
                             return;

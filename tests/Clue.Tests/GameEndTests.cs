@@ -103,6 +103,9 @@ namespace Clue.Tests
             {
                 Accuse(false);
                 var cSuspects = Game.Form.cSuspects;
+                // the accuser stands on a tile of the board's top edge
+                cSuspects[0].eRoom = enuRooms.tiles;
+                cSuspects[0].ptTile = new Point(Enumerable.Range(0, Game.Form.sz.Width).First(x => classSuspect.cFloor[x, 0].eType == enuFloor.tile), 0);
                 Assert.True(Game.PumpUntil(() => cSuspects[0].bolEliminated, 60000), "the accuser was not eliminated");
                 Assert.True(Game.PumpUntil(() => Game.Form.intSuspectTurn == 1 && Game.Mode == enuMode.rollDie_animate, 10000), "the next suspect did not play");
             });
