@@ -877,191 +877,202 @@ namespace SpriteEditor_2017
             // only one draw runs at a time; every return path below has to release it again.
             semDrawAnimation_Frame.WaitOne();
             bolDrawAnimationFrame = true;
-            List<classSprite_Limb> lstLimbs_Drawn = new List<classSprite_Limb>();
-            List<Bitmap> lstRetVal = new List<Bitmap>();
-            #region Prepass Ingest Final Overrides
-            // Throws if the sprite has no animations, because index 0 is read without a check.
-            if (cSpriteData.cAnimationData.cAnimation == null) cSpriteData.cAnimationData.cAnimation = cSpriteData.cAnimationData.cSprite.lstAnimations[0]; //take first one in list if none is given
-            classAnimation cAnimation = cSpriteData.cAnimationData.cAnimation;
-            if (cAnimation == null)
+            try
             {
-                lstRetVal.Add(new Bitmap(20, 20));
+                List<classSprite_Limb> lstLimbs_Drawn = new List<classSprite_Limb>();
+                List<Bitmap> lstRetVal = new List<Bitmap>();
+                #region Prepass Ingest Final Overrides
+                // Throws if the sprite has no animations, because index 0 is read without a check.
+                if (cSpriteData.cAnimationData.cAnimation == null) cSpriteData.cAnimationData.cAnimation = cSpriteData.cAnimationData.cSprite.lstAnimations[0]; //take first one in list if none is given
+                classAnimation cAnimation = cSpriteData.cAnimationData.cAnimation;
+                if (cAnimation == null)
+                {
+                    lstRetVal.Add(new Bitmap(20, 20));
+                    semDrawAnimation_Frame.Release();
+                    bolDrawAnimationFrame = false;
+                    return lstRetVal;
+                }
+                // An out-of-range frame index wraps back to frame 0 instead of failing, and the
+                // caller's sprite data keeps the reset index.
+                if (cSpriteData.cAnimationData.intFrameIndex >= cAnimation.lstFrames.Count) cSpriteData.cAnimationData.intFrameIndex = 0; //reset to frame zero if its out of range
+                classAnimation_Frame cFrame = cSpriteData.cAnimationData.cAnimation.lstFrames[cSpriteData.cAnimationData.intFrameIndex];
+                // Limb_DrawRelativeTo is an index into the costume's lstLimbs, not a limb name, so it
+                // is re-resolved whenever the costume passed in does not own that limb.
+                classSprite_Limb cParentLimb = (cFrame.Limb_DrawRelativeTo >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[cFrame.Limb_DrawRelativeTo] : null);
+                if (!cSpriteData.cCostumeInfo.lstLimbs.Contains(cParentLimb))
+                {
+                    //parent limb is not found in the cSpriteData costume - dereference it by name
+                    if (cFrame.Limb_DrawRelativeTo >= 0)
+                    {
+                        if (lstCostumeInfo.Count > 1) cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf((classSprite_Limb)cSpriteData.cCostumeInfo.cBT_Limbs.Search(cParentLimb.Name));
+                        else cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf(cSpriteData.cCostumeInfo.cLimb_Master);
+
+                    }
+                    else
+                    {
+                        cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf(cSpriteData.cCostumeInfo.cLimb_Master);
+                    }
+                }
+                // A non-positive size factor is forced to 1, because the DrawSizeFactor setter would
+                // otherwise ignore it silently and keep the previous scale.
+                if (cSpriteData.cAnimationData.dblDrawSizeFactor <= 0) cSpriteData.cAnimationData.dblDrawSizeFactor = 1;
+                DrawSizeFactor = cSpriteData.cAnimationData.dblDrawSizeFactor;
+                cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle = cSpriteData.cAnimationData.dblDrawAngle;
+                if (cAnimation == null || cFrame == null)
+                {
+                    semDrawAnimation_Frame.Release();
+                    bolDrawAnimationFrame = false;
+                    return null;
+                }
+                //---Full Draw
+                Size szSprite;
+                szSprite = new Size();
+                setFrameAnimationVariables(ref cSpriteData);
+                // The cache hits only when the draw angle, the size factor and the limb draw index
+                // string all match the values stored on the last render of this frame; any change to
+                // one of them forces a full render.
+                if (UseRamCache && cFrame.cCache.DrawAngle == cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle && cFrame.cCache.DrawSizeFactor == this.DrawSizeFactor && string.Compare(cFrame.cCache.strLimbDrawIndex, cFrame.strLimbDrawIndex_CacheTest) == 0)
+                {
+                    //---Cache - Do Not Bother with Rendering the cFrame
+                    cSpriteData.cCostumeInfo.moveData();
+                    cSpriteData.cCostumeInfo.cDrawData_current.bmp = null; //disposes the bitmap of the draw data replaced next
+                    cSpriteData.cCostumeInfo.cDrawData_current = cFrame.cCache.cDrawData.Copy();
+                    // The cached bitmap is returned by reference, so a caller that disposes or draws
+                    // on it damages the cache.
+                    lstRetVal.Add(cFrame.cCache.bmp); //reference no copy constant
+                }
+                else
+                {
+                    //---Negative Cache - Render the cFrame!  
+                    cFrame.resetTLBR(); //size and positions are not known
+                    this.setDrawPoints_PrePass(ref cSpriteData);
+                    this.setDrawPoints(ref cFrame, cSpriteData.cAnimationData.dblDrawAngle);
+                    // The standard-size layout is marked ready so that later pre-passes at the same
+                    // draw angle can skip recomputing it.
+                    cFrame.StandardSizeInitialized = true;
+                    // Width and height come from the bounding box found in setDrawPoints. For example,
+                    // a ptTL of (-20,-30) and a ptBR of (40,10) give a 60x40 bitmap.
+                    szSprite = new Size(cFrame.ptBR.X - cFrame.ptTL.X, cFrame.ptBR.Y - cFrame.ptTL.Y);
+                    if (szSprite.Width > 0 && szSprite.Height > 0)
+                    {
+                        for (int intIndexSources = 0; intIndexSources < lstLimbSources.Count; intIndexSources++)
+                        {
+                            classSprite_Limb cLimbSource = lstLimbSources[intIndexSources];
+
+                            // Each source bitmap holds only this source limb and its slaves. Limbs
+                            // already drawn for an earlier source are skipped, so a limb shared by two
+                            // sources appears only in the first.
+                            List<classSprite_Limb> lstSourcesSlaves = cLimbSource.Slaves_Get();
+                            //---Full Render of Sprite - Buffer
+                            Bitmap bmpLocal = new Bitmap(szSprite.Width, szSprite.Height);
+                            Graphics gr = Graphics.FromImage(bmpLocal);
+                            for (int intLimbCounter = 0; intLimbCounter < cFrame.lstDrawSequence.Count; intLimbCounter++)
+                            {
+                                classSprite_Limb cLimb = (cFrame.lstDrawSequence[intLimbCounter] >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[cFrame.lstDrawSequence[intLimbCounter]] : null);
+                                if (cLimb == null)
+                                {
+                                    // A -1 entry ends the draw sequence, so every limb listed after it
+                                    // is never drawn.
+                                    break; //index -1 means do not draw - the draw sequence ends here
+                                }
+                                else if (cLimb.Hinge == null)
+                                {
+                                    continue; //a limb without a hinge (the master) is not drawn, the limbs listed after it are
+                                }
+                                else if (lstSourcesSlaves.Contains(cLimb) && !lstLimbs_Drawn.Contains(cLimb))
+                                {
+                                    // Limb centres are in sprite space, where ptTL can be negative.
+                                    // Subtracting ptTL and half the scaled image size gives the
+                                    // top-left corner in the bitmap. For example, a centre at (5,5), a
+                                    // ptTL of (-20,-30) and a 10x10 image at factor 1 place the corner
+                                    // at (20,30).
+                                    Point pt = new Point((int)(-cFrame.ptTL.X + cLimb.ptDrawCenter.X - cLimb.bmpDraw.Width * this.DrawSizeFactor / 2), (int)(-cFrame.ptTL.Y + cLimb.ptDrawCenter.Y - cLimb.bmpDraw.Height * this.DrawSizeFactor / 2));
+                                    Rectangle src = new Rectangle(ptZero, cLimb.bmpDraw.Size);
+                                    Rectangle dest = new Rectangle(pt, new Size((int)(cLimb.bmpDraw.Width * this.DrawSizeFactor), (int)(cLimb.bmpDraw.Height * this.DrawSizeFactor)));
+                                    // Opacity is applied before the colour filter when both are set,
+                                    // and the extra bitmaps are built only when they differ from the
+                                    // plain image.
+                                    if (cLimb.Opacity != 255 && cLimb.ColorFilter.Valid)
+                                    {
+                                        //only calculate if its needed
+                                        using (Bitmap bmpOpacityOnly = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
+                                        using (Bitmap bmpOpacity = Math3.classGraphics.ColorFilter(bmpOpacityOnly, cLimb.ColorFilter.clr))
+                                            gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
+                                    }
+                                    else if (cLimb.Opacity != 255)
+                                    {
+                                        //only calculate if its needed
+                                        using (Bitmap bmpOpacity = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
+                                            gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
+                                    }
+                                    else if (cLimb.ColorFilter.Valid)
+                                    {
+                                        using (Bitmap bmpFiltered = Math3.classGraphics.ColorFilter(cLimb.bmpDraw, cLimb.ColorFilter.clr))
+                                            gr.DrawImage(bmpFiltered, dest, src, GraphicsUnit.Pixel);
+                                    }
+                                    else gr.DrawImage(cLimb.bmpDraw, dest, src, GraphicsUnit.Pixel);
+                                }
+                            }
+                            gr.Dispose();
+                            lstRetVal.Add(bmpLocal); //pass outside to master owner
+                            //register this limb and all its slaves as drawn
+                            lstLimbs_Drawn.AddRange(lstSourcesSlaves);
+                        }
+                    }
+                    else
+                    {
+                        //height or breadth is 0.  always return a bitmap of some sort
+                        lstRetVal.Add(new Bitmap(cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw, cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw.Size));
+                        cFrame.ptTL = new Point(0, 0);
+                        cFrame.ptBR = new Point(lstRetVal[0].Width, lstRetVal[0].Height);
+                        classSprite_Limb cMaster = cSpriteData.cCostumeInfo.cLimb_Master;
+                    }
+                    #region Check Mirror
+                    // The vertical mirror runs before the horizontal one, and both must run before
+                    // setSpriteDataInfo, because limb positions are measured from the frame's top left
+                    // after flipping.
+                    if (cFrame.Limb_DrawRelativeTo < 0) cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf(cSpriteData.cCostumeInfo.cLimb_Master);
+                    if (cFrame.Vertical_Mirror) Mirror_Vertical(ref cSpriteData, ref lstRetVal);
+                    if (cFrame.Horizontal_Mirror) Mirror_Horizontal(ref cSpriteData, ref lstRetVal);
+                    #endregion
+                    #region Set Data
+                    Bitmap bmp = lstRetVal[0];
+                    setSpriteDataInfo(ref cSpriteData, ref bmp);
+                    #endregion
+                }
+                #endregion
+                #region PT
+                // This runs on both the cached and the rendered paths, so the sprite position moves by
+                // the transition between anchor limbs either way.
+                setSpriteData_PT(ref cSpriteData);
+                #endregion
+                #region Cache
+                cFrame.cCache.strLimbDrawIndex = cFrame.strLimbDrawIndex_CacheTest;
+                cFrame.cCache.DrawAngle = cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle;
+                cFrame.cCache.DrawSizeFactor = this.DrawSizeFactor;
+                cFrame.cCache.cDrawData.bmp = null; //disposes the cache's own copy before it is replaced
+                cFrame.cCache.cDrawData = cSpriteData.cCostumeInfo.cDrawData_current.Copy();
+                // The cache keeps its own copy, so later changes to the returned bitmap do not leak
+                // into the cache. After a cache hit the returned bitmap is the cached one and stays;
+                // after a render the cache's earlier copy is disposed and replaced.
+                if (lstRetVal[0] != cFrame.cCache.bmp)
+                {
+                    if (cFrame.cCache.bmp != null) cFrame.cCache.bmp.Dispose();
+                    cFrame.cCache.bmp = new Bitmap(lstRetVal[0]);
+                }
+                #endregion
                 semDrawAnimation_Frame.Release();
                 bolDrawAnimationFrame = false;
                 return lstRetVal;
             }
-            // An out-of-range frame index wraps back to frame 0 instead of failing, and the
-            // caller's sprite data keeps the reset index.
-            if (cSpriteData.cAnimationData.intFrameIndex >= cAnimation.lstFrames.Count) cSpriteData.cAnimationData.intFrameIndex = 0; //reset to frame zero if its out of range
-            classAnimation_Frame cFrame = cSpriteData.cAnimationData.cAnimation.lstFrames[cSpriteData.cAnimationData.intFrameIndex];
-            // Limb_DrawRelativeTo is an index into the costume's lstLimbs, not a limb name, so it
-            // is re-resolved whenever the costume passed in does not own that limb.
-            classSprite_Limb cParentLimb = (cFrame.Limb_DrawRelativeTo >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[cFrame.Limb_DrawRelativeTo] : null);
-            if (!cSpriteData.cCostumeInfo.lstLimbs.Contains(cParentLimb))
+            catch
             {
-                //parent limb is not found in the cSpriteData costume - dereference it by name
-                if (cFrame.Limb_DrawRelativeTo >= 0)
-                {
-                    if (lstCostumeInfo.Count > 1) cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf((classSprite_Limb)cSpriteData.cCostumeInfo.cBT_Limbs.Search(cParentLimb.Name));
-                    else cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf(cSpriteData.cCostumeInfo.cLimb_Master);
-
-                }
-                else
-                {
-                    cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf(cSpriteData.cCostumeInfo.cLimb_Master);
-                }
-            }
-            // A non-positive size factor is forced to 1, because the DrawSizeFactor setter would
-            // otherwise ignore it silently and keep the previous scale.
-            if (cSpriteData.cAnimationData.dblDrawSizeFactor <= 0) cSpriteData.cAnimationData.dblDrawSizeFactor = 1;
-            DrawSizeFactor = cSpriteData.cAnimationData.dblDrawSizeFactor;
-            cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle = cSpriteData.cAnimationData.dblDrawAngle;
-            if (cAnimation == null || cFrame == null)
-            {
+                // A draw that throws, such as on a sprite with no animations, still frees the sprite
+                // for the next draw.
                 semDrawAnimation_Frame.Release();
                 bolDrawAnimationFrame = false;
-                return null;
+                throw;
             }
-            //---Full Draw
-            Size szSprite;
-            szSprite = new Size();
-            setFrameAnimationVariables(ref cSpriteData);
-            // The cache hits only when the draw angle, the size factor and the limb draw index
-            // string all match the values stored on the last render of this frame; any change to
-            // one of them forces a full render.
-            if (UseRamCache && cFrame.cCache.DrawAngle == cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle && cFrame.cCache.DrawSizeFactor == this.DrawSizeFactor && string.Compare(cFrame.cCache.strLimbDrawIndex, cFrame.strLimbDrawIndex_CacheTest) == 0)
-            {
-                //---Cache - Do Not Bother with Rendering the cFrame
-                cSpriteData.cCostumeInfo.moveData();
-                cSpriteData.cCostumeInfo.cDrawData_current.bmp = null; //disposes the bitmap of the draw data replaced next
-                cSpriteData.cCostumeInfo.cDrawData_current = cFrame.cCache.cDrawData.Copy();
-                // The cached bitmap is returned by reference, so a caller that disposes or draws
-                // on it damages the cache.
-                lstRetVal.Add(cFrame.cCache.bmp); //reference no copy constant
-            }
-            else
-            {
-                //---Negative Cache - Render the cFrame!  
-                cFrame.resetTLBR(); //size and positions are not known
-                this.setDrawPoints_PrePass(ref cSpriteData);
-                this.setDrawPoints(ref cFrame, cSpriteData.cAnimationData.dblDrawAngle);
-                // The standard-size layout is marked ready so that later pre-passes at the same
-                // draw angle can skip recomputing it.
-                cFrame.StandardSizeInitialized = true;
-                // Width and height come from the bounding box found in setDrawPoints. For example,
-                // a ptTL of (-20,-30) and a ptBR of (40,10) give a 60x40 bitmap.
-                szSprite = new Size(cFrame.ptBR.X - cFrame.ptTL.X, cFrame.ptBR.Y - cFrame.ptTL.Y);
-                if (szSprite.Width > 0 && szSprite.Height > 0)
-                {
-                    for (int intIndexSources = 0; intIndexSources < lstLimbSources.Count; intIndexSources++)
-                    {
-                        classSprite_Limb cLimbSource = lstLimbSources[intIndexSources];
-
-                        // Each source bitmap holds only this source limb and its slaves. Limbs
-                        // already drawn for an earlier source are skipped, so a limb shared by two
-                        // sources appears only in the first.
-                        List<classSprite_Limb> lstSourcesSlaves = cLimbSource.Slaves_Get();
-                        //---Full Render of Sprite - Buffer
-                        Bitmap bmpLocal = new Bitmap(szSprite.Width, szSprite.Height);
-                        Graphics gr = Graphics.FromImage(bmpLocal);
-                        for (int intLimbCounter = 0; intLimbCounter < cFrame.lstDrawSequence.Count; intLimbCounter++)
-                        {
-                            classSprite_Limb cLimb = (cFrame.lstDrawSequence[intLimbCounter] >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[cFrame.lstDrawSequence[intLimbCounter]] : null);
-                            if (cLimb == null)
-                            {
-                                // A -1 entry ends the draw sequence, so every limb listed after it
-                                // is never drawn.
-                                break; //index -1 means do not draw - the draw sequence ends here
-                            }
-                            else if (cLimb.Hinge == null)
-                            {
-                                continue; //a limb without a hinge (the master) is not drawn, the limbs listed after it are
-                            }
-                            else if (lstSourcesSlaves.Contains(cLimb) && !lstLimbs_Drawn.Contains(cLimb))
-                            {
-                                // Limb centres are in sprite space, where ptTL can be negative.
-                                // Subtracting ptTL and half the scaled image size gives the
-                                // top-left corner in the bitmap. For example, a centre at (5,5), a
-                                // ptTL of (-20,-30) and a 10x10 image at factor 1 place the corner
-                                // at (20,30).
-                                Point pt = new Point((int)(-cFrame.ptTL.X + cLimb.ptDrawCenter.X - cLimb.bmpDraw.Width * this.DrawSizeFactor / 2), (int)(-cFrame.ptTL.Y + cLimb.ptDrawCenter.Y - cLimb.bmpDraw.Height * this.DrawSizeFactor / 2));
-                                Rectangle src = new Rectangle(ptZero, cLimb.bmpDraw.Size);
-                                Rectangle dest = new Rectangle(pt, new Size((int)(cLimb.bmpDraw.Width * this.DrawSizeFactor), (int)(cLimb.bmpDraw.Height * this.DrawSizeFactor)));
-                                // Opacity is applied before the colour filter when both are set,
-                                // and the extra bitmaps are built only when they differ from the
-                                // plain image.
-                                if (cLimb.Opacity != 255 && cLimb.ColorFilter.Valid)
-                                {
-                                    //only calculate if its needed
-                                    using (Bitmap bmpOpacityOnly = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
-                                    using (Bitmap bmpOpacity = Math3.classGraphics.ColorFilter(bmpOpacityOnly, cLimb.ColorFilter.clr))
-                                        gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
-                                }
-                                else if (cLimb.Opacity != 255)
-                                {
-                                    //only calculate if its needed
-                                    using (Bitmap bmpOpacity = Math3.classGraphics.DrawOpacity(cLimb.bmpDraw, cLimb.Opacity / 255.0f))
-                                        gr.DrawImage(bmpOpacity, dest, src, GraphicsUnit.Pixel);
-                                }
-                                else if (cLimb.ColorFilter.Valid)
-                                {
-                                    using (Bitmap bmpFiltered = Math3.classGraphics.ColorFilter(cLimb.bmpDraw, cLimb.ColorFilter.clr))
-                                        gr.DrawImage(bmpFiltered, dest, src, GraphicsUnit.Pixel);
-                                }
-                                else gr.DrawImage(cLimb.bmpDraw, dest, src, GraphicsUnit.Pixel);
-                            }
-                        }
-                        gr.Dispose();
-                        lstRetVal.Add(bmpLocal); //pass outside to master owner
-                        //register this limb and all its slaves as drawn
-                        lstLimbs_Drawn.AddRange(lstSourcesSlaves);
-                    }
-                }
-                else
-                {
-                    //height or breadth is 0.  always return a bitmap of some sort
-                    lstRetVal.Add(new Bitmap(cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw, cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw.Size));
-                    cFrame.ptTL = new Point(0, 0);
-                    cFrame.ptBR = new Point(lstRetVal[0].Width, lstRetVal[0].Height);
-                    classSprite_Limb cMaster = cSpriteData.cCostumeInfo.cLimb_Master;
-                }
-                #region Check Mirror
-                // The vertical mirror runs before the horizontal one, and both must run before
-                // setSpriteDataInfo, because limb positions are measured from the frame's top left
-                // after flipping.
-                if (cFrame.Limb_DrawRelativeTo < 0) cFrame.Limb_DrawRelativeTo = cSpriteData.cCostumeInfo.lstLimbs.IndexOf(cSpriteData.cCostumeInfo.cLimb_Master);
-                if (cFrame.Vertical_Mirror) Mirror_Vertical(ref cSpriteData, ref lstRetVal);
-                if (cFrame.Horizontal_Mirror) Mirror_Horizontal(ref cSpriteData, ref lstRetVal);
-                #endregion
-                #region Set Data
-                Bitmap bmp = lstRetVal[0];
-                setSpriteDataInfo(ref cSpriteData, ref bmp);
-                #endregion
-            }
-            #endregion
-            #region PT
-            // This runs on both the cached and the rendered paths, so the sprite position moves by
-            // the transition between anchor limbs either way.
-            setSpriteData_PT(ref cSpriteData);
-            #endregion
-            #region Cache
-            cFrame.cCache.strLimbDrawIndex = cFrame.strLimbDrawIndex_CacheTest;
-            cFrame.cCache.DrawAngle = cSpriteData.cCostumeInfo.cLimb_Master.DrawAngle;
-            cFrame.cCache.DrawSizeFactor = this.DrawSizeFactor;
-            cFrame.cCache.cDrawData.bmp = null; //disposes the cache's own copy before it is replaced
-            cFrame.cCache.cDrawData = cSpriteData.cCostumeInfo.cDrawData_current.Copy();
-            // The cache keeps its own copy, so later changes to the returned bitmap do not leak
-            // into the cache. After a cache hit the returned bitmap is the cached one and stays;
-            // after a render the cache's earlier copy is disposed and replaced.
-            if (lstRetVal[0] != cFrame.cCache.bmp)
-            {
-                if (cFrame.cCache.bmp != null) cFrame.cCache.bmp.Dispose();
-                cFrame.cCache.bmp = new Bitmap(lstRetVal[0]);
-            }
-            #endregion
-            semDrawAnimation_Frame.Release();
-            bolDrawAnimationFrame = false;
-            return lstRetVal;
         }
         /// <summary>
         /// mirrors the images and limb positions horizontally
