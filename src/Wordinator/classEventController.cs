@@ -215,7 +215,7 @@ namespace Wordinator
 
 			timer_Init();   // instantiates timer and informs it to call TimerTick every 25 ms
 
-			tmrTimer_RestartTimer.Interval = (int)(1000 * 10); // 10000
+			tmrTimer_RestartTimer.Interval = 1000 * 10; // 10000
 			tmrTimer_RestartTimer.Tick += new System.EventHandler (TmrTimer_RestartTimer_Tick);
 			tmrTimer_RestartTimer.Enabled = true;
 		}
