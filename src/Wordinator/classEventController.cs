@@ -315,9 +315,6 @@ namespace Wordinator
 		{
 			intLoopCounter =  (intLoopCounter + 1) % 10;
 
-			DateTime dt1 = DateTime.Now;
-			DateTime dt2 = DateTime.Now;
-
 			dt_LastTick = DateTime.Now;
 
 			Timer tmrSender = (Timer)sender;
