@@ -398,8 +398,7 @@ namespace Wordinator
 
 			lstTickets.RemoveAll (item => item == null);
 			// OrderBy is stable: tickets due at the same tick keep insertion order.
-			IEnumerable<classEventTicket> lstTickets_New = lstTickets.OrderBy (ticket => ticket.Ticks);
-			lstTickets = lstTickets_New.ToList ();
+			lstTickets = lstTickets.OrderBy (ticket => ticket.Ticks).ToList ();
 
 			TicketsNeedReordering = false;
 		}
