@@ -307,36 +307,28 @@ namespace Wordinator
 			int Minute = dt.Minute;
 			int Second = dt.Second;
 
-			string strStamp = Year.ToString ("0000") + Month.ToString ("00") + Day.ToString ("00") + "-" + Hour.ToString ("00") + Minute.ToString ("00") + Second.ToString ("00");
-
-			return strStamp;
+			return Year.ToString ("0000") + Month.ToString ("00") + Day.ToString ("00") + "-" + Hour.ToString ("00") + Minute.ToString ("00") + Second.ToString ("00");
 		}
 
 		static private string FilenameStamped()
 		{
 			DateTime dt = DateTime.Now;
 
-			string FilenameStamped = FilenameBase + dt.Year.ToString ("0000") + dt.Month.ToString ("00") + dt.Day.ToString ("00") + "_" + dt.Hour.ToString ("00") + dt.Minute.ToString ("00") + ".rtf";
-
-			return FilenameStamped;
+			return FilenameBase + dt.Year.ToString ("0000") + dt.Month.ToString ("00") + dt.Day.ToString ("00") + "_" + dt.Hour.ToString ("00") + dt.Minute.ToString ("00") + ".rtf";
 		}
 
 		static private string FilenameCurrentUpdates
 		{
 			get
 			{
-				string FilenameCurrentUpdates = FilenameBase + "CurrentUpdates.rtf";
-
-				return FilenameCurrentUpdates;
+				return FilenameBase + "CurrentUpdates.rtf";
 			}
 		}
 
 		private static string FilenameBase
 		{
 			get { 
-				string FilenameBase = Directory + "\\CodeUpdatesJournal_";
-
-				return FilenameBase;
+				return Directory + "\\CodeUpdatesJournal_";
 			}
 		}
 
