@@ -276,17 +276,17 @@ namespace Wordinator
 				// writes a fresh template.
 				if (File.Exists(FilenameCurrentUpdates))
 				{
-					string FilenameStamped1 = FilenameStamped ();
+					string strFilenameStamped = FilenameStamped ();
 
 					// Stamped names end at the minute, so a second store within the same minute
 					// stops here and nothing is copied.
-					if (File.Exists (FilenameStamped1))
+					if (File.Exists (strFilenameStamped))
 					{
 						MessageBox.Show ("the file already exists - call your local coder");
 						return;
 					}
 
-					File.Copy (FilenameCurrentUpdates, FilenameStamped1);
+					File.Copy (FilenameCurrentUpdates, strFilenameStamped);
 
 					if (File.Exists (FilenameCurrentUpdates))
 						File.Delete (FilenameCurrentUpdates);
