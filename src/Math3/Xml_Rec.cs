@@ -53,9 +53,7 @@ namespace Math3
 			int Y = Convert.ToInt32 (xNode_Y.InnerText);
 			int W = Convert.ToInt32 (xNode_Width.InnerText);
 			int H = Convert.ToInt32 (xNode_Height.InnerText);
-			Rectangle rec = new Rectangle (X, Y, W, H);
-
-			return rec;
+			return new Rectangle (X, Y, W, H);
 		}
 	}
 }
