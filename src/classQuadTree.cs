@@ -111,9 +111,7 @@ public class classQuadTree
         SemSet();
         if (cQuad != null) { this.cQuad.TraverseQuadTree(ref lstRetVal); }
         semRelease();
-        var data = lstRetVal.OrderBy(num => num, new SpecialComparer());
-        lstRetVal = data.ToList<classQuadTree.classQuadTreeData>();
-        return lstRetVal;
+        return lstRetVal.OrderBy(num => num, new SpecialComparer()).ToList<classQuadTree.classQuadTreeData>();
     }
 
     public class SpecialComparer : IComparer<classQuadTree.classQuadTreeData>
