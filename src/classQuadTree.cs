@@ -111,7 +111,7 @@ public class classQuadTree
         SemSet();
         if (cQuad != null) { this.cQuad.TraverseQuadTree(ref lstRetVal); }
         semRelease();
-        return lstRetVal.OrderBy(num => num, new SpecialComparer()).ToList<classQuadTree.classQuadTreeData>();
+        return lstRetVal.OrderBy(cData => cData, new SpecialComparer()).ToList<classQuadTree.classQuadTreeData>();
     }
 
     public class SpecialComparer : IComparer<classQuadTree.classQuadTreeData>
