@@ -263,10 +263,10 @@ public class classQuadTree
                         if (PointFInRectangleF(lstQDatasToProcess[intK].ptf, this.cCorners[intI].rec))
                         {
                             classQuadTreeData cData = lstQDatasToProcess[intK];
-                            bool bolTest = this.cCorners[intI].Data_Set(ref cData);
+                            bool bolStored = this.cCorners[intI].Data_Set(ref cData);
                             // Only the new item, first in the list, decides the result; the old
                             // items' reinserts do not report it as stored.
-                            if (intK == 0) bolRetVal = bolTest;
+                            if (intK == 0) bolRetVal = bolStored;
                             break;
                         }
                     }
