@@ -228,9 +228,7 @@ public class classQuadTree
                 // nothing itself and only its quarters hold data.
                 while (this.lstData.Count > 0)
                 {
-                    classQuadTreeData cQds = this.lstData[0];
-
-                    lstQDatasToProcess.Add(cQds);
+                    lstQDatasToProcess.Add(this.lstData[0]);
                     this.lstData.Remove(this.lstData[0]);
                 }
 
