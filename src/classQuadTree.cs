@@ -111,9 +111,7 @@ public class classQuadTree
         SemSet();
         if (cQuad != null) { this.cQuad.TraverseQuadTree(ref lstRetVal); }
         semRelease();
-        var data = lstRetVal.OrderBy(num => num, new SpecialComparer());
-        lstRetVal = data.ToList<classQuadTree.classQuadTreeData>();
-        return lstRetVal;
+        return lstRetVal.OrderBy(cData => cData, new SpecialComparer()).ToList<classQuadTree.classQuadTreeData>();
     }
 
     public class SpecialComparer : IComparer<classQuadTree.classQuadTreeData>
@@ -230,9 +228,7 @@ public class classQuadTree
                 // nothing itself and only its quarters hold data.
                 while (this.lstData.Count > 0)
                 {
-                    classQuadTreeData cQds = this.lstData[0];
-
-                    lstQDatasToProcess.Add(cQds);
+                    lstQDatasToProcess.Add(this.lstData[0]);
                     this.lstData.Remove(this.lstData[0]);
                 }
 
@@ -265,10 +261,10 @@ public class classQuadTree
                         if (PointFInRectangleF(lstQDatasToProcess[intK].ptf, this.cCorners[intI].rec))
                         {
                             classQuadTreeData cData = lstQDatasToProcess[intK];
-                            bool bolTest = this.cCorners[intI].Data_Set(ref cData);
+                            bool bolStored = this.cCorners[intI].Data_Set(ref cData);
                             // Only the new item, first in the list, decides the result; the old
                             // items' reinserts do not report it as stored.
-                            if (intK == 0) bolRetVal = bolTest;
+                            if (intK == 0) bolRetVal = bolStored;
                             break;
                         }
                     }

@@ -215,7 +215,7 @@ namespace Wordinator
 
 			timer_Init();   // instantiates timer and informs it to call TimerTick every 25 ms
 
-			tmrTimer_RestartTimer.Interval = (int)(1000 * 10); // 10000
+			tmrTimer_RestartTimer.Interval = 1000 * 10; // 10000
 			tmrTimer_RestartTimer.Tick += new System.EventHandler (TmrTimer_RestartTimer_Tick);
 			tmrTimer_RestartTimer.Enabled = true;
 		}
@@ -315,9 +315,6 @@ namespace Wordinator
 		{
 			intLoopCounter =  (intLoopCounter + 1) % 10;
 
-			DateTime dt1 = DateTime.Now;
-			DateTime dt2 = DateTime.Now;
-
 			dt_LastTick = DateTime.Now;
 
 			Timer tmrSender = (Timer)sender;
@@ -401,8 +398,7 @@ namespace Wordinator
 
 			lstTickets.RemoveAll (item => item == null);
 			// OrderBy is stable: tickets due at the same tick keep insertion order.
-			IEnumerable<classEventTicket> lstTickets_New = lstTickets.OrderBy (ticket => ticket.Ticks);
-			lstTickets = lstTickets_New.ToList ();
+			lstTickets = lstTickets.OrderBy (ticket => ticket.Ticks).ToList ();
 
 			TicketsNeedReordering = false;
 		}

@@ -276,17 +276,17 @@ namespace Wordinator
 				// writes a fresh template.
 				if (File.Exists(FilenameCurrentUpdates))
 				{
-					string FilenameStamped1 = FilenameStamped ();
+					string strFilenameStamped = FilenameStamped ();
 
 					// Stamped names end at the minute, so a second store within the same minute
 					// stops here and nothing is copied.
-					if (File.Exists (FilenameStamped1))
+					if (File.Exists (strFilenameStamped))
 					{
 						MessageBox.Show ("the file already exists - call your local coder");
 						return;
 					}
 
-					File.Copy (FilenameCurrentUpdates, FilenameStamped1);
+					File.Copy (FilenameCurrentUpdates, strFilenameStamped);
 
 					if (File.Exists (FilenameCurrentUpdates))
 						File.Delete (FilenameCurrentUpdates);
@@ -307,36 +307,28 @@ namespace Wordinator
 			int Minute = dt.Minute;
 			int Second = dt.Second;
 
-			string strStamp = Year.ToString ("0000") + Month.ToString ("00") + Day.ToString ("00") + "-" + Hour.ToString ("00") + Minute.ToString ("00") + Second.ToString ("00");
-
-			return strStamp;
+			return Year.ToString ("0000") + Month.ToString ("00") + Day.ToString ("00") + "-" + Hour.ToString ("00") + Minute.ToString ("00") + Second.ToString ("00");
 		}
 
 		static private string FilenameStamped()
 		{
 			DateTime dt = DateTime.Now;
 
-			string FilenameStamped = FilenameBase + dt.Year.ToString ("0000") + dt.Month.ToString ("00") + dt.Day.ToString ("00") + "_" + dt.Hour.ToString ("00") + dt.Minute.ToString ("00") + ".rtf";
-
-			return FilenameStamped;
+			return FilenameBase + dt.Year.ToString ("0000") + dt.Month.ToString ("00") + dt.Day.ToString ("00") + "_" + dt.Hour.ToString ("00") + dt.Minute.ToString ("00") + ".rtf";
 		}
 
 		static private string FilenameCurrentUpdates
 		{
 			get
 			{
-				string FilenameCurrentUpdates = FilenameBase + "CurrentUpdates.rtf";
-
-				return FilenameCurrentUpdates;
+				return FilenameBase + "CurrentUpdates.rtf";
 			}
 		}
 
 		private static string FilenameBase
 		{
 			get { 
-				string FilenameBase = Directory + "\\CodeUpdatesJournal_";
-
-				return FilenameBase;
+				return Directory + "\\CodeUpdatesJournal_";
 			}
 		}
 
