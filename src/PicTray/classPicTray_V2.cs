@@ -143,8 +143,8 @@ namespace PicTray
 						Tray[intSelectedImageIndex].FlipV = false;
 					}
 
-					cLibPicBoxViewer png = new cLibPicBoxViewer(Tray[intSelectedImageIndex].Image, Tray[intSelectedImageIndex].caption);
-					png.resizeToFitImage();
+					cLibPicBoxViewer cViewer = new cLibPicBoxViewer(Tray[intSelectedImageIndex].Image, Tray[intSelectedImageIndex].caption);
+					cViewer.resizeToFitImage();
 				}
 			}
 		}
