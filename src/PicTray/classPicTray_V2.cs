@@ -56,11 +56,11 @@ namespace PicTray
 					// = 40 pixels. Below 5.2, the full 200 pixels is used.
 					if (Options.Ellipse.Angle < 5.6)
 					{
-						double am = Width * 0.4;
+						double dblMaxOffset = Width * 0.4;
 						if (Options.Ellipse.Angle < 5.2)
-							intEstimatedStartOffset = (int)(am);
+							intEstimatedStartOffset = (int)(dblMaxOffset);
 						else
-							intEstimatedStartOffset = (int)(am * (5.6 - Options.Ellipse.Angle));
+							intEstimatedStartOffset = (int)(dblMaxOffset * (5.6 - Options.Ellipse.Angle));
 					}
 					Options.Front.UserSet = enuFrontUserSet.none;
 					// Front.Angle is set after the ellipse angle, so the front image lies along
