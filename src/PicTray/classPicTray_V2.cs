@@ -217,14 +217,14 @@ namespace PicTray
 		private void setFrontByMouseEventArgs(MouseEventArgs e)
 		{
 			Double angle = arcTan(e.X - ptTrayCenter.X, e.Y - ptTrayCenter.Y);
-			Double tmp = angle - dblEllipseAngle;
-			Double smallestAngleToFront = tmp - FrontAngle;
+			Double dblNewFrontAngle = angle - dblEllipseAngle;
+			Double smallestAngleToFront = dblNewFrontAngle - FrontAngle;
 			// The front moves only when the pointer is more than one image spacing away from it.
 			// With 8 images that is 2pi/8 ≈ 0.785 rad, which keeps small mouse movements from
 			// jittering the tray. Tray.Length of 0 makes the limit infinite, so nothing moves.
 			if (Math.Abs(smallestAngleToFront) > 2 * Math.PI / Tray.Length)
 			{
-				FrontAngle = tmp;
+				FrontAngle = dblNewFrontAngle;
 				if (tmrRotate.Enabled == false)
 					rotateTray(0);
 			}
