@@ -562,14 +562,14 @@ namespace PicTray
 
 		public void addImageToTray(Image imgNew, string strCaption)
 		{
-			rotatingTray_PicBox tmp = new rotatingTray_PicBox();
-			tmp.aspectRatioYoverX = (double)imgNew.Height / (double)imgNew.Width;
-			tmp.caption = strCaption;
-			tmp.Image = imgNew;
+			rotatingTray_PicBox cNewPicBox = new rotatingTray_PicBox();
+			cNewPicBox.aspectRatioYoverX = (double)imgNew.Height / (double)imgNew.Width;
+			cNewPicBox.caption = strCaption;
+			cNewPicBox.Image = imgNew;
 			// Images are appended at the end, and all tray slots are spread evenly again, which
 			// moves the existing images.
 			Array.Resize(ref Tray, Tray.Length + 1);
-			Tray[Tray.Length - 1] = tmp;
+			Tray[Tray.Length - 1] = cNewPicBox;
 			setTrayElements();
 		}
 
