@@ -741,7 +741,7 @@ namespace PicTray
 					Point ptDelta = new Point(
 						(int)(dblEllipse_Width * Math.Cos(Tray_Reordered[k].rotatedAngle)) - Tray_Reordered[k].sz.Width / 2,
 						(int)(dblEllipse_Height * Math.Sin(Tray_Reordered[k].rotatedAngle)) - Tray_Reordered[k].sz.Height / 2);
-					Double norm = (double)(Math.Sqrt(Math.Pow(ptDelta.X, 2) + Math.Pow(ptDelta.Y, 2)));
+					Double norm = Math.Sqrt(Math.Pow(ptDelta.X, 2) + Math.Pow(ptDelta.Y, 2));
 					Double angle = arcTan(ptDelta.X, ptDelta.Y) + dblEllipseAngle;
 					Tray_Reordered[k].pt = new Point(
 						(int)(ptTrayCenter.X + norm * Math.Cos(angle)),
