@@ -83,7 +83,7 @@ namespace PicTray
                 udrAngle = Math.Atan(dY / dX);
 
                 // Atan only covers -PI/2..PI/2, so a negative dX needs PI added: (-1,-1) gives
-                // -PI/4+PI... wait, Atan(1)=PI/4, so PI/4+PI = 5PI/4.
+                // Atan(1)+PI = PI/4+PI = 5PI/4.
                 if (dX < 0)
                 {               // Q2 or Q3
                     if (dY < 0)
