@@ -56,11 +56,11 @@ namespace PicTray
 					// = 40 pixels. Below 5.2, the full 200 pixels is used.
 					if (Options.Ellipse.Angle < 5.6)
 					{
-						double am = Width * 0.4;
+						double dblMaxOffset = Width * 0.4;
 						if (Options.Ellipse.Angle < 5.2)
-							intEstimatedStartOffset = (int)(am);
+							intEstimatedStartOffset = (int)(dblMaxOffset);
 						else
-							intEstimatedStartOffset = (int)(am * (5.6 - Options.Ellipse.Angle));
+							intEstimatedStartOffset = (int)(dblMaxOffset * (5.6 - Options.Ellipse.Angle));
 					}
 					Options.Front.UserSet = enuFrontUserSet.none;
 					// Front.Angle is set after the ellipse angle, so the front image lies along
@@ -143,8 +143,8 @@ namespace PicTray
 						Tray[intSelectedImageIndex].FlipV = false;
 					}
 
-					cLibPicBoxViewer png = new cLibPicBoxViewer(Tray[intSelectedImageIndex].Image, Tray[intSelectedImageIndex].caption);
-					png.resizeToFitImage();
+					cLibPicBoxViewer cViewer = new cLibPicBoxViewer(Tray[intSelectedImageIndex].Image, Tray[intSelectedImageIndex].caption);
+					cViewer.resizeToFitImage();
 				}
 			}
 		}
@@ -217,14 +217,14 @@ namespace PicTray
 		private void setFrontByMouseEventArgs(MouseEventArgs e)
 		{
 			Double angle = arcTan(e.X - ptTrayCenter.X, e.Y - ptTrayCenter.Y);
-			Double tmp = angle - dblEllipseAngle;
-			Double smallestAngleToFront = tmp - FrontAngle;
+			Double dblNewFrontAngle = angle - dblEllipseAngle;
+			Double smallestAngleToFront = dblNewFrontAngle - FrontAngle;
 			// The front moves only when the pointer is more than one image spacing away from it.
 			// With 8 images that is 2pi/8 ≈ 0.785 rad, which keeps small mouse movements from
 			// jittering the tray. Tray.Length of 0 makes the limit infinite, so nothing moves.
 			if (Math.Abs(smallestAngleToFront) > 2 * Math.PI / Tray.Length)
 			{
-				FrontAngle = tmp;
+				FrontAngle = dblNewFrontAngle;
 				if (tmrRotate.Enabled == false)
 					rotateTray(0);
 			}
@@ -562,14 +562,14 @@ namespace PicTray
 
 		public void addImageToTray(Image imgNew, string strCaption)
 		{
-			rotatingTray_PicBox tmp = new rotatingTray_PicBox();
-			tmp.aspectRatioYoverX = (double)imgNew.Height / (double)imgNew.Width;
-			tmp.caption = strCaption;
-			tmp.Image = imgNew;
+			rotatingTray_PicBox cNewPicBox = new rotatingTray_PicBox();
+			cNewPicBox.aspectRatioYoverX = (double)imgNew.Height / (double)imgNew.Width;
+			cNewPicBox.caption = strCaption;
+			cNewPicBox.Image = imgNew;
 			// Images are appended at the end, and all tray slots are spread evenly again, which
 			// moves the existing images.
 			Array.Resize(ref Tray, Tray.Length + 1);
-			Tray[Tray.Length - 1] = tmp;
+			Tray[Tray.Length - 1] = cNewPicBox;
 			setTrayElements();
 		}
 
@@ -741,7 +741,7 @@ namespace PicTray
 					Point ptDelta = new Point(
 						(int)(dblEllipse_Width * Math.Cos(Tray_Reordered[k].rotatedAngle)) - Tray_Reordered[k].sz.Width / 2,
 						(int)(dblEllipse_Height * Math.Sin(Tray_Reordered[k].rotatedAngle)) - Tray_Reordered[k].sz.Height / 2);
-					Double norm = (double)(Math.Sqrt(Math.Pow(ptDelta.X, 2) + Math.Pow(ptDelta.Y, 2)));
+					Double norm = Math.Sqrt(Math.Pow(ptDelta.X, 2) + Math.Pow(ptDelta.Y, 2));
 					Double angle = arcTan(ptDelta.X, ptDelta.Y) + dblEllipseAngle;
 					Tray_Reordered[k].pt = new Point(
 						(int)(ptTrayCenter.X + norm * Math.Cos(angle)),
