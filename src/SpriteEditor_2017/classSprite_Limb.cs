@@ -340,17 +340,17 @@ namespace SpriteEditor_2017
 				strLimbName = value ;
 				// Every limb is re-added under its current name, because the tree is keyed by name
 				// and still holds the old key.
-				List<object> lstOBJONE = cCostumeInfo.cBT_Limbs.Traverse () ;
+				List<object> lstLimbObjects = cCostumeInfo.cBT_Limbs.Traverse () ;
 
 				if ( cCostumeInfo.cBT_Limbs != null ) cCostumeInfo.cBT_Limbs = null ;
 
 				cCostumeInfo.cBT_Limbs = new BinTree.classBinTree () ;
 			
-				for ( int i = 0 ; i < lstOBJONE.Count ; i++ )
+				for ( int i = 0 ; i < lstLimbObjects.Count ; i++ )
 				{
-					object obj = lstOBJONE [i] ;
-					classSprite_Limb csl = (classSprite_Limb) obj ;
-					cCostumeInfo.cBT_Limbs.Insert (ref obj, csl.Name) ;
+					object objLimb = lstLimbObjects [i] ;
+					classSprite_Limb cLimb = (classSprite_Limb) objLimb ;
+					cCostumeInfo.cBT_Limbs.Insert (ref objLimb, cLimb.Name) ;
 				}
 			}
 		}
