@@ -178,13 +178,13 @@ namespace SpriteEditor_2017
 			GenerateFirstQuadrantImages (ref cLimbImages, intNumImagesPerQuadrant) ;
 
 			//Set Back Reference To Limb...
-			object OBJ = this ;
+			object objLimb = this ;
 
 			//Add Data To Sprite...
 			if ( Sprite != null )
 			{
 				//Add To Limb Collections...
-				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref OBJ, name) ;
+				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref objLimb, name) ;
 				Sprite.cCostumeInfo_Default.lstLimbs.Add (this) ;
 			}
 
@@ -205,10 +205,10 @@ namespace SpriteEditor_2017
 			{
 				cSprite.cCostumeInfo_Default.lstLimbs.Add (this) ;
 				//Set Back Reference To Limb...
-				object OBJ = this ;
+				object objLimb = this ;
 
 				//Add To Limb Collections...
-				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref OBJ, name) ;
+				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref objLimb, name) ;
 			}
 		}
 		public classSprite_Limb ()
