@@ -272,10 +272,10 @@ namespace SpriteEditor_2017
 			cGenerateFirstQuadrantImages_cLimbImages = cLimbImages ;
 			intGenerateFirstQuadrantImage_intNumImagesPerQuadrant = intNumImagesPerQuadrant ;
 			dblGenerateFirstQuadrantImages_Angle_Base = (Math.PI/(2d*intNumImagesPerQuadrant)) ;
-			float dblDrawAngleDelta = (float) (180d/(2d*intNumImagesPerQuadrant)) ;
+			float sngDrawAngleDelta = (float) (180d/(2d*intNumImagesPerQuadrant)) ;
 			for ( int i = 1 ; i < intNumImagesPerQuadrant ; i++ )
 			{
-				cLimbImages.bmpImages [i] = Math3.classGraphics.Rotate (cLimbImages.bmpImages [0], (float) (i*dblDrawAngleDelta)) ;
+				cLimbImages.bmpImages [i] = Math3.classGraphics.Rotate (cLimbImages.bmpImages [0], (float) (i*sngDrawAngleDelta)) ;
 				cLimbImages.bmpImages [i].MakeTransparent(cLimbImages.bmpImages [i].GetPixel(0,0)) ;
 			}
 		}
