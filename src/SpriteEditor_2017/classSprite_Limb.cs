@@ -275,7 +275,7 @@ namespace SpriteEditor_2017
 			float sngDrawAngleDelta = (float) (180d/(2d*intNumImagesPerQuadrant)) ;
 			for ( int i = 1 ; i < intNumImagesPerQuadrant ; i++ )
 			{
-				cLimbImages.bmpImages [i] = Math3.classGraphics.Rotate (cLimbImages.bmpImages [0], (float) (i*sngDrawAngleDelta)) ;
+				cLimbImages.bmpImages [i] = Math3.classGraphics.Rotate (cLimbImages.bmpImages [0], i*sngDrawAngleDelta) ;
 				cLimbImages.bmpImages [i].MakeTransparent(cLimbImages.bmpImages [i].GetPixel(0,0)) ;
 			}
 		}
@@ -441,12 +441,12 @@ namespace SpriteEditor_2017
 		}
 		private double getRadianFromIndex (int index)
 		{
-			return (double) (index * (Math.PI/(2d*cSprite.NumImagesPerQuadrant))) ;
+			return index * (Math.PI/(2d*cSprite.NumImagesPerQuadrant)) ;
 		}
 		private float getAngleFromIndex (int index)
 		{
 			// Degrees for the same index; n = 32 and index 16 gives 45.
-			return (float) (index*90f/cSprite.NumImagesPerQuadrant) ;
+			return index*90f/cSprite.NumImagesPerQuadrant ;
 		}
 
 		public Point ptDrawCenter
