@@ -537,7 +537,7 @@ namespace SpriteEditor_2017
                 }
             }
         }
-        int intNumImagesPerQuadrant = 32;
+        int intNumImagesPerQuadrant = classSpriteMaker.conNumImagesPerQuadrant;
         /// <summary>
         /// number of pie slices concentric about the 4 quadrants of the graph with respect to drawing center - should be a power of 2
         /// </summary>

@@ -1651,7 +1651,7 @@ namespace SpriteEditor_2017
                                         // Exactly slots 1 to 31 are generated, whatever
                                         // NumImagesPerQuadrant holds. Slot 0 stays the stored
                                         // image.
-                                        for (float i = 1; i < 32; i++)
+                                        for (float i = 1; i < conNumImagesPerQuadrant; i++)
                                             cLimb.lstImages[intImageCounter].bmpImages[(int)i] = classGraphics.Rotate(cLimb.lstImages[intImageCounter].bmpImages[0], singleAngle_Rad * i);
                                         break;
                                     case classSprite.enuRotatedLimbImage.GenerateOnRequest:

@@ -168,7 +168,7 @@ namespace SpriteEditor_2017
 			//Create a new limb image and the rotation images...
 			classSprite_Limb_Images cLimbImages = new classSprite_Limb_Images () ;
 			// Falls back to 32 per quadrant, 128 images in all, when there is no sprite.
-			int intNumImagesPerQuadrant = Sprite != null ? Sprite.NumImagesPerQuadrant : 32 ;
+			int intNumImagesPerQuadrant = Sprite != null ? Sprite.NumImagesPerQuadrant : classSpriteMaker.conNumImagesPerQuadrant ;
 			cLimbImages.bmpImages = new Bitmap [intNumImagesPerQuadrant * 4] ;
 
 			//Set First Image And Generate the Rest...
@@ -198,7 +198,7 @@ namespace SpriteEditor_2017
 			//Create a new limb image and the rotation images...
 			classSprite_Limb_Images cLimbImages = new classSprite_Limb_Images () ;
 			lstImages.Add (cLimbImages) ;
-			lstImages [intImageList_Index].bmpImages = new Bitmap [ (cSprite != null ? cSprite.NumImagesPerQuadrant : 32)*4] ;
+			lstImages [intImageList_Index].bmpImages = new Bitmap [ (cSprite != null ? cSprite.NumImagesPerQuadrant : classSpriteMaker.conNumImagesPerQuadrant)*4] ;
 
 			//Add Data To Sprite...
 			if ( Sprite != null )
