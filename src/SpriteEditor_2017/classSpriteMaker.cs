@@ -1646,13 +1646,13 @@ namespace SpriteEditor_2017
                                         // The step is 360/128 = 2.8125 degrees. Image i is image 0
                                         // rotated by i steps, for example image 8 by 22.5 degrees
                                         // and image 31 by 87.1875 degrees.
-                                        float singleAngle_Rad = 360.0f / 128.0f;
+                                        float sngAngleStep_Degrees = 360.0f / 128.0f;
 
                                         // Exactly slots 1 to 31 are generated, whatever
                                         // NumImagesPerQuadrant holds. Slot 0 stays the stored
                                         // image.
                                         for (float i = 1; i < conNumImagesPerQuadrant; i++)
-                                            cLimb.lstImages[intImageCounter].bmpImages[(int)i] = classGraphics.Rotate(cLimb.lstImages[intImageCounter].bmpImages[0], singleAngle_Rad * i);
+                                            cLimb.lstImages[intImageCounter].bmpImages[(int)i] = classGraphics.Rotate(cLimb.lstImages[intImageCounter].bmpImages[0], sngAngleStep_Degrees * i);
                                         break;
                                     case classSprite.enuRotatedLimbImage.GenerateOnRequest:
 
