@@ -1167,9 +1167,9 @@ namespace SpriteEditor_2017
                         // name that already starts with the word is left as it is.
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -1553,9 +1553,9 @@ namespace SpriteEditor_2017
                         cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -1952,9 +1952,9 @@ namespace SpriteEditor_2017
                         cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -2293,9 +2293,9 @@ namespace SpriteEditor_2017
                         cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -2626,9 +2626,9 @@ namespace SpriteEditor_2017
                     cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                     if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                     {
-                        int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                        if (buggila > 0)
-                            cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                        int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                        if (intMasterLimbPos > 0)
+                            cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                     }
                     debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
