@@ -239,13 +239,13 @@ namespace SpriteEditor_2017
             // The sprite is renamed after the file, without folder or extension. For example
             // "c:\\art\\hero.sp6" sets Name to "hero". A bare name with no backslash leaves Name
             // unchanged.
-            int index2 = strFilename.LastIndexOf('\\');
-            if (index2 > 0)
+            int indexBackslash = strFilename.LastIndexOf('\\');
+            if (indexBackslash > 0)
             {
-                string spriteName = strFilename.Substring(index2 + 1);
-                int index3 = spriteName.IndexOf(".");
-                if (index3 > 0)
-                    spriteName = spriteName.Substring(0, index3);
+                string spriteName = strFilename.Substring(indexBackslash + 1);
+                int indexDot = spriteName.IndexOf(".");
+                if (indexDot > 0)
+                    spriteName = spriteName.Substring(0, indexDot);
 
                 cSprite.Name = spriteName;
             }
@@ -455,13 +455,13 @@ namespace SpriteEditor_2017
                 strFilename = strFilename.Substring(0, index);
 
             strFilename = strFilename + conSpriteFileExtension5;
-            int index2 = strFilename.LastIndexOf('\\');
-            if (index2 > 0)
+            int indexBackslash = strFilename.LastIndexOf('\\');
+            if (indexBackslash > 0)
             {
-                string spriteName = strFilename.Substring(index2 + 1);
-                int index3 = spriteName.IndexOf(".");
-                if (index3 > 0)
-                    spriteName = spriteName.Substring(0, index3);
+                string spriteName = strFilename.Substring(indexBackslash + 1);
+                int indexDot = spriteName.IndexOf(".");
+                if (indexDot > 0)
+                    spriteName = spriteName.Substring(0, indexDot);
 
                 cSprite.Name = spriteName;
             }
