@@ -708,11 +708,11 @@ namespace SpriteEditor_2017
                         {
                             intDebugIndent = 2;
 
-                            Bitmap bmp1 = cLimbImages.bmpImages[i];
+                            Bitmap bmpImage = cLimbImages.bmpImages[i];
 
                             debug("before bmp");
 
-                            formatter.Serialize(fs, bmp1);
+                            formatter.Serialize(fs, bmpImage);
 
                             debug("after bmp");
                         }
@@ -722,11 +722,11 @@ namespace SpriteEditor_2017
 
                         // Outside SaveToFile only the unrotated image in slot 0 is stored, so slot
                         // 0 must be filled before saving.
-                        Bitmap bmp2 = cLimbImages.bmpImages[0];
+                        Bitmap bmpUnrotated = cLimbImages.bmpImages[0];
 
                         debug("before bmp");
 
-                        formatter.Serialize(fs, bmp2);
+                        formatter.Serialize(fs, bmpUnrotated);
 
                         debug("after bmp");
                         break;
@@ -891,11 +891,11 @@ namespace SpriteEditor_2017
                     intDebugIndent = 2;
 
                     // GetImage makes the rotations that are not kept in generate-on-request mode.
-                    Bitmap bmp1 = cLimb.GetImage(i, intCounter);
+                    Bitmap bmpImage = cLimb.GetImage(i, intCounter);
 
                     debug("before bmp");
 
-                    formatter.Serialize(fs, bmp1);
+                    formatter.Serialize(fs, bmpImage);
 
                     debug("after bmp");
                 }
