@@ -3195,17 +3195,17 @@ namespace SpriteEditor_2017
                     { 
                         classSprite_Limb cFactoryLimb = (classSprite_Limb)lstLimbs[loopLS];
                         classSprite_Limb cCustomLimb = (classSprite_Limb)cCostumeInfo.cBT_Limbs.Search(cFactoryLimb.Name);
-                        classSprite_Limb cMasterLimb = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cFactoryLimb.Name);
+                        classSprite_Limb cDefaultLimb = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cFactoryLimb.Name);
 
                         // Only limbs with a hinge in the default set get one. The master limb is
                         // skipped.
-                        if (cMasterLimb.Hinge != null)
+                        if (cDefaultLimb.Hinge != null)
                         {
                             //reconstruct the slave's link to the costum Limb
-                            classSprite_Limb cCustomSlave = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cMasterLimb.Hinge.Limb_Master.Name);
+                            classSprite_Limb cDefaultMaster = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cDefaultLimb.Hinge.Limb_Master.Name);
                             //and the mater's link to the costum slave
 
-                            classSprite_Limb cCustomMaster = (classSprite_Limb)cCostumeInfo.cBT_Limbs.Search(cCustomSlave.Name);
+                            classSprite_Limb cCustomMaster = (classSprite_Limb)cCostumeInfo.cBT_Limbs.Search(cDefaultMaster.Name);
 
                             cCustomLimb.Hinge = new classSprite_Hinge(ref cSprite, ref cCustomLimb, ref cCustomMaster);
 
