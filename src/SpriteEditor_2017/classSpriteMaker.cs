@@ -385,13 +385,13 @@ namespace SpriteEditor_2017
                             formatter.Serialize(fs, cData.Override);
                             debug("after Override" + cData.Override.ToString());
 
-                            // The explicit double casts keep the boxed type equal to the loader's
+                            // Angle and the factor are doubles, the same boxed type as the loader's
                             // (double) unbox. A float written here would make the load throw
                             // InvalidCastException.
-                            formatter.Serialize(fs, (double)cData.Angle);
+                            formatter.Serialize(fs, cData.Angle);
                             debug("after Angle" + cData.Angle.ToString());
 
-                            formatter.Serialize(fs, (double)cData.SlaveContactMagnitude_Factor);
+                            formatter.Serialize(fs, cData.SlaveContactMagnitude_Factor);
                             debug("after SCMag_Factor" + cData.SlaveContactMagnitude_Factor.ToString());
 
                             // Opacity is read back with a (byte) unbox, so it must stay
@@ -575,10 +575,10 @@ namespace SpriteEditor_2017
                             formatter.Serialize(fs, cData.Override);
                             debug("after Override" + cData.Override.ToString());
 
-                            formatter.Serialize(fs, (double)cData.Angle);
+                            formatter.Serialize(fs, cData.Angle);
                             debug("after Angle" + cData.Angle.ToString());
 
-                            formatter.Serialize(fs, (double)cData.SlaveContactMagnitude_Factor);
+                            formatter.Serialize(fs, cData.SlaveContactMagnitude_Factor);
                             debug("after SCMag_Factor" + cData.SlaveContactMagnitude_Factor.ToString());
 
                             formatter.Serialize(fs, cData.ImageList_Name);
@@ -634,19 +634,19 @@ namespace SpriteEditor_2017
                 debug("after LimbMaster.Name " + cLimb.Hinge.Limb_Master.Name);
 
                 debug("before cmRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Radians);
                 debug("after cmRad " + cLimb.Hinge.Contact.Master.Radians.ToString());
 
                 debug("before cmMag ");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Magnitude);
                 debug("after cmMag " + cLimb.Hinge.Contact.Master.Magnitude.ToString());
 
                 debug("before csRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Radians);
                 debug("after csRad " + cLimb.Hinge.Contact.Slave.Radians.ToString());
 
                 debug("before csMag");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Magnitude);
                 debug("after csMag " + cLimb.Hinge.Contact.Slave.Magnitude.ToString());
   
             }
@@ -827,19 +827,19 @@ namespace SpriteEditor_2017
                 debug("after LimbMaster.Name " + cLimb.Hinge.Limb_Master.Name);
 
                 debug("before cmRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Radians);
                 debug("after cmRad " + cLimb.Hinge.Contact.Master.Radians.ToString());
 
                 debug("before cmMag ");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Magnitude);
                 debug("after cmMag " + cLimb.Hinge.Contact.Master.Magnitude.ToString());
 
                 debug("before csRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Radians);
                 debug("after csRad " + cLimb.Hinge.Contact.Slave.Radians.ToString());
 
                 debug("before csMag");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Magnitude);
                 debug("after csMag " + cLimb.Hinge.Contact.Slave.Magnitude.ToString());
 
             }
@@ -1047,7 +1047,7 @@ namespace SpriteEditor_2017
             formatter.Serialize(fs, cTextSpriteInfo.fnt.Italic);
             formatter.Serialize(fs, cTextSpriteInfo.fnt.Strikeout);
             // The size is written as float to match the (float) unbox in TextSpriteInfo_Load.
-            formatter.Serialize(fs, (float)cTextSpriteInfo.fnt.Size);
+            formatter.Serialize(fs, cTextSpriteInfo.fnt.Size);
 
             Color_Write(ref fs, cTextSpriteInfo.Color_Fore);
             Color_Write(ref fs, cTextSpriteInfo.Color_Transparent);
