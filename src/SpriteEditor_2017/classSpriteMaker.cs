@@ -1064,9 +1064,7 @@ namespace SpriteEditor_2017
             int iG = (int)formatter.Deserialize(fs);
             int iB = (int)formatter.Deserialize(fs);
 
-            Color clr = Color.FromArgb(iR, iG, iB);
-
-            return clr;
+            return Color.FromArgb(iR, iG, iB);
         }
         private void Color_Write(ref FileStream fs, Color clr)
         {
