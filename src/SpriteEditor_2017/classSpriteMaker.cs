@@ -1409,7 +1409,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -1809,7 +1808,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -2170,7 +2168,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -2502,7 +2499,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -2844,7 +2840,6 @@ namespace SpriteEditor_2017
                                 cFrameData.Angle = (double)formatter.Deserialize(fs);
                                 debug("after Angle " + cFrameData.Angle.ToString());
 
-                                long fsPointer = fs.Position;
                                 double bitSCMag = (double)formatter.Deserialize(fs);
 
                                 cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
