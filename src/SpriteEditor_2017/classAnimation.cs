@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
-using AnimationLength = System.Int32;
-
 namespace SpriteEditor_2017
 {
 	public class classAnimation
@@ -207,7 +205,7 @@ namespace SpriteEditor_2017
 		/// <param name="strLimbName"></param>
 		/// <param name="intFrame"></param>
 		/// <returns></returns>
-		public Point LimbPos(String strLimbName, AnimationLength intFrame)
+		public Point LimbPos(String strLimbName, int intFrame)
 		{
 			// A frame out of range gives the origin rather than throwing.
 			if (intFrame < 0 || intFrame >= lstFrames.Count)
@@ -234,14 +232,14 @@ namespace SpriteEditor_2017
 				return cFrame.ptTL_StandardSize;
 			return cFrameData.ptDrawCenter;
 		}
-		public Point LimbPos(ref classSprite_Limb cLimb, AnimationLength intFrame)
+		public Point LimbPos(ref classSprite_Limb cLimb, int intFrame)
 		{
 			if (cLimb == null)
 				return new Point();
 			else
 				return LimbPos(cLimb.Name, intFrame);
 		}
-		public Point LimbPos(int intLimbIndex, AnimationLength intFrame)
+		public Point LimbPos(int intLimbIndex, int intFrame)
 		{
 			if (intLimbIndex < 0 || intLimbIndex >= cSprite.cCostumeInfo_Default.lstLimbs.Count)
 				return new Point();

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 
-using AnimationLength = System.Int32;
-
 
 namespace SpriteEditor_2017
 {
