@@ -809,7 +809,7 @@ namespace SpriteEditor_2017
             if (cAnimation != null && cFrame != null)
             {
 
-                List<int> lstLimbs_Hyberbloc = new List<int>();
+                List<int> lstLimbs_Claimed = new List<int>();
                 // Overrides are walked from last to first and each limb is claimed only once, so
                 // the override latest in the list wins for any limb that several overrides touch.
                 for (int intIndex = cSpriteData.cAnimationData.lstAnimation_Overrides.Count - 1; intIndex >= 0; intIndex--)
@@ -821,9 +821,9 @@ namespace SpriteEditor_2017
                     for (int intIndex_LimbsOverride = 0; intIndex_LimbsOverride < cFrame_Override.lstOverride.Count; intIndex_LimbsOverride++)
                     {
                         classSprite_Limb limb = cFrame_Override.lstOverride[intIndex_LimbsOverride];
-                        if (!lstLimbs_Hyberbloc.Contains(limb.intMyIndex))
+                        if (!lstLimbs_Claimed.Contains(limb.intMyIndex))
                         {
-                            lstLimbs_Hyberbloc.Add(limb.intMyIndex);
+                            lstLimbs_Claimed.Add(limb.intMyIndex);
                             classAnimation_Frame_LimbData leFramedata_Source = cFrame_Override.getData(limb.Name);
                             // The override frame's data is matched by list position, which assumes
                             // both frames keep lstData in the same limb order; when the source is
