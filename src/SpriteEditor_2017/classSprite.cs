@@ -1179,10 +1179,10 @@ namespace SpriteEditor_2017
             if (cSpriteData.cCostumeInfo.cDrawData_current.cBT_LimbPositions != null) cSpriteData.cCostumeInfo.cDrawData_current.cBT_LimbPositions = null;
             cSpriteData.cCostumeInfo.cDrawData_current.cBT_LimbPositions = new BinTree.classBinTree();
             cSpriteData.cCostumeInfo.cDrawData_current.cQT_LimbPositions = new classQuadTree(rec);
-            for (int intLimbIndex = 0; intLimbIndex < cFrame.lstDrawSequence.Count; intLimbIndex++)
+            for (int intSequenceIndex = 0; intSequenceIndex < cFrame.lstDrawSequence.Count; intSequenceIndex++)
             {
-                int intLimbIndex2 = cFrame.lstDrawSequence[intLimbIndex];
-                classSprite_Limb cLimb = (intLimbIndex2 >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex2] : null);
+                int intLimbIndex = cFrame.lstDrawSequence[intSequenceIndex];
+                classSprite_Limb cLimb = (intLimbIndex >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex] : null);
                 // A -1 entry records the master limb instead, so the master's position is always
                 // available for the transition lookup.
                 if (cLimb == null) cLimb = cSpriteData.cCostumeInfo.cLimb_Master; //always record the master limb - even if it is set 'don't draw'
@@ -1221,8 +1221,8 @@ namespace SpriteEditor_2017
             //---SetDrawPosition = true - found in the drawsequence of the current frame, along with all its masters
             for (int intLimbIndex_sequence = 0; intLimbIndex_sequence < drawSequence.Count; intLimbIndex_sequence++)
             {
-                int intLimbIndex2 = drawSequence[intLimbIndex_sequence];
-                classSprite_Limb cLimb = (intLimbIndex2 >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex2] : null);
+                int intLimbIndex = drawSequence[intLimbIndex_sequence];
+                classSprite_Limb cLimb = (intLimbIndex >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex] : null);
                 if (cLimb == null)
                 {
                     break; //limb sequence terminated
