@@ -638,13 +638,13 @@ namespace SpriteEditor_2017
 
                         // Index 0 is kept as the source image, so the rotations can be generated
                         // again later.
-                        for (int intQuadrent = 1; intQuadrent < images.bmpImages.Length; intQuadrent++)
+                        for (int intImageIndex = 1; intImageIndex < images.bmpImages.Length; intImageIndex++)
                         {
                             //remove all but first one
-                            if (images.bmpImages[intQuadrent] != null)
+                            if (images.bmpImages[intImageIndex] != null)
                             {
-                                images.bmpImages[intQuadrent].Dispose();
-                                images.bmpImages[intQuadrent] = null;
+                                images.bmpImages[intImageIndex].Dispose();
+                                images.bmpImages[intImageIndex] = null;
                             }
                         }
                     }
