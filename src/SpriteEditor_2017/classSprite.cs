@@ -473,7 +473,7 @@ namespace SpriteEditor_2017
                     frame.lstDrawSequence.Add(intIndexText);
                     // The text limb is drawn first and the -1 ends the sequence, so the limbs
                     // added after it are never drawn.
-                    frame.lstDrawSequence.Add(-1); //do not draw
+                    frame.lstDrawSequence.Add(classSpriteMaker.cLimb_DoNotDraw); //do not draw
                     classAnimation_Frame_LimbData dataMaster = new classAnimation_Frame_LimbData(ref frame);
                     classAnimation_Frame_LimbData dataCrane = new classAnimation_Frame_LimbData(ref frame);
                     for (int intIndexLimb = 0; intIndexLimb < this.cCostumeInfo_Default.lstLimbs.Count; intIndexLimb++)
