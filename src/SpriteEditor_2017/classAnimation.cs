@@ -26,8 +26,6 @@ namespace SpriteEditor_2017
 		/// <param name="NewName"></param>
 		public void ChangeName(String NewName)
 		{
-			classAnimation cAnimation = this;
-
 			Name = NewName;
 
 			// The existing tree is traversed before it is replaced, so every animation, including
