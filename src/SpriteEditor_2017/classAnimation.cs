@@ -38,9 +38,9 @@ namespace SpriteEditor_2017
 
 			for (int i = 0; i < objAnimations.Count; i++)
 			{
-				classAnimation cA = (classAnimation)objAnimations[i];
-				Object o = objAnimations[i];
-				cSprite.cBT_Animations.Insert(ref o, cA.Name);
+				classAnimation cAnimation = (classAnimation)objAnimations[i];
+				Object objAnimation = objAnimations[i];
+				cSprite.cBT_Animations.Insert(ref objAnimation, cAnimation.Name);
 			}
 		}
 
