@@ -1025,7 +1025,6 @@ namespace SpriteEditor_2017
                         lstRetVal.Add(new Bitmap(cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw, cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw.Size));
                         cFrame.ptTL = new Point(0, 0);
                         cFrame.ptBR = new Point(lstRetVal[0].Width, lstRetVal[0].Height);
-                        classSprite_Limb cMaster = cSpriteData.cCostumeInfo.cLimb_Master;
                     }
                     #region Check Mirror
                     // The vertical mirror runs before the horizontal one, and both must run before
@@ -1265,7 +1264,6 @@ namespace SpriteEditor_2017
 
         public void setDrawPoints(ref classAnimation_Frame cFrame, double dblDrawAngle)
         {
-            classAnimation cAnimation = cFrame.Animation;
             classSprite_Limb cLimb = cCostumeInfo_Default.cLimb_Master; //start at the master limb
             // The layout is recomputed when in the editor, when the frame has not been laid out
             // yet, or when the draw angle changes. Outside the editor, a cached layout at the same
@@ -1325,10 +1323,8 @@ namespace SpriteEditor_2017
         /// <param name="cFrame">frame</param>
         private void setDrawPoints_TrigMethod(ref classSprite_Limb cLimb, ref classAnimation_Frame cFrame)
         {
-            classAnimation cAnimation = cFrame.Animation;
             if (cLimb != null && cLimb.SetDrawPosition && cLimb.Hinge != null && cLimb.Hinge.Limb_Master != null)
             {
-                string strLimb = cLimb.Name;
                 classAnimation_Frame_LimbData frameMaster = cFrame.getOverrideData(cLimb.Hinge.Limb_Master.Name);
                 Point ptMaster = frameMaster.ptDrawCenter;
 
