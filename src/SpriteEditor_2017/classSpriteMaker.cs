@@ -2947,7 +2947,6 @@ namespace SpriteEditor_2017
                     cCostumeInfo = new classSprite_CostumeInfo(cSprite.Name);
                     cCostumeInfo.Name = strSpriteCostumeInfonName;
 
-                    int intLimbIndex = cSprite.cCostumeInfo_Default.lstLimbs.Count;
                     // The costume list starts as a copy of the default list, so each limb keeps
                     // its index. Loaded limbs then replace entries in place.
                     cCostumeInfo.lstLimbs.AddRange(cSprite.cCostumeInfo_Default.lstLimbs);
