@@ -2567,7 +2567,7 @@ namespace SpriteEditor_2017
         /// Reads the SP3 layout from memory. It skips the text sprite side file, and failures only
         /// go to debug output, never to a message box. A partly built sprite, or null, is returned.
         /// </summary>
-        public classSprite Load_SP3(byte[] memorystream)
+        public classSprite Load_SP3(byte[] bytSpriteFile)
         {
             debugClear();
 
@@ -2576,7 +2576,7 @@ namespace SpriteEditor_2017
 
             // This local stream hides the fs field. debug() would still read the field, so the
             // debug modes stay off in this method.
-            MemoryStream fs = new MemoryStream(memorystream);
+            MemoryStream fs = new MemoryStream(bytSpriteFile);
             try
             {
                 fs.Position = 0; //seek the start
