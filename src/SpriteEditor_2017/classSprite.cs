@@ -473,7 +473,7 @@ namespace SpriteEditor_2017
                     frame.lstDrawSequence.Add(intIndexText);
                     // The text limb is drawn first and the -1 ends the sequence, so the limbs
                     // added after it are never drawn.
-                    frame.lstDrawSequence.Add(-1); //do not draw
+                    frame.lstDrawSequence.Add(classSpriteMaker.cLimb_DoNotDraw); //do not draw
                     classAnimation_Frame_LimbData dataMaster = new classAnimation_Frame_LimbData(ref frame);
                     classAnimation_Frame_LimbData dataCrane = new classAnimation_Frame_LimbData(ref frame);
                     for (int intIndexLimb = 0; intIndexLimb < this.cCostumeInfo_Default.lstLimbs.Count; intIndexLimb++)
@@ -537,7 +537,7 @@ namespace SpriteEditor_2017
                 }
             }
         }
-        int intNumImagesPerQuadrant = 32;
+        int intNumImagesPerQuadrant = classSpriteMaker.conNumImagesPerQuadrant;
         /// <summary>
         /// number of pie slices concentric about the 4 quadrants of the graph with respect to drawing center - should be a power of 2
         /// </summary>
@@ -638,13 +638,13 @@ namespace SpriteEditor_2017
 
                         // Index 0 is kept as the source image, so the rotations can be generated
                         // again later.
-                        for (int intQuadrent = 1; intQuadrent < images.bmpImages.Length; intQuadrent++)
+                        for (int intImageIndex = 1; intImageIndex < images.bmpImages.Length; intImageIndex++)
                         {
                             //remove all but first one
-                            if (images.bmpImages[intQuadrent] != null)
+                            if (images.bmpImages[intImageIndex] != null)
                             {
-                                images.bmpImages[intQuadrent].Dispose();
-                                images.bmpImages[intQuadrent] = null;
+                                images.bmpImages[intImageIndex].Dispose();
+                                images.bmpImages[intImageIndex] = null;
                             }
                         }
                     }
@@ -809,7 +809,7 @@ namespace SpriteEditor_2017
             if (cAnimation != null && cFrame != null)
             {
 
-                List<int> lstLimbs_Hyberbloc = new List<int>();
+                List<int> lstLimbs_Claimed = new List<int>();
                 // Overrides are walked from last to first and each limb is claimed only once, so
                 // the override latest in the list wins for any limb that several overrides touch.
                 for (int intIndex = cSpriteData.cAnimationData.lstAnimation_Overrides.Count - 1; intIndex >= 0; intIndex--)
@@ -821,9 +821,9 @@ namespace SpriteEditor_2017
                     for (int intIndex_LimbsOverride = 0; intIndex_LimbsOverride < cFrame_Override.lstOverride.Count; intIndex_LimbsOverride++)
                     {
                         classSprite_Limb limb = cFrame_Override.lstOverride[intIndex_LimbsOverride];
-                        if (!lstLimbs_Hyberbloc.Contains(limb.intMyIndex))
+                        if (!lstLimbs_Claimed.Contains(limb.intMyIndex))
                         {
-                            lstLimbs_Hyberbloc.Add(limb.intMyIndex);
+                            lstLimbs_Claimed.Add(limb.intMyIndex);
                             classAnimation_Frame_LimbData leFramedata_Source = cFrame_Override.getData(limb.Name);
                             // The override frame's data is matched by list position, which assumes
                             // both frames keep lstData in the same limb order; when the source is
@@ -1025,7 +1025,6 @@ namespace SpriteEditor_2017
                         lstRetVal.Add(new Bitmap(cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw, cSpriteData.cCostumeInfo.cLimb_Master.bmpDraw.Size));
                         cFrame.ptTL = new Point(0, 0);
                         cFrame.ptBR = new Point(lstRetVal[0].Width, lstRetVal[0].Height);
-                        classSprite_Limb cMaster = cSpriteData.cCostumeInfo.cLimb_Master;
                     }
                     #region Check Mirror
                     // The vertical mirror runs before the horizontal one, and both must run before
@@ -1179,10 +1178,10 @@ namespace SpriteEditor_2017
             if (cSpriteData.cCostumeInfo.cDrawData_current.cBT_LimbPositions != null) cSpriteData.cCostumeInfo.cDrawData_current.cBT_LimbPositions = null;
             cSpriteData.cCostumeInfo.cDrawData_current.cBT_LimbPositions = new BinTree.classBinTree();
             cSpriteData.cCostumeInfo.cDrawData_current.cQT_LimbPositions = new classQuadTree(rec);
-            for (int intLimbIndex = 0; intLimbIndex < cFrame.lstDrawSequence.Count; intLimbIndex++)
+            for (int intSequenceIndex = 0; intSequenceIndex < cFrame.lstDrawSequence.Count; intSequenceIndex++)
             {
-                int intLimbIndex2 = cFrame.lstDrawSequence[intLimbIndex];
-                classSprite_Limb cLimb = (intLimbIndex2 >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex2] : null);
+                int intLimbIndex = cFrame.lstDrawSequence[intSequenceIndex];
+                classSprite_Limb cLimb = (intLimbIndex >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex] : null);
                 // A -1 entry records the master limb instead, so the master's position is always
                 // available for the transition lookup.
                 if (cLimb == null) cLimb = cSpriteData.cCostumeInfo.cLimb_Master; //always record the master limb - even if it is set 'don't draw'
@@ -1221,8 +1220,8 @@ namespace SpriteEditor_2017
             //---SetDrawPosition = true - found in the drawsequence of the current frame, along with all its masters
             for (int intLimbIndex_sequence = 0; intLimbIndex_sequence < drawSequence.Count; intLimbIndex_sequence++)
             {
-                int intLimbIndex2 = drawSequence[intLimbIndex_sequence];
-                classSprite_Limb cLimb = (intLimbIndex2 >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex2] : null);
+                int intLimbIndex = drawSequence[intLimbIndex_sequence];
+                classSprite_Limb cLimb = (intLimbIndex >= 0 ? cSpriteData.cCostumeInfo.lstLimbs[intLimbIndex] : null);
                 if (cLimb == null)
                 {
                     break; //limb sequence terminated
@@ -1265,7 +1264,6 @@ namespace SpriteEditor_2017
 
         public void setDrawPoints(ref classAnimation_Frame cFrame, double dblDrawAngle)
         {
-            classAnimation cAnimation = cFrame.Animation;
             classSprite_Limb cLimb = cCostumeInfo_Default.cLimb_Master; //start at the master limb
             // The layout is recomputed when in the editor, when the frame has not been laid out
             // yet, or when the draw angle changes. Outside the editor, a cached layout at the same
@@ -1325,10 +1323,8 @@ namespace SpriteEditor_2017
         /// <param name="cFrame">frame</param>
         private void setDrawPoints_TrigMethod(ref classSprite_Limb cLimb, ref classAnimation_Frame cFrame)
         {
-            classAnimation cAnimation = cFrame.Animation;
             if (cLimb != null && cLimb.SetDrawPosition && cLimb.Hinge != null && cLimb.Hinge.Limb_Master != null)
             {
-                string strLimb = cLimb.Name;
                 classAnimation_Frame_LimbData frameMaster = cFrame.getOverrideData(cLimb.Hinge.Limb_Master.Name);
                 Point ptMaster = frameMaster.ptDrawCenter;
 

@@ -239,13 +239,13 @@ namespace SpriteEditor_2017
             // The sprite is renamed after the file, without folder or extension. For example
             // "c:\\art\\hero.sp6" sets Name to "hero". A bare name with no backslash leaves Name
             // unchanged.
-            int index2 = strFilename.LastIndexOf('\\');
-            if (index2 > 0)
+            int indexBackslash = strFilename.LastIndexOf('\\');
+            if (indexBackslash > 0)
             {
-                string spriteName = strFilename.Substring(index2 + 1);
-                int index3 = spriteName.IndexOf(".");
-                if (index3 > 0)
-                    spriteName = spriteName.Substring(0, index3);
+                string spriteName = strFilename.Substring(indexBackslash + 1);
+                int indexDot = spriteName.IndexOf(".");
+                if (indexDot > 0)
+                    spriteName = spriteName.Substring(0, indexDot);
 
                 cSprite.Name = spriteName;
             }
@@ -385,13 +385,13 @@ namespace SpriteEditor_2017
                             formatter.Serialize(fs, cData.Override);
                             debug("after Override" + cData.Override.ToString());
 
-                            // The explicit double casts keep the boxed type equal to the loader's
+                            // Angle and the factor are doubles, the same boxed type as the loader's
                             // (double) unbox. A float written here would make the load throw
                             // InvalidCastException.
-                            formatter.Serialize(fs, (double)cData.Angle);
+                            formatter.Serialize(fs, cData.Angle);
                             debug("after Angle" + cData.Angle.ToString());
 
-                            formatter.Serialize(fs, (double)cData.SlaveContactMagnitude_Factor);
+                            formatter.Serialize(fs, cData.SlaveContactMagnitude_Factor);
                             debug("after SCMag_Factor" + cData.SlaveContactMagnitude_Factor.ToString());
 
                             // Opacity is read back with a (byte) unbox, so it must stay
@@ -455,13 +455,13 @@ namespace SpriteEditor_2017
                 strFilename = strFilename.Substring(0, index);
 
             strFilename = strFilename + conSpriteFileExtension5;
-            int index2 = strFilename.LastIndexOf('\\');
-            if (index2 > 0)
+            int indexBackslash = strFilename.LastIndexOf('\\');
+            if (indexBackslash > 0)
             {
-                string spriteName = strFilename.Substring(index2 + 1);
-                int index3 = spriteName.IndexOf(".");
-                if (index3 > 0)
-                    spriteName = spriteName.Substring(0, index3);
+                string spriteName = strFilename.Substring(indexBackslash + 1);
+                int indexDot = spriteName.IndexOf(".");
+                if (indexDot > 0)
+                    spriteName = spriteName.Substring(0, indexDot);
 
                 cSprite.Name = spriteName;
             }
@@ -575,10 +575,10 @@ namespace SpriteEditor_2017
                             formatter.Serialize(fs, cData.Override);
                             debug("after Override" + cData.Override.ToString());
 
-                            formatter.Serialize(fs, (double)cData.Angle);
+                            formatter.Serialize(fs, cData.Angle);
                             debug("after Angle" + cData.Angle.ToString());
 
-                            formatter.Serialize(fs, (double)cData.SlaveContactMagnitude_Factor);
+                            formatter.Serialize(fs, cData.SlaveContactMagnitude_Factor);
                             debug("after SCMag_Factor" + cData.SlaveContactMagnitude_Factor.ToString());
 
                             formatter.Serialize(fs, cData.ImageList_Name);
@@ -634,19 +634,19 @@ namespace SpriteEditor_2017
                 debug("after LimbMaster.Name " + cLimb.Hinge.Limb_Master.Name);
 
                 debug("before cmRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Radians);
                 debug("after cmRad " + cLimb.Hinge.Contact.Master.Radians.ToString());
 
                 debug("before cmMag ");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Magnitude);
                 debug("after cmMag " + cLimb.Hinge.Contact.Master.Magnitude.ToString());
 
                 debug("before csRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Radians);
                 debug("after csRad " + cLimb.Hinge.Contact.Slave.Radians.ToString());
 
                 debug("before csMag");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Magnitude);
                 debug("after csMag " + cLimb.Hinge.Contact.Slave.Magnitude.ToString());
   
             }
@@ -708,11 +708,11 @@ namespace SpriteEditor_2017
                         {
                             intDebugIndent = 2;
 
-                            Bitmap bmp1 = cLimbImages.bmpImages[i];
+                            Bitmap bmpImage = cLimbImages.bmpImages[i];
 
                             debug("before bmp");
 
-                            formatter.Serialize(fs, bmp1);
+                            formatter.Serialize(fs, bmpImage);
 
                             debug("after bmp");
                         }
@@ -722,11 +722,11 @@ namespace SpriteEditor_2017
 
                         // Outside SaveToFile only the unrotated image in slot 0 is stored, so slot
                         // 0 must be filled before saving.
-                        Bitmap bmp2 = cLimbImages.bmpImages[0];
+                        Bitmap bmpUnrotated = cLimbImages.bmpImages[0];
 
                         debug("before bmp");
 
-                        formatter.Serialize(fs, bmp2);
+                        formatter.Serialize(fs, bmpUnrotated);
 
                         debug("after bmp");
                         break;
@@ -827,19 +827,19 @@ namespace SpriteEditor_2017
                 debug("after LimbMaster.Name " + cLimb.Hinge.Limb_Master.Name);
 
                 debug("before cmRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Radians);
                 debug("after cmRad " + cLimb.Hinge.Contact.Master.Radians.ToString());
 
                 debug("before cmMag ");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Master.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Master.Magnitude);
                 debug("after cmMag " + cLimb.Hinge.Contact.Master.Magnitude.ToString());
 
                 debug("before csRad");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Radians);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Radians);
                 debug("after csRad " + cLimb.Hinge.Contact.Slave.Radians.ToString());
 
                 debug("before csMag");
-                formatter.Serialize(fs, (double)cLimb.Hinge.Contact.Slave.Magnitude);
+                formatter.Serialize(fs, cLimb.Hinge.Contact.Slave.Magnitude);
                 debug("after csMag " + cLimb.Hinge.Contact.Slave.Magnitude.ToString());
 
             }
@@ -891,11 +891,11 @@ namespace SpriteEditor_2017
                     intDebugIndent = 2;
 
                     // GetImage makes the rotations that are not kept in generate-on-request mode.
-                    Bitmap bmp1 = cLimb.GetImage(i, intCounter);
+                    Bitmap bmpImage = cLimb.GetImage(i, intCounter);
 
                     debug("before bmp");
 
-                    formatter.Serialize(fs, bmp1);
+                    formatter.Serialize(fs, bmpImage);
 
                     debug("after bmp");
                 }
@@ -1047,7 +1047,7 @@ namespace SpriteEditor_2017
             formatter.Serialize(fs, cTextSpriteInfo.fnt.Italic);
             formatter.Serialize(fs, cTextSpriteInfo.fnt.Strikeout);
             // The size is written as float to match the (float) unbox in TextSpriteInfo_Load.
-            formatter.Serialize(fs, (float)cTextSpriteInfo.fnt.Size);
+            formatter.Serialize(fs, cTextSpriteInfo.fnt.Size);
 
             Color_Write(ref fs, cTextSpriteInfo.Color_Fore);
             Color_Write(ref fs, cTextSpriteInfo.Color_Transparent);
@@ -1064,9 +1064,7 @@ namespace SpriteEditor_2017
             int iG = (int)formatter.Deserialize(fs);
             int iB = (int)formatter.Deserialize(fs);
 
-            Color clr = Color.FromArgb(iR, iG, iB);
-
-            return clr;
+            return Color.FromArgb(iR, iG, iB);
         }
         private void Color_Write(ref FileStream fs, Color clr)
         {
@@ -1167,9 +1165,9 @@ namespace SpriteEditor_2017
                         // name that already starts with the word is left as it is.
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -1411,7 +1409,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -1553,9 +1550,9 @@ namespace SpriteEditor_2017
                         cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -1646,13 +1643,13 @@ namespace SpriteEditor_2017
                                         // The step is 360/128 = 2.8125 degrees. Image i is image 0
                                         // rotated by i steps, for example image 8 by 22.5 degrees
                                         // and image 31 by 87.1875 degrees.
-                                        float singleAngle_Rad = 360.0f / 128.0f;
+                                        float sngAngleStep_Degrees = 360.0f / 128.0f;
 
                                         // Exactly slots 1 to 31 are generated, whatever
                                         // NumImagesPerQuadrant holds. Slot 0 stays the stored
                                         // image.
-                                        for (float i = 1; i < 32; i++)
-                                            cLimb.lstImages[intImageCounter].bmpImages[(int)i] = classGraphics.Rotate(cLimb.lstImages[intImageCounter].bmpImages[0], singleAngle_Rad * i);
+                                        for (float i = 1; i < conNumImagesPerQuadrant; i++)
+                                            cLimb.lstImages[intImageCounter].bmpImages[(int)i] = classGraphics.Rotate(cLimb.lstImages[intImageCounter].bmpImages[0], sngAngleStep_Degrees * i);
                                         break;
                                     case classSprite.enuRotatedLimbImage.GenerateOnRequest:
 
@@ -1811,7 +1808,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -1952,9 +1948,9 @@ namespace SpriteEditor_2017
                         cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -2172,7 +2168,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -2293,9 +2288,9 @@ namespace SpriteEditor_2017
                         cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                         if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                         {
-                            int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                            if (buggila > 0)
-                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                            int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                            if (intMasterLimbPos > 0)
+                                cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                         }
                         debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -2504,7 +2499,6 @@ namespace SpriteEditor_2017
                                     cFrameData.Angle = (double)formatter.Deserialize(fs);
                                     debug("after Angle " + cFrameData.Angle.ToString());
 
-                                    long fsPointer = fs.Position;
                                     double bitSCMag = (double)formatter.Deserialize(fs);
 
                                     cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -2573,7 +2567,7 @@ namespace SpriteEditor_2017
         /// Reads the SP3 layout from memory. It skips the text sprite side file, and failures only
         /// go to debug output, never to a message box. A partly built sprite, or null, is returned.
         /// </summary>
-        public classSprite Load_SP3(byte[] memorystream)
+        public classSprite Load_SP3(byte[] bytSpriteFile)
         {
             debugClear();
 
@@ -2582,7 +2576,7 @@ namespace SpriteEditor_2017
 
             // This local stream hides the fs field. debug() would still read the field, so the
             // debug modes stay off in this method.
-            MemoryStream fs = new MemoryStream(memorystream);
+            MemoryStream fs = new MemoryStream(bytSpriteFile);
             try
             {
                 fs.Position = 0; //seek the start
@@ -2626,9 +2620,9 @@ namespace SpriteEditor_2017
                     cLoadInfo.MasterLimbName = ((string)formatter.Deserialize(fs)).Trim();
                     if (cLoadInfo.MasterLimbName.Contains("MasterLimb"))
                     {
-                        int buggila = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
-                        if (buggila > 0)
-                            cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(buggila);
+                        int intMasterLimbPos = cLoadInfo.MasterLimbName.IndexOf("MasterLimb");
+                        if (intMasterLimbPos > 0)
+                            cLoadInfo.MasterLimbName = cLoadInfo.MasterLimbName.Substring(intMasterLimbPos);
                     }
                     debug("after MasterLimbName " + cLoadInfo.MasterLimbName);
 
@@ -2846,7 +2840,6 @@ namespace SpriteEditor_2017
                                 cFrameData.Angle = (double)formatter.Deserialize(fs);
                                 debug("after Angle " + cFrameData.Angle.ToString());
 
-                                long fsPointer = fs.Position;
                                 double bitSCMag = (double)formatter.Deserialize(fs);
 
                                 cFrameData.SlaveContactMagnitude_Factor = bitSCMag;
@@ -2954,7 +2947,6 @@ namespace SpriteEditor_2017
                     cCostumeInfo = new classSprite_CostumeInfo(cSprite.Name);
                     cCostumeInfo.Name = strSpriteCostumeInfonName;
 
-                    int intLimbIndex = cSprite.cCostumeInfo_Default.lstLimbs.Count;
                     // The costume list starts as a copy of the default list, so each limb keeps
                     // its index. Loaded limbs then replace entries in place.
                     cCostumeInfo.lstLimbs.AddRange(cSprite.cCostumeInfo_Default.lstLimbs);
@@ -3195,17 +3187,17 @@ namespace SpriteEditor_2017
                     { 
                         classSprite_Limb cFactoryLimb = (classSprite_Limb)lstLimbs[loopLS];
                         classSprite_Limb cCustomLimb = (classSprite_Limb)cCostumeInfo.cBT_Limbs.Search(cFactoryLimb.Name);
-                        classSprite_Limb cMasterLimb = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cFactoryLimb.Name);
+                        classSprite_Limb cDefaultLimb = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cFactoryLimb.Name);
 
                         // Only limbs with a hinge in the default set get one. The master limb is
                         // skipped.
-                        if (cMasterLimb.Hinge != null)
+                        if (cDefaultLimb.Hinge != null)
                         {
                             //reconstruct the slave's link to the costum Limb
-                            classSprite_Limb cCustomSlave = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cMasterLimb.Hinge.Limb_Master.Name);
+                            classSprite_Limb cDefaultMaster = (classSprite_Limb)cSprite.cCostumeInfo_Default.cBT_Limbs.Search(cDefaultLimb.Hinge.Limb_Master.Name);
                             //and the mater's link to the costum slave
 
-                            classSprite_Limb cCustomMaster = (classSprite_Limb)cCostumeInfo.cBT_Limbs.Search(cCustomSlave.Name);
+                            classSprite_Limb cCustomMaster = (classSprite_Limb)cCostumeInfo.cBT_Limbs.Search(cDefaultMaster.Name);
 
                             cCustomLimb.Hinge = new classSprite_Hinge(ref cSprite, ref cCustomLimb, ref cCustomMaster);
 

@@ -168,7 +168,7 @@ namespace SpriteEditor_2017
 			//Create a new limb image and the rotation images...
 			classSprite_Limb_Images cLimbImages = new classSprite_Limb_Images () ;
 			// Falls back to 32 per quadrant, 128 images in all, when there is no sprite.
-			int intNumImagesPerQuadrant = Sprite != null ? Sprite.NumImagesPerQuadrant : 32 ;
+			int intNumImagesPerQuadrant = Sprite != null ? Sprite.NumImagesPerQuadrant : classSpriteMaker.conNumImagesPerQuadrant ;
 			cLimbImages.bmpImages = new Bitmap [intNumImagesPerQuadrant * 4] ;
 
 			//Set First Image And Generate the Rest...
@@ -178,13 +178,13 @@ namespace SpriteEditor_2017
 			GenerateFirstQuadrantImages (ref cLimbImages, intNumImagesPerQuadrant) ;
 
 			//Set Back Reference To Limb...
-			object OBJ = this ;
+			object objLimb = this ;
 
 			//Add Data To Sprite...
 			if ( Sprite != null )
 			{
 				//Add To Limb Collections...
-				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref OBJ, name) ;
+				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref objLimb, name) ;
 				Sprite.cCostumeInfo_Default.lstLimbs.Add (this) ;
 			}
 
@@ -198,17 +198,17 @@ namespace SpriteEditor_2017
 			//Create a new limb image and the rotation images...
 			classSprite_Limb_Images cLimbImages = new classSprite_Limb_Images () ;
 			lstImages.Add (cLimbImages) ;
-			lstImages [intImageList_Index].bmpImages = new Bitmap [ (cSprite != null ? cSprite.NumImagesPerQuadrant : 32)*4] ;
+			lstImages [intImageList_Index].bmpImages = new Bitmap [ (cSprite != null ? cSprite.NumImagesPerQuadrant : classSpriteMaker.conNumImagesPerQuadrant)*4] ;
 
 			//Add Data To Sprite...
 			if ( Sprite != null )
 			{
 				cSprite.cCostumeInfo_Default.lstLimbs.Add (this) ;
 				//Set Back Reference To Limb...
-				object OBJ = this ;
+				object objLimb = this ;
 
 				//Add To Limb Collections...
-				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref OBJ, name) ;
+				Sprite.cCostumeInfo_Default.cBT_Limbs.Insert (ref objLimb, name) ;
 			}
 		}
 		public classSprite_Limb ()
@@ -272,10 +272,10 @@ namespace SpriteEditor_2017
 			cGenerateFirstQuadrantImages_cLimbImages = cLimbImages ;
 			intGenerateFirstQuadrantImage_intNumImagesPerQuadrant = intNumImagesPerQuadrant ;
 			dblGenerateFirstQuadrantImages_Angle_Base = (Math.PI/(2d*intNumImagesPerQuadrant)) ;
-			float dblDrawAngleDelta = (float) (180d/(2d*intNumImagesPerQuadrant)) ;
+			float sngDrawAngleDelta = (float) (180d/(2d*intNumImagesPerQuadrant)) ;
 			for ( int i = 1 ; i < intNumImagesPerQuadrant ; i++ )
 			{
-				cLimbImages.bmpImages [i] = Math3.classGraphics.Rotate (cLimbImages.bmpImages [0], (float) (i*dblDrawAngleDelta)) ;
+				cLimbImages.bmpImages [i] = Math3.classGraphics.Rotate (cLimbImages.bmpImages [0], i*sngDrawAngleDelta) ;
 				cLimbImages.bmpImages [i].MakeTransparent(cLimbImages.bmpImages [i].GetPixel(0,0)) ;
 			}
 		}
@@ -340,17 +340,17 @@ namespace SpriteEditor_2017
 				strLimbName = value ;
 				// Every limb is re-added under its current name, because the tree is keyed by name
 				// and still holds the old key.
-				List<object> lstOBJONE = cCostumeInfo.cBT_Limbs.Traverse () ;
+				List<object> lstLimbObjects = cCostumeInfo.cBT_Limbs.Traverse () ;
 
 				if ( cCostumeInfo.cBT_Limbs != null ) cCostumeInfo.cBT_Limbs = null ;
 
 				cCostumeInfo.cBT_Limbs = new BinTree.classBinTree () ;
 			
-				for ( int i = 0 ; i < lstOBJONE.Count ; i++ )
+				for ( int i = 0 ; i < lstLimbObjects.Count ; i++ )
 				{
-					object obj = lstOBJONE [i] ;
-					classSprite_Limb csl = (classSprite_Limb) obj ;
-					cCostumeInfo.cBT_Limbs.Insert (ref obj, csl.Name) ;
+					object objLimb = lstLimbObjects [i] ;
+					classSprite_Limb cLimb = (classSprite_Limb) objLimb ;
+					cCostumeInfo.cBT_Limbs.Insert (ref objLimb, cLimb.Name) ;
 				}
 			}
 		}
@@ -441,12 +441,12 @@ namespace SpriteEditor_2017
 		}
 		private double getRadianFromIndex (int index)
 		{
-			return (double) (index * (Math.PI/(2d*cSprite.NumImagesPerQuadrant))) ;
+			return index * (Math.PI/(2d*cSprite.NumImagesPerQuadrant)) ;
 		}
 		private float getAngleFromIndex (int index)
 		{
 			// Degrees for the same index; n = 32 and index 16 gives 45.
-			return (float) (index*90f/cSprite.NumImagesPerQuadrant) ;
+			return index*90f/cSprite.NumImagesPerQuadrant ;
 		}
 
 		public Point ptDrawCenter
