@@ -99,7 +99,7 @@ namespace Clue_CS2022 {
             if (intIndex < 4)
             {
                 // The step is pi/8, so index 3 turns by 3 x 22.5 = 67.5 degrees.
-                bmp[intIndex] = rotate(bmp[0], (Math.PI / 8.0) * (double)intIndex);
+                bmp[intIndex] = rotate(bmp[0], (Math.PI / 8.0) * intIndex);
             }
             else
             {
@@ -107,7 +107,7 @@ namespace Clue_CS2022 {
                 // 3, applies Rotate90, giving 112.5 degrees in all.
                 intImageType = intIndex % 4;
                 bmp[intIndex] = new Bitmap(getImage(intImageType));
-                switch ((int)Math.Floor((double)intIndex / 4.0))
+                switch ((int)Math.Floor(intIndex / 4.0))
                 {
                     case 1:
                         bmp[intIndex].RotateFlip(RotateFlipType.Rotate270FlipNone);

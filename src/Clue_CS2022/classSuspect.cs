@@ -840,7 +840,7 @@ namespace Clue_CS2022
                 } // end for
                 // If none of these cards has been shown before, then the AI is just going to go random
                 int intItem = (int)(this.MainForm.rnd.NextDouble() * 1000) % eCardListShown.Length;
-                this.udrAILogic.eNotes[(int)this.MainForm.intSuspectTurn, (int)eCardListShown[intItem]] = enuNote.shown;
+                this.udrAILogic.eNotes[this.MainForm.intSuspectTurn, (int)eCardListShown[intItem]] = enuNote.shown;
                 return eCardListShown[intItem];
             }  // end if ==> more than 1 card to choose from
             else
@@ -1405,7 +1405,7 @@ namespace Clue_CS2022
 
                         // go around the suspects and pick a suspect card from their calarmity sets
                         for (int intCounter = 1; intCounter < (int)enuSuspects._numSuspects; intCounter++)        // start from 1 -> intCounter 0 would process myself
-                        {   enuSuspects eSuspectToAskAbout = (enuSuspects)(((int)eName + (int)enuSuspects._numSuspects - (int)intCounter) % (int)enuSuspects._numSuspects);
+                        {   enuSuspects eSuspectToAskAbout = (enuSuspects)(((int)eName + (int)enuSuspects._numSuspects - intCounter) % (int)enuSuspects._numSuspects);
                             classCardsCalled[] ccSetsToAskAbout = udrAILogic.cSuspectsUnknowns[(int)eSuspectToAskAbout].cSetsOfCardsCalled;
                             if (ccSetsToAskAbout != null) for (int intSetCalledCounter = 0; intSetCalledCounter < ccSetsToAskAbout.Length; intSetCalledCounter++)
                             { // get from an array of cards possibilities a suspect card
