@@ -78,7 +78,6 @@ namespace Clue_CS2022
         private void setDoors()
         {
             ptDoors = new Point[0];
-            int intRoom = (int)name;
             for (int intTempX = 0; intTempX < mainForm.sz.Width; intTempX++)
             {
                 for (int intTempY = 0; intTempY < mainForm.sz.Height; intTempY++)

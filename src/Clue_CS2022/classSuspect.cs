@@ -1600,7 +1600,7 @@ namespace Clue_CS2022
             // destination is the opposite corner room.
             bool bolIWantToAvoidOurCornerRoom = this.eRoom != enuRooms.start && this.eRoom != enuRooms.tiles && this.udrAILogic.eDestinationRoom != this.MainForm.cRooms[(int)this.eRoom].oppositeCornerRoom();
 
-            bool bolNotNumLimit = this.getBestDoorOutThisRoom(this.udrAILogic.eDestinationRoom, ref ptIWantToLandOn, bolIWantToAvoidOurCornerRoom);
+            this.getBestDoorOutThisRoom(this.udrAILogic.eDestinationRoom, ref ptIWantToLandOn, bolIWantToAvoidOurCornerRoom);
             // A negative X means the best route leaves through a secret passage. See the decoding
             // rule in useSecretPassage.
             if (ptIWantToLandOn.X < 0)
