@@ -220,9 +220,9 @@ namespace Clue_CS2022
         private void setCardType()
         {
             int intCard = (int)eCardName;
-            if (intCard < 6)
+            if (intCard < (int)enuCards.Knife)
                 eType = enuCardType.Suspect;
-            else if (intCard < 12)
+            else if (intCard < (int)enuCards.Study)
                 eType = enuCardType.weapon;
             else if (intCard < (int)enuCards._numCards)
                 eType = enuCardType.room;
@@ -250,7 +250,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsARoom(enuCards eCard)
         {
-            return ((int)eCard >= 12 && (int)eCard < (int)enuCards._numCards);
+            return ((int)eCard >= (int)enuCards.Study && (int)eCard < (int)enuCards._numCards);
         }
 
         public bool IsAWeapon
@@ -268,7 +268,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsAWeapon(enuCards eCard)
         {
-            return ((int)eCard >= 6 && ((int)eCard < 12));
+            return ((int)eCard >= (int)enuCards.Knife && ((int)eCard < (int)enuCards.Study));
         }
 
         public bool IsASuspect
@@ -286,7 +286,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsASuspect(enuCards eCard)
         {
-            return ((int)eCard < 6);
+            return ((int)eCard < (int)enuCards.Knife);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace Clue_CS2022
         /// </summary>
         public static enuCards getECardFromERoom (enuRooms eThisRoom)
         {
-            return ((enuCards)(((int)eThisRoom) + 6 + 6));
+            return ((enuCards)(((int)eThisRoom) + (int)enuCards.Study));
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace Clue_CS2022
         public static enuCards getECardFromEWeapon (enuWeapons eThisWeapon)
         {
             // Weapons follow the six suspects, so weapon 0 maps to card 6.
-            return ((enuCards)((int)eThisWeapon + 6));
+            return ((enuCards)((int)eThisWeapon + (int)enuCards.Knife));
         }
 
     }

@@ -52,7 +52,7 @@ namespace Clue_CS2022
 
         private void initImages()
         {
-            bmpSuspects = new Bitmap[6];
+            bmpSuspects = new Bitmap[(int)enuSuspects._numSuspects];
             bmpSuspects[(int)enuSuspects.ColMustard] = new Bitmap(Properties.Resources.noteBox_ColMustard);
                 bmpSuspects[(int)enuSuspects.ColMustard].MakeTransparent();
             bmpSuspects[(int)enuSuspects.MissScarlet] = new Bitmap(Properties.Resources.noteBox_MissScarlet);
@@ -66,7 +66,7 @@ namespace Clue_CS2022
             bmpSuspects[(int)enuSuspects.RevGreen] = new Bitmap(Properties.Resources.noteBox_RevGreen);
                 bmpSuspects[(int)enuSuspects.RevGreen].MakeTransparent();
 
-            bmpNotes = new Bitmap[4];
+            bmpNotes = new Bitmap[(int)enuNote._numNotes];
             bmpNotes[(int)enuNote.blank] = new Bitmap(Properties.Resources.noteBox_blank);
                 bmpNotes[(int)enuNote.blank].MakeTransparent();
             bmpNotes[(int)enuNote.check] = new Bitmap(Properties.Resources.noteBox_check);

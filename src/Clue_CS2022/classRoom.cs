@@ -52,7 +52,7 @@ namespace Clue_CS2022
                       mainForm.cSuspects[mainForm.intSuspectTurn].ptTile == ptOut)
                     {
                         bool foundASuspectThere = false;
-                        for (enuSuspects e = enuSuspects.MissScarlet; (int)e < 6; e++)
+                        for (enuSuspects e = enuSuspects.MissScarlet; e < enuSuspects._numSuspects; e++)
                         {
                             if ((int)e != mainForm.intSuspectTurn &&
                               mainForm.cSuspects[(int)e].eRoom == enuRooms.tiles)

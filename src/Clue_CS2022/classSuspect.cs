@@ -39,7 +39,7 @@ namespace Clue_CS2022
         public enuWeapons[] eWeaponsIHoldACardFor;
         public enuSuspects[] eSuspectsIHoldACardFor;
         public classAILogic udrAILogic;
-        public classTurnsReachRoom[] cNumTurnsToReachRooms = new classTurnsReachRoom[9];
+        public classTurnsReachRoom[] cNumTurnsToReachRooms = new classTurnsReachRoom[(int)enuRooms._numRooms];
 
         udtSearchElementQ searchQ;
 
