@@ -1433,23 +1433,23 @@ namespace Clue_CS2022
         /// instead of suspect cards.
         /// </summary>
         private void pickWeaponForSuggestion()
-        {   bool randomOption = this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+        {   bool bolGarbageWeapon = this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                                 this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                                 this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                                                 this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
                                                 this.eAILevel == enuAILevel.genius && (int)(MainForm.rnd.NextDouble() * 1000) % 5000 == 0;
             // weapon;
-            if (randomOption)
+            if (bolGarbageWeapon)
             {   // garbage suggestion
                 MainForm.cSuggestion.eWeapon = (enuWeapons)((int)(MainForm.rnd.NextDouble()*1000)%(int)enuWeapons._numWeapons);
             }
             else
-            {   bool randomOption2 = this.eAILevel == enuAILevel.stupid ||
+            {   bool bolRandomWeaponLeft = this.eAILevel == enuAILevel.stupid ||
                                           this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                           this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                           this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                                           this.eAILevel == enuAILevel.genius && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0;
-                if (randomOption2)
+                if (bolRandomWeaponLeft)
                 {   // AI throws a random weapon still in play on the suggestion
                     MainForm.cSuggestion.eWeapon = udrAILogic.eWeaponsLeft[(int)(MainForm.rnd.NextDouble() * 1000) % udrAILogic.eWeaponsLeft.Length];
                 }
@@ -1888,12 +1888,12 @@ namespace Clue_CS2022
                                 } // got the Room of interest
                             }  // for     
 
-                            for (int intCounter2 = 0; intCounter2 < cNumTurnsToReachRooms.Length; intCounter2++)
-                            {   if (cNumTurnsToReachRooms[intCounter2].getCost > 0)
-                                {   for (int intCounter3 = 0; intCounter3 < eRoomsToAskAbout.Length; intCounter3++)
-                                        if (eRoomsToAskAbout[intCounter3] == cNumTurnsToReachRooms[intCounter2].eRoom)
+                            for (int intCNumTurnsCounter = 0; intCNumTurnsCounter < cNumTurnsToReachRooms.Length; intCNumTurnsCounter++)
+                            {   if (cNumTurnsToReachRooms[intCNumTurnsCounter].getCost > 0)
+                                {   for (int intRoomsToAskCounter = 0; intRoomsToAskCounter < eRoomsToAskAbout.Length; intRoomsToAskCounter++)
+                                        if (eRoomsToAskAbout[intRoomsToAskCounter] == cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom)
                                         {
-                                            udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[intCounter2].eRoom;
+                                            udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom;
                                             return;
                                         }
                                 } // end if :: element still has an avaiable route that we reach this turn
