@@ -1018,7 +1018,7 @@ namespace Clue_CS2022
                 }
 
                 // Destination Room is not the opposite corner room ---> how do I go to my destination room faster: via secret or via normal door?
-                enuRooms eRoom = udrAILogic.eDestinationRoom;
+                enuRooms eRoomOnRoute = udrAILogic.eDestinationRoom;
 
                 // The loop walks back room by room from the destination along the shortest-path
                 // tree until it reaches this room, which means no passage is needed, or finds a
@@ -1026,14 +1026,14 @@ namespace Clue_CS2022
                 while (true)
                 {
                     Point ptBestDoorTile = new Point(0, 0);
-                    if (getBestDoorOutThisRoom(eRoom, ref ptBestDoorTile))
+                    if (getBestDoorOutThisRoom(eRoomOnRoute, ref ptBestDoorTile))
                     {
                         bool bolContinueSearch = true;
                         if (ptBestDoorTile.X < 0)
                         {   if (Math.Abs(ptBestDoorTile.X) % (int)enuRooms._numRooms == (int)this.eRoom)
                                 return true;  // one turn advantage over movement via regular door tiles
                             // otherwise, go to this room
-                            eRoom = (enuRooms)(Math.Abs(ptBestDoorTile.X) % (int)enuRooms._numRooms);
+                            eRoomOnRoute = (enuRooms)(Math.Abs(ptBestDoorTile.X) % (int)enuRooms._numRooms);
 
                             bolContinueSearch = false;
                         } // end if
@@ -1047,9 +1047,9 @@ namespace Clue_CS2022
                                 ptOutsideDoor = MainForm.movePoint(ptOutsideDoor, this.cShortestPath[ptOutsideDoor.X, ptOutsideDoor.Y].SrcDir);
                                 bolContinueSearch = cFloor[ptOutsideDoor.X, ptOutsideDoor.Y].eType == enuFloor.tile;
                             } // while
-                            eRoom = cFloor[ptOutsideDoor.X, ptOutsideDoor.Y].eRoom;
+                            eRoomOnRoute = cFloor[ptOutsideDoor.X, ptOutsideDoor.Y].eRoom;
                         }  // not a secret passage door
-                        if (eRoom == this.eRoom)
+                        if (eRoomOnRoute == this.eRoom)
                             return false;  // already there
                     } // end if :: found a place to go to
                     else
@@ -1516,17 +1516,17 @@ namespace Clue_CS2022
                             {
                                 // A weapon is kept only if no single other suspect's sets already
                                 // contain both the chosen suspect and this weapon.
-                                bool bolOverlapFound = true;
+                                bool bolNoOverlapFound = true;
 
                                 for (int intLoopSearch = udrAILogic.cSuggestionAI.lstSuspectMysteryInfo.Count - 1; intLoopSearch >= 0; intLoopSearch--)
                                 {   if (eCardIsInArray(udrAILogic.cSuggestionAI.lstSuspectMysteryInfo[intLoopSearch].lstUdrSuspectCardsMystery, eSuspectCard) &&
                                         eCardIsInArray(udrAILogic.cSuggestionAI.lstSuspectMysteryInfo[intLoopSearch].lstUdrWeaponCardsMystery, udrAILogic.cSuggestionAI.lstUdrWeaponMysteryFrequency[intLoopPossibleWeaponsSuggested].eCards))
-                                    {   bolOverlapFound = false;
+                                    {   bolNoOverlapFound = false;
                                     } // we've already processed this combination
                                 } // for all suspects in lstSuspectMysteryInfo
 
                                 // It is OK to suggest this weapon
-                                if (bolOverlapFound)
+                                if (bolNoOverlapFound)
                                 {   MainForm.cSuggestion.eWeapon = this.MainForm.getEWeaponFromCard(udrAILogic.cSuggestionAI.lstUdrWeaponMysteryFrequency[intLoopPossibleWeaponsSuggested].eCards);
                                     return;
                                 }  // weapon was not yet checked against eSuspect
@@ -1723,27 +1723,27 @@ namespace Clue_CS2022
             {   Point ptThisTile = ptArrSomeTilesAccess[intCounter];
                 if (cFloor[ptThisTile.X, ptThisTile.Y].dirDoor == enuDir.secretPassage)
                 {   // check out which is closer: secret passage or regular door
-                    Point ptTile = new Point(0, 0);
+                    Point ptPassageEnd = new Point(0, 0);
                     switch (cRoom.name)
                     {
                         case enuRooms.Lounge:
-                            ptTile = new Point(0, 23);
+                            ptPassageEnd = new Point(0, 23);
                             break;  // enuRooms.Lounge
                         case enuRooms.Study:
-                            ptTile = new Point(23, 23);
+                            ptPassageEnd = new Point(23, 23);
                             break;  // enuRooms.Study
                         case enuRooms.Kitchen:
-                            ptTile = new Point(0, 0);
+                            ptPassageEnd = new Point(0, 0);
                             break;  // enuRooms.Kitchen
                         case enuRooms.Conservatory:
-                            ptTile = new Point(23, 0);
+                            ptPassageEnd = new Point(23, 0);
                             break;  // enuRooms.Conservatory
                     } // switch
 
                     // The passage wins only if its far corner was reached and costs strictly less
                     // than the current best door.
-                    if (cShortestPath[ptTile.X, ptTile.Y] != null &&
-                        (cShortestPath[ptTile.X, ptTile.Y].intTurns * 3 + cShortestPath[ptTile.X, ptTile.Y].intSteps <
+                    if (cShortestPath[ptPassageEnd.X, ptPassageEnd.Y] != null &&
+                        (cShortestPath[ptPassageEnd.X, ptPassageEnd.Y].intTurns * 3 + cShortestPath[ptPassageEnd.X, ptPassageEnd.Y].intSteps <
                         (cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intTurns * 3 + cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intSteps)))
                     {   // distance (in # of tiles + potentially a turn penalty if over 3) for starting tile corner is smaller than normal road to exit location
                         switch (cRoom.name)
