@@ -87,78 +87,78 @@ namespace Clue_CS2022
         /// </summary>
         private void placeButton()
         {
-            int intCard = 0;
+            int intY = 0;
 
             switch (eCard)
             {
                 case enuCards.ColMustard:
-                    intCard = 39;
+                    intY = 39;
                     break;
                 case enuCards.ProfPlum:
-                    intCard = 65;
+                    intY = 65;
                     break;
                 case enuCards.RevGreen:
-                    intCard = 91;
+                    intY = 91;
                     break;
                 case enuCards.MrsPeacock:
-                    intCard = 119;
+                    intY = 119;
                     break;
                 case enuCards.MissScarlet:
-                    intCard = 145;
+                    intY = 145;
                     break;
                 case enuCards.MrsWhite:
-                    intCard = 171;
+                    intY = 171;
                     break;
                 case enuCards.Knife:
-                    intCard = 221;
+                    intY = 221;
                     break;
                 case enuCards.Candlestick:
-                    intCard = 247;
+                    intY = 247;
                     break;
                 case enuCards.Revolver:
-                    intCard = 273;
+                    intY = 273;
                     break;
                 case enuCards.Rope:
-                    intCard = 301;
+                    intY = 301;
                     break;
                 case enuCards.LeadPipe:
-                    intCard = 327;
+                    intY = 327;
                     break;
                 case enuCards.Wrench:
-                    intCard = 353;
+                    intY = 353;
                     break;
                 case enuCards.Hall:
-                    intCard = 403;
+                    intY = 403;
                     break;
                 case enuCards.Lounge:
-                    intCard = 429;
+                    intY = 429;
                     break;
                 case enuCards.DiningRoom:
-                    intCard = 455;
+                    intY = 455;
                     break;
                 case enuCards.Kitchen:
-                    intCard = 483;
+                    intY = 483;
                     break;
                 case enuCards.BallRoom:
-                    intCard = 509;
+                    intY = 509;
                     break;
                 case enuCards.Conservatory:
-                    intCard = 535;
+                    intY = 535;
                     break;
                 case enuCards.BilliardRoom:
-                    intCard = 563;
+                    intY = 563;
                     break;
                 case enuCards.Library:
-                    intCard = 589;
+                    intY = 589;
                     break;
                 case enuCards.Study:
-                    intCard = 615;
+                    intY = 615;
                     break;
             }
 
             //Start at x-coord of the 1st column and increment by 25 for each column.
             int x = 240 + ((int)eSuspect * 25);
-            pt = new Point(x, intCard);
+            pt = new Point(x, intY);
 
             setMyImages();
         }
