@@ -40,7 +40,7 @@ namespace Clue_CS2022
 
         /// <summary>
         /// Returns the path up to the last backslash, or an empty string when there is none or it
-        /// is the first character; FileExists relies on the empty result to end its upward search.
+        /// is the first character; findImageFile relies on the empty result to end its upward search.
         /// </summary>
         private string getRootDirectory(string strThisDirectory)
         {
@@ -55,7 +55,7 @@ namespace Clue_CS2022
         /// If none has it, the bare name comes back, which the caller's File.Exists check treats as
         /// not found.
         /// </summary>
-        private string FileExists(string strImageName)
+        private string findImageFile(string strImageName)
         {
             string strCurDir    = Directory.GetCurrentDirectory();
             string strFileName  = strImageName + ".rBMP";
@@ -92,10 +92,10 @@ namespace Clue_CS2022
             // must be built.
             MainForm.advanceProBar();
 
-            string strRoots = FileExists(eCardName.ToString());
-            if (File.Exists(strRoots))
+            string strFoundPath = findImageFile(eCardName.ToString());
+            if (File.Exists(strFoundPath))
             {
-                cBmp.loadBaseImages(strRoots);
+                cBmp.loadBaseImages(strFoundPath);
                 if (bolNew) cBmp.saveBaseImages(strCurPath);
             }
             else
