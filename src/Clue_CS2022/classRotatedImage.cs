@@ -223,7 +223,7 @@ namespace Clue_CS2022 {
             int intBuffer = ((bmpInput.Width > bmpInput.Height) ? (3 * bmpInput.Width) : (3 * bmpInput.Height));
             // Marks canvas pixels no source pixel reached. Afterwards, only pixels still this
             // colour are treated as holes.
-            Color clrTransparencyByte = Color.YellowGreen;
+            Color clrMarker = Color.YellowGreen;
             Bitmap bmpLargeRepositionedInput = new Bitmap(intBuffer, intBuffer);
             Point ptMinCoor, ptMaxCoor;
             Point ptImageCenter = new Point(bmpLargeRepositionedInput.Width / 2, bmpLargeRepositionedInput.Height / 2);
@@ -240,7 +240,7 @@ namespace Clue_CS2022 {
             int dirX, dirY;
             using (Graphics gLInput = Graphics.FromImage(bmpLargeRepositionedInput))
             {
-                using (Brush brMarker = new SolidBrush(clrTransparencyByte))
+                using (Brush brMarker = new SolidBrush(clrMarker))
                     gLInput.FillRectangle(brMarker, new Rectangle(new Point(0, 0), bmpLargeRepositionedInput.Size));
                 ptMinCoor = new Point(ptImageCenter.X, ptImageCenter.Y);
                 ptMaxCoor = new Point(ptImageCenter.X, ptImageCenter.Y);
@@ -278,7 +278,7 @@ namespace Clue_CS2022 {
                 {
                     Color clrCur = bmpLargeRepositionedInput.GetPixel(spotX, spotY);
                     // Pixels that already hold source colour are left as they are.
-                    if (clrCur.A != clrTransparencyByte.A || clrCur.R != clrTransparencyByte.R || clrCur.G != clrTransparencyByte.G || clrCur.B != clrTransparencyByte.B) continue;
+                    if (clrCur.A != clrMarker.A || clrCur.R != clrMarker.R || clrCur.G != clrMarker.G || clrCur.B != clrMarker.B) continue;
                     udrPixilateColorFind = new udtPixilateColorFind[0];
                     // Keeps all eight neighbours inside the canvas.
                     if (spotX > 0 && spotX < bmpLargeRepositionedInput.Width - 2 && spotY > 0 && spotY < bmpLargeRepositionedInput.Height - 2)
