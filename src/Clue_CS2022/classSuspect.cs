@@ -1288,9 +1288,9 @@ namespace Clue_CS2022
             } // for
             // if came to this point, then this card hasn't been called in any check card sets yet
             lstUdrFreqCards.Add(new classSuggestionAI_CardFrequency());
-            classSuggestionAI_CardFrequency udrAddedRoom = lstUdrFreqCards[lstUdrFreqCards.Count - 1];
-            udrAddedRoom.eCards = eNewCard;  
-            udrAddedRoom.intNumMystery = 1;
+            classSuggestionAI_CardFrequency udrAddedCard = lstUdrFreqCards[lstUdrFreqCards.Count - 1];
+            udrAddedCard.eCards = eNewCard;  
+            udrAddedCard.intNumMystery = 1;
         }
 
         /// <summary>
