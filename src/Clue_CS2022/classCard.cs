@@ -40,7 +40,7 @@ namespace Clue_CS2022
 
         /// <summary>
         /// Returns the path up to the last backslash, or an empty string when there is none or it
-        /// is the first character; FileExists relies on the empty result to end its upward search.
+        /// is the first character; findImageFile relies on the empty result to end its upward search.
         /// </summary>
         private string getRootDirectory(string strThisDirectory)
         {
@@ -55,7 +55,7 @@ namespace Clue_CS2022
         /// If none has it, the bare name comes back, which the caller's File.Exists check treats as
         /// not found.
         /// </summary>
-        private string FileExists(string strImageName)
+        private string findImageFile(string strImageName)
         {
             string strCurDir    = Directory.GetCurrentDirectory();
             string strFileName  = strImageName + ".rBMP";
@@ -92,10 +92,10 @@ namespace Clue_CS2022
             // must be built.
             MainForm.advanceProBar();
 
-            string strRoots = FileExists(eCardName.ToString());
-            if (File.Exists(strRoots))
+            string strFoundPath = findImageFile(eCardName.ToString());
+            if (File.Exists(strFoundPath))
             {
-                cBmp.loadBaseImages(strRoots);
+                cBmp.loadBaseImages(strFoundPath);
                 if (bolNew) cBmp.saveBaseImages(strCurPath);
             }
             else
@@ -220,9 +220,9 @@ namespace Clue_CS2022
         private void setCardType()
         {
             int intCard = (int)eCardName;
-            if (intCard < 6)
+            if (intCard < (int)enuCards.Knife)
                 eType = enuCardType.Suspect;
-            else if (intCard < 12)
+            else if (intCard < (int)enuCards.Study)
                 eType = enuCardType.weapon;
             else if (intCard < (int)enuCards._numCards)
                 eType = enuCardType.room;
@@ -250,7 +250,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsARoom(enuCards eCard)
         {
-            return ((int)eCard >= 12 && (int)eCard < (int)enuCards._numCards);
+            return ((int)eCard >= (int)enuCards.Study && (int)eCard < (int)enuCards._numCards);
         }
 
         public bool IsAWeapon
@@ -268,7 +268,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsAWeapon(enuCards eCard)
         {
-            return ((int)eCard >= 6 && ((int)eCard < 12));
+            return ((int)eCard >= (int)enuCards.Knife && ((int)eCard < (int)enuCards.Study));
         }
 
         public bool IsASuspect
@@ -286,7 +286,7 @@ namespace Clue_CS2022
 
         public static bool eCardIsASuspect(enuCards eCard)
         {
-            return ((int)eCard < 6);
+            return ((int)eCard < (int)enuCards.Knife);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace Clue_CS2022
         /// </summary>
         public static enuCards getECardFromERoom (enuRooms eThisRoom)
         {
-            return ((enuCards)(((int)eThisRoom) + 6 + 6));
+            return ((enuCards)(((int)eThisRoom) + (int)enuCards.Study));
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace Clue_CS2022
         public static enuCards getECardFromEWeapon (enuWeapons eThisWeapon)
         {
             // Weapons follow the six suspects, so weapon 0 maps to card 6.
-            return ((enuCards)((int)eThisWeapon + 6));
+            return ((enuCards)((int)eThisWeapon + (int)enuCards.Knife));
         }
 
     }

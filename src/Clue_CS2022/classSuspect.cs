@@ -39,7 +39,7 @@ namespace Clue_CS2022
         public enuWeapons[] eWeaponsIHoldACardFor;
         public enuSuspects[] eSuspectsIHoldACardFor;
         public classAILogic udrAILogic;
-        public classTurnsReachRoom[] cNumTurnsToReachRooms = new classTurnsReachRoom[9];
+        public classTurnsReachRoom[] cNumTurnsToReachRooms = new classTurnsReachRoom[(int)enuRooms._numRooms];
 
         udtSearchElementQ searchQ;
 
@@ -840,7 +840,7 @@ namespace Clue_CS2022
                 } // end for
                 // If none of these cards has been shown before, then the AI is just going to go random
                 int intItem = (int)(this.MainForm.rnd.NextDouble() * 1000) % eCardListShown.Length;
-                this.udrAILogic.eNotes[(int)this.MainForm.intSuspectTurn, (int)eCardListShown[intItem]] = enuNote.shown;
+                this.udrAILogic.eNotes[this.MainForm.intSuspectTurn, (int)eCardListShown[intItem]] = enuNote.shown;
                 return eCardListShown[intItem];
             }  // end if ==> more than 1 card to choose from
             else
@@ -1018,7 +1018,7 @@ namespace Clue_CS2022
                 }
 
                 // Destination Room is not the opposite corner room ---> how do I go to my destination room faster: via secret or via normal door?
-                enuRooms eRoom = udrAILogic.eDestinationRoom;
+                enuRooms eRoomOnRoute = udrAILogic.eDestinationRoom;
 
                 // The loop walks back room by room from the destination along the shortest-path
                 // tree until it reaches this room, which means no passage is needed, or finds a
@@ -1026,14 +1026,14 @@ namespace Clue_CS2022
                 while (true)
                 {
                     Point ptBestDoorTile = new Point(0, 0);
-                    if (getBestDoorOutThisRoom(eRoom, ref ptBestDoorTile))
+                    if (getBestDoorOutThisRoom(eRoomOnRoute, ref ptBestDoorTile))
                     {
                         bool bolContinueSearch = true;
                         if (ptBestDoorTile.X < 0)
                         {   if (Math.Abs(ptBestDoorTile.X) % (int)enuRooms._numRooms == (int)this.eRoom)
                                 return true;  // one turn advantage over movement via regular door tiles
                             // otherwise, go to this room
-                            eRoom = (enuRooms)(Math.Abs(ptBestDoorTile.X) % (int)enuRooms._numRooms);
+                            eRoomOnRoute = (enuRooms)(Math.Abs(ptBestDoorTile.X) % (int)enuRooms._numRooms);
 
                             bolContinueSearch = false;
                         } // end if
@@ -1047,9 +1047,9 @@ namespace Clue_CS2022
                                 ptOutsideDoor = MainForm.movePoint(ptOutsideDoor, this.cShortestPath[ptOutsideDoor.X, ptOutsideDoor.Y].SrcDir);
                                 bolContinueSearch = cFloor[ptOutsideDoor.X, ptOutsideDoor.Y].eType == enuFloor.tile;
                             } // while
-                            eRoom = cFloor[ptOutsideDoor.X, ptOutsideDoor.Y].eRoom;
+                            eRoomOnRoute = cFloor[ptOutsideDoor.X, ptOutsideDoor.Y].eRoom;
                         }  // not a secret passage door
-                        if (eRoom == this.eRoom)
+                        if (eRoomOnRoute == this.eRoom)
                             return false;  // already there
                     } // end if :: found a place to go to
                     else
@@ -1288,9 +1288,9 @@ namespace Clue_CS2022
             } // for
             // if came to this point, then this card hasn't been called in any check card sets yet
             lstUdrFreqCards.Add(new classSuggestionAI_CardFrequency());
-            classSuggestionAI_CardFrequency udrAddedRoom = lstUdrFreqCards[lstUdrFreqCards.Count - 1];
-            udrAddedRoom.eCards = eNewCard;  
-            udrAddedRoom.intNumMystery = 1;
+            classSuggestionAI_CardFrequency udrAddedCard = lstUdrFreqCards[lstUdrFreqCards.Count - 1];
+            udrAddedCard.eCards = eNewCard;  
+            udrAddedCard.intNumMystery = 1;
         }
 
         /// <summary>
@@ -1405,7 +1405,7 @@ namespace Clue_CS2022
 
                         // go around the suspects and pick a suspect card from their calarmity sets
                         for (int intCounter = 1; intCounter < (int)enuSuspects._numSuspects; intCounter++)        // start from 1 -> intCounter 0 would process myself
-                        {   enuSuspects eSuspectToAskAbout = (enuSuspects)(((int)eName + (int)enuSuspects._numSuspects - (int)intCounter) % (int)enuSuspects._numSuspects);
+                        {   enuSuspects eSuspectToAskAbout = (enuSuspects)(((int)eName + (int)enuSuspects._numSuspects - intCounter) % (int)enuSuspects._numSuspects);
                             classCardsCalled[] ccSetsToAskAbout = udrAILogic.cSuspectsUnknowns[(int)eSuspectToAskAbout].cSetsOfCardsCalled;
                             if (ccSetsToAskAbout != null) for (int intSetCalledCounter = 0; intSetCalledCounter < ccSetsToAskAbout.Length; intSetCalledCounter++)
                             { // get from an array of cards possibilities a suspect card
@@ -1433,23 +1433,23 @@ namespace Clue_CS2022
         /// instead of suspect cards.
         /// </summary>
         private void pickWeaponForSuggestion()
-        {   bool randomOption = this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
+        {   bool bolGarbageWeapon = this.eAILevel == enuAILevel.stupid && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                                 this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                                 this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                                                 this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0 ||
                                                 this.eAILevel == enuAILevel.genius && (int)(MainForm.rnd.NextDouble() * 1000) % 5000 == 0;
             // weapon;
-            if (randomOption)
+            if (bolGarbageWeapon)
             {   // garbage suggestion
                 MainForm.cSuggestion.eWeapon = (enuWeapons)((int)(MainForm.rnd.NextDouble()*1000)%(int)enuWeapons._numWeapons);
             }
             else
-            {   bool randomOption2 = this.eAILevel == enuAILevel.stupid ||
+            {   bool bolRandomWeaponLeft = this.eAILevel == enuAILevel.stupid ||
                                           this.eAILevel == enuAILevel.dull && (int)(MainForm.rnd.NextDouble() * 1000) % 2 == 0 ||
                                           this.eAILevel == enuAILevel.average && (int)(MainForm.rnd.NextDouble() * 1000) % 5 == 0 ||
                                           this.eAILevel == enuAILevel.bright && (int)(MainForm.rnd.NextDouble() * 1000) % 50 == 0 ||
                                           this.eAILevel == enuAILevel.genius && (int)(MainForm.rnd.NextDouble() * 1000) % 500 == 0;
-                if (randomOption2)
+                if (bolRandomWeaponLeft)
                 {   // AI throws a random weapon still in play on the suggestion
                     MainForm.cSuggestion.eWeapon = udrAILogic.eWeaponsLeft[(int)(MainForm.rnd.NextDouble() * 1000) % udrAILogic.eWeaponsLeft.Length];
                 }
@@ -1516,17 +1516,17 @@ namespace Clue_CS2022
                             {
                                 // A weapon is kept only if no single other suspect's sets already
                                 // contain both the chosen suspect and this weapon.
-                                bool bolOverlapFound = true;
+                                bool bolNoOverlapFound = true;
 
                                 for (int intLoopSearch = udrAILogic.cSuggestionAI.lstSuspectMysteryInfo.Count - 1; intLoopSearch >= 0; intLoopSearch--)
                                 {   if (eCardIsInArray(udrAILogic.cSuggestionAI.lstSuspectMysteryInfo[intLoopSearch].lstUdrSuspectCardsMystery, eSuspectCard) &&
                                         eCardIsInArray(udrAILogic.cSuggestionAI.lstSuspectMysteryInfo[intLoopSearch].lstUdrWeaponCardsMystery, udrAILogic.cSuggestionAI.lstUdrWeaponMysteryFrequency[intLoopPossibleWeaponsSuggested].eCards))
-                                    {   bolOverlapFound = false;
+                                    {   bolNoOverlapFound = false;
                                     } // we've already processed this combination
                                 } // for all suspects in lstSuspectMysteryInfo
 
                                 // It is OK to suggest this weapon
-                                if (bolOverlapFound)
+                                if (bolNoOverlapFound)
                                 {   MainForm.cSuggestion.eWeapon = this.MainForm.getEWeaponFromCard(udrAILogic.cSuggestionAI.lstUdrWeaponMysteryFrequency[intLoopPossibleWeaponsSuggested].eCards);
                                     return;
                                 }  // weapon was not yet checked against eSuspect
@@ -1600,7 +1600,7 @@ namespace Clue_CS2022
             // destination is the opposite corner room.
             bool bolIWantToAvoidOurCornerRoom = this.eRoom != enuRooms.start && this.eRoom != enuRooms.tiles && this.udrAILogic.eDestinationRoom != this.MainForm.cRooms[(int)this.eRoom].oppositeCornerRoom();
 
-            bool bolNotNumLimit = this.getBestDoorOutThisRoom(this.udrAILogic.eDestinationRoom, ref ptIWantToLandOn, bolIWantToAvoidOurCornerRoom);
+            this.getBestDoorOutThisRoom(this.udrAILogic.eDestinationRoom, ref ptIWantToLandOn, bolIWantToAvoidOurCornerRoom);
             // A negative X means the best route leaves through a secret passage. See the decoding
             // rule in useSecretPassage.
             if (ptIWantToLandOn.X < 0)
@@ -1723,27 +1723,27 @@ namespace Clue_CS2022
             {   Point ptThisTile = ptArrSomeTilesAccess[intCounter];
                 if (cFloor[ptThisTile.X, ptThisTile.Y].dirDoor == enuDir.secretPassage)
                 {   // check out which is closer: secret passage or regular door
-                    Point ptTile = new Point(0, 0);
+                    Point ptPassageEnd = new Point(0, 0);
                     switch (cRoom.name)
                     {
                         case enuRooms.Lounge:
-                            ptTile = new Point(0, 23);
+                            ptPassageEnd = new Point(0, 23);
                             break;  // enuRooms.Lounge
                         case enuRooms.Study:
-                            ptTile = new Point(23, 23);
+                            ptPassageEnd = new Point(23, 23);
                             break;  // enuRooms.Study
                         case enuRooms.Kitchen:
-                            ptTile = new Point(0, 0);
+                            ptPassageEnd = new Point(0, 0);
                             break;  // enuRooms.Kitchen
                         case enuRooms.Conservatory:
-                            ptTile = new Point(23, 0);
+                            ptPassageEnd = new Point(23, 0);
                             break;  // enuRooms.Conservatory
                     } // switch
 
                     // The passage wins only if its far corner was reached and costs strictly less
                     // than the current best door.
-                    if (cShortestPath[ptTile.X, ptTile.Y] != null &&
-                        (cShortestPath[ptTile.X, ptTile.Y].intTurns * 3 + cShortestPath[ptTile.X, ptTile.Y].intSteps <
+                    if (cShortestPath[ptPassageEnd.X, ptPassageEnd.Y] != null &&
+                        (cShortestPath[ptPassageEnd.X, ptPassageEnd.Y].intTurns * 3 + cShortestPath[ptPassageEnd.X, ptPassageEnd.Y].intSteps <
                         (cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intTurns * 3 + cShortestPath[ptTileOfBestDoor.X, ptTileOfBestDoor.Y].intSteps)))
                     {   // distance (in # of tiles + potentially a turn penalty if over 3) for starting tile corner is smaller than normal road to exit location
                         switch (cRoom.name)
@@ -1888,12 +1888,12 @@ namespace Clue_CS2022
                                 } // got the Room of interest
                             }  // for     
 
-                            for (int intCounter2 = 0; intCounter2 < cNumTurnsToReachRooms.Length; intCounter2++)
-                            {   if (cNumTurnsToReachRooms[intCounter2].getCost > 0)
-                                {   for (int intCounter3 = 0; intCounter3 < eRoomsToAskAbout.Length; intCounter3++)
-                                        if (eRoomsToAskAbout[intCounter3] == cNumTurnsToReachRooms[intCounter2].eRoom)
+                            for (int intCNumTurnsCounter = 0; intCNumTurnsCounter < cNumTurnsToReachRooms.Length; intCNumTurnsCounter++)
+                            {   if (cNumTurnsToReachRooms[intCNumTurnsCounter].getCost > 0)
+                                {   for (int intRoomsToAskCounter = 0; intRoomsToAskCounter < eRoomsToAskAbout.Length; intRoomsToAskCounter++)
+                                        if (eRoomsToAskAbout[intRoomsToAskCounter] == cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom)
                                         {
-                                            udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[intCounter2].eRoom;
+                                            udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom;
                                             return;
                                         }
                                 } // end if :: element still has an avaiable route that we reach this turn
