@@ -17,7 +17,7 @@ namespace Clue_CS2022 {
         /// timer tick until every card reaches intMaxSteps.
         /// </summary>
         private void AnimateAccusation_ShowCards() {
-            const int delay = 30;  // DR13; AD7
+            const int delay = 30;
             // The per-phase setup runs only on the first frame after bolInit has been cleared by
             // the caller. It loads the true murder cards, not the accused ones, so a wrong
             // accusation still shows the real answer.
@@ -25,12 +25,12 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.bolInit = true;
 
                 #region Setting up card animation
-                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom))
                 ].cBmp.getImage(0);
                 // ptStart and ptEnd are both set to the current ptPos, so the cards stay where the
                 // previous phase left them. Zeroing the travel values below gives a velocity of
                 // (0,0).
-                cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.room].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.room].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos;
                 cAnimationAccusation.lstElements[(int)enuCardType.room].intMaxSteps = delay;
                 cAnimationAccusation.lstElements[(int)enuCardType.room].intStep = 0;
                 cAnimationAccusation.lstElements[(int)enuCardType.room].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.room].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.room].dblAngleFacing = 0;
@@ -38,9 +38,9 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect))
                 ].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos;
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps = delay;
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intStep = 0;
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleFacing = 0;
@@ -48,9 +48,9 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon))
                 ].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos;
 
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].intMaxSteps = delay;
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].intStep = 0;
@@ -99,7 +99,7 @@ namespace Clue_CS2022 {
 
             // Each frame draws on a copy, so the cached background never collects card images from
             // earlier frames.
-            Bitmap bmpBoardTemp = new Bitmap(cAnimationAccusation.bmpAccusationBoard); // DR12
+            Bitmap bmpBoardTemp = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
             // Draw 3 cards at given positions between two images:
             bool bolAllReachedEnd = true;
@@ -231,10 +231,10 @@ namespace Clue_CS2022 {
         /// </summary>
         private void AnimateAccusation_PrepareToShowCards() {
             intSizeFloodlights += 2;
-            const int delay = 15; // DR13; AD8
+            const int delay = 15;
             if (!cAnimationAccusation.bolInit) {
                 #region Setting up card animations
-                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom))
                 ].cBmp.getImage(0);
                 cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos = cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart = getRoomCenter(enuRooms._numRooms);
                 cAnimationAccusation.lstElements[(int)enuCardType.room].ptEnd = new Point(cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart.X - cAnimationAccusation.lstElements[(int)enuCardType.room].bmp.Width, getRoomCenter(enuRooms._numRooms).Y);
@@ -248,7 +248,7 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon))
                 ].cBmp.getImage(0);
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos = getRoomCenter(enuRooms._numRooms);
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptEnd = new Point(cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart.X + cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp.Width, getRoomCenter(enuRooms._numRooms).Y);
@@ -262,7 +262,7 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect))
                 ].cBmp.getImage(0);
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos = getRoomCenter(enuRooms._numRooms);
                 // The suspect card's ptEnd equals its ptStart. Its distance and velocity are
@@ -279,9 +279,9 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
 
                 cAnimationAccusation.lstUdrFloodlights = new List<classAnimationInfo>();
-                int intFloodlights = 3; // DR11
+                int intFloodlights = 3;
                 for (int i = 0; i < intFloodlights; i++) {
-                    cAnimationAccusation.lstUdrFloodlights.Add(new classAnimationInfo()); // DR10
+                    cAnimationAccusation.lstUdrFloodlights.Add(new classAnimationInfo());
                     classAnimationInfo udrAnimationFacingMove = cAnimationAccusation.lstUdrFloodlights[i];
                     // Each floodlight starts 50 pixels outside the left or right edge, chosen at
                     // random, at a random height. Its steps are zero, so on the first frame it is
@@ -302,8 +302,8 @@ namespace Clue_CS2022 {
             Bitmap bmpCardUnknownGray;
             using (Bitmap bmpCardUnknownCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpCardUnknownGray = MakeGrayscale3(bmpCardUnknownCopy);
 
-            Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard); // DR12
-            Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard); // DR12
+            Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
+            Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
             // Draw 3 cards at given positions between two images:
             bool bolAllReachedEnd = false;
@@ -319,7 +319,7 @@ namespace Clue_CS2022 {
                         // For the first 21 frames the cards stay stacked at the room center while
                         // the floodlights sweep. Only after that do they slide to their end
                         // points. With delay 15, a card reaches ptEnd at frame 36 at the earliest.
-                        if (cAnimationAccusation.intAnimationStep > 20) { // DR13 new
+                        if (cAnimationAccusation.intAnimationStep > 20) {
                             cAnimationAccusation.lstElements[(int)i].intStep++;
                             // When the last step is reached, the card snaps to ptEnd instead of
                             // adding one more velocity step. The velocity is truncated to whole
@@ -393,7 +393,7 @@ namespace Clue_CS2022 {
                                         // about 20 pixels. For example, 310 px / 20 = 15 steps,
                                         // giving a velocity of 310 / 15 ≈ 20.7 px per frame, which
                                         // is truncated per axis when stored in velTravel.
-                                        udrAnimationFacingMove.intMaxSteps = (int)(udrAnimationFacingMove.dblTravelDistance / 20/*DR10*/);
+                                        udrAnimationFacingMove.intMaxSteps = (int)(udrAnimationFacingMove.dblTravelDistance / 20);
                                         udrAnimationFacingMove.dblTravelInitialVelocity = udrAnimationFacingMove.dblTravelDistance / udrAnimationFacingMove.intMaxSteps;
                                         udrAnimationFacingMove.velTravel.X = (int)(udrAnimationFacingMove.dblTravelInitialVelocity * Math.Cos(udrAnimationFacingMove.dblTravelAngle));
                                         udrAnimationFacingMove.velTravel.Y = (int)(udrAnimationFacingMove.dblTravelInitialVelocity * Math.Sin(udrAnimationFacingMove.dblTravelAngle));
