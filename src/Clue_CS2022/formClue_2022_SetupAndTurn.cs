@@ -25,7 +25,7 @@ namespace Clue_CS2022
             bmpSuspects[(int)enuSuspects.ProfPlum] = new Bitmap(the_Game_of_Clue_C__2022.Properties.Resources.SuspectProfPlum); bmpSuspects[(int)enuSuspects.ProfPlum].MakeTransparent();
 
             cSuspects = new classSuspect[6];
-            // Fills one classSuspect per enum value up to _Max; the array is sized 6, so _Max must
+            // Fills one classSuspect per enum value up to _numSuspects; the array is sized 6, so _numSuspects must
             // be 6 or higher indices throw.
             for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._numSuspects; sName++)
                 cSuspects[(int)sName] = new classSuspect(sName, this);
@@ -71,7 +71,7 @@ namespace Clue_CS2022
         void initRooms()
         {
             cRooms = new classRoom[9];
-            // Starts at Study and stops before _Max, so Study must be the first enuRooms value for
+            // Starts at Study and stops before _numRooms, so Study must be the first enuRooms value for
             // all nine slots to be filled.
             for (enuRooms rName = enuRooms.Study; rName < enuRooms._numRooms; rName++)
                 cRooms[(int)rName] = new classRoom(rName, this);
@@ -172,7 +172,7 @@ namespace Clue_CS2022
         void initCards()
         {
             cCards = new classCard[21];
-            // cCards is sized 21, so enuCards from MissScarlet up to _Max must span exactly 21
+            // cCards is sized 21, so enuCards from MissScarlet up to _numCards must span exactly 21
             // values. Unknown is built separately in cCardUnknown and is not in the array.
             for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++)
             {
