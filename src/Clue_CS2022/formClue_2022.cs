@@ -272,7 +272,7 @@ namespace Clue_CS2022
             bmpBannerCardToShow.MakeTransparent();
             bmpBannerNoCard.MakeTransparent();
 
-            cButtons = new classButton[4];
+            cButtons = new classButton[(int)enuButtons._numButtons];
 
             if (cEventTicket_NextPLayer == null)
             {
@@ -330,7 +330,7 @@ namespace Clue_CS2022
             // The suspect tray and the room tray share this tick handler, so turning either tray
             // updates the current suggestion or accusation.
             cLibPicTraySuspects.tmrRotate.Tick += new System.EventHandler(cLibPicTraySuspectTmrRotate_Tick);
-            for (enuSuspects eSuspect = enuSuspects.MissScarlet; (int)eSuspect < 6; eSuspect += 1) cLibPicTraySuspects.addImageToTray(bmpSuspects[(int)eSuspect], eSuspect.ToString());
+            for (enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect += 1) cLibPicTraySuspects.addImageToTray(bmpSuspects[(int)eSuspect], eSuspect.ToString());
             cLibPicTraySuspects.Visible = false;
             advanceProBar();
 
@@ -339,7 +339,7 @@ namespace Clue_CS2022
             cLibPicTrayWeapons.Location = new Point(355, 0);
             cLibPicTrayWeapons.RoundImages = true;
             cLibPicTrayWeapons.tmrRotate.Tick += new System.EventHandler(cLibPicTrayWeaponTmrRotate_Tick);
-            for (enuWeapons eWeapon = enuWeapons.Knife; (int)eWeapon < 6; eWeapon += 1) cLibPicTrayWeapons.addImageToTray(new Bitmap(bmpWeapons_PicTray[(int)eWeapon]), eWeapon.ToString());
+            for (enuWeapons eWeapon = enuWeapons.Knife; eWeapon < enuWeapons._numWeapons; eWeapon += 1) cLibPicTrayWeapons.addImageToTray(new Bitmap(bmpWeapons_PicTray[(int)eWeapon]), eWeapon.ToString());
             cLibPicTrayWeapons.Visible = false;
 
             bmpFloodlights = new Bitmap(bmpBoard.Width, bmpBoard.Height);

@@ -266,7 +266,7 @@ namespace Clue_CS2022
                 using (Graphics g_bmpAccusationBoard = Graphics.FromImage(bmpAccusationBoard))
                 {
                     g_bmpAccusationBoard.DrawImage(cAnimationAccusation.bmpAccusationForeground, new Point(0, 0));
-                    for (enuCardType eCardType = enuCardType.weapon; (int)eCardType < 3; eCardType++)
+                    for (enuCardType eCardType = enuCardType.weapon; eCardType < enuCardType._numCardTypes; eCardType++)
                     {
                         // The step is incremented before the test, so moves happen on steps 1..14.
                         // Step 15 snaps to ptEnd, which absorbs the truncation error in velTravel.
@@ -351,7 +351,7 @@ namespace Clue_CS2022
 
 
                 g_bmpAccusationBoard.DrawImage(cAnimationAccusation.bmpAccusationForeground, new Point(0, 0));
-                for (enuCardType eCardType = enuCardType.weapon; (int)eCardType < 3; eCardType++)
+                for (enuCardType eCardType = enuCardType.weapon; eCardType < enuCardType._numCardTypes; eCardType++)
                 {
                     cAnimationAccusation.lstElements[(int)eCardType].intStep++;
                     // Integer half of intMaxSteps. With 20 steps, steps 1..10 narrow the face and

@@ -72,7 +72,7 @@ namespace Clue_CS2022
                 cAnimationAccusation.lstElements.Clear();
                 // Each element's fields below are set in full, because a fresh classAnimationInfo
                 // is made for every accusation.
-                for (int pic = 0; pic < 3; pic++) cAnimationAccusation.lstElements.Add(new classAnimationInfo());
+                for (int pic = 0; pic < (int)enuCardType._numCardTypes; pic++) cAnimationAccusation.lstElements.Add(new classAnimationInfo());
 
                 //Set values for Room Picture
                 cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos =

@@ -378,7 +378,7 @@ namespace Clue_CS2022 {
             // The table is rebuilt on every call. Index _numRooms holds a centre point as a tenth
             // slot.
             ptRoomCenters = new Point[10];
-            for (enuRooms eRoomCenter = enuRooms.Study; (int)eRoomCenter <= 9; eRoomCenter++) {
+            for (enuRooms eRoomCenter = enuRooms.Study; eRoomCenter <= enuRooms._numRooms; eRoomCenter++) {
                 switch (eRoomCenter) {
                     case enuRooms.Study: ptRoomCenters[(int)eRoomCenter] = new Point(110, 60); break;
                     case enuRooms.Hall: ptRoomCenters[(int)eRoomCenter] = new Point(358, 100); break;
@@ -559,7 +559,7 @@ namespace Clue_CS2022 {
             string str = eWeapon.ToString();
             // Cards, weapons and other enums are matched by name text, so enum member names must
             // match exactly. No match gives _numCards.
-            for (enuCards card = enuCards.MissScarlet; (int)card < 21; card++) if (card.ToString() == str) return card;
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++) if (card.ToString() == str) return card;
             return enuCards._numCards;
         }
 
@@ -572,7 +572,7 @@ namespace Clue_CS2022 {
 
         public enuCards getCardFromESuspect(enuSuspects eSuspect) {
             string str = eSuspect.ToString();
-            for (enuCards card = enuCards.MissScarlet; (int)card < 21; card++) if (card.ToString() == str) return card;
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++) if (card.ToString() == str) return card;
             return enuCards._numCards;
         }
 
@@ -584,7 +584,7 @@ namespace Clue_CS2022 {
 
         public enuCards getCardFromERoom(enuRooms eRoom) {
             string str = eRoom.ToString();
-            for (enuCards card = enuCards.MissScarlet; (int)card < 21; card++) if (card.ToString() == str) return card;
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++) if (card.ToString() == str) return card;
             return enuCards._numCards;
         }
 

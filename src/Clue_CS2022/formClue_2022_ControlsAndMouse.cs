@@ -162,7 +162,7 @@ namespace Clue_CS2022
 			}
 
 			// With nothing under the mouse there is no button click to handle.
-			if( cButtons[3] == null )	//	no mouse event
+			if( cButtons[(int)enuButtons.MouseOver] == null )	//	no mouse event
 				return false;
 				
 			//	 Check to see if OK or Cancel button is clicked	(only used during a "Suggest", not a "response to a suggestion")
@@ -171,12 +171,12 @@ namespace Clue_CS2022
 				case enuMode.Suggest:
 					// The click is matched by reference against the button under the mouse. It
 					// only counts when that button is the one for the current mode.
-					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Ok] == (System.Object)cButtons[3] )
+					if( cButtons[(int)enuButtons.MouseOver] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Ok] == (System.Object)cButtons[(int)enuButtons.MouseOver] )
 					{
 						btnMakeSuggestion_OK_click();
 						return true;
 					}
-					else if( cButtons[3] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] == (System.Object)cButtons[3] && cSuspects[intSuspectTurn].bolPlayerControlled == true )
+					else if( cButtons[(int)enuButtons.MouseOver] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] == (System.Object)cButtons[(int)enuButtons.MouseOver] && cSuspects[intSuspectTurn].bolPlayerControlled == true )
 					{
 						btnMakeSuggestion_Cancel_click();
 						return true;
@@ -184,7 +184,7 @@ namespace Clue_CS2022
 				break;
 
 				case enuMode.respondToSuggestion:
-					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[3] )
+					if( cButtons[(int)enuButtons.MouseOver] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[(int)enuButtons.MouseOver] )
 					{
 						btnRespondSuggestion_OK_click();
 						return true;
@@ -346,7 +346,7 @@ namespace Clue_CS2022
 			
 			// The button under the mouse is kept in slot 3 so click and wheel handlers can act on
 			// it later.
-			cButtons[3] = getMouseOverButton( new Point( e.X, e.Y ) );
+			cButtons[(int)enuButtons.MouseOver] = getMouseOverButton( new Point( e.X, e.Y ) );
 
 		}//	private void Pic_MouseMove( object sender, MouseEventArgs e )
 		
@@ -667,10 +667,10 @@ namespace Clue_CS2022
 						{
 							if( cButton.eMode == enuMode.any || cButton.eMode == eMode )
 							{
-								if( (object)cButtons[3] != (object)cButton )
+								if( (object)cButtons[(int)enuButtons.MouseOver] != (object)cButton )
 								{
-									if( cButtons[3] != null )
-										cButtons[3].draw();
+									if( cButtons[(int)enuButtons.MouseOver] != null )
+										cButtons[(int)enuButtons.MouseOver].draw();
 									cButton.highlight();
 								}
 								return cButton;
@@ -678,8 +678,8 @@ namespace Clue_CS2022
 						}//	if( ptMouse.X > cButton.pt.X && ptMouse.X < cButton.pt.X + cButton.sz.Width )
 				}
 			}
-			if( cButtons[3] != null )
-				cButtons[3].draw();
+			if( cButtons[(int)enuButtons.MouseOver] != null )
+				cButtons[(int)enuButtons.MouseOver].draw();
 			return null;
 		}//	private classButton getMouseOverButton( Point ptMouse )
 		
@@ -897,9 +897,9 @@ namespace Clue_CS2022
 				// result is never negative: from 0 this gives 3. Wheel down steps forward one and
 				// wraps from 3 to 0.
 				if(e.Delta > 0)
-					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note - 1 + 4 ) % 4 );
+					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note - 1 + (int)enuNote._numNotes ) % (int)enuNote._numNotes );
 				else
-					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note + 1 ) % 4 );
+					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note + 1 ) % (int)enuNote._numNotes );
 				cMouseOverNote.highlight();
 			}
 		}//	private void picNotebook_MouseWheel(object sender, MouseEventArgs e)
@@ -959,11 +959,11 @@ namespace Clue_CS2022
 				// both wrapping over four symbols.
 				if( e.Button == MouseButtons.Left)
 					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note+1 )
-					                                % 4 );
+					                                % (int)enuNote._numNotes );
 				else
 					if( e.Button == MouseButtons.Right )
-					cMouseOverNote.Note = (enuNote)( (  (int) cMouseOverNote.Note -1+4 )
-					                                % 4  );
+					cMouseOverNote.Note = (enuNote)( (  (int) cMouseOverNote.Note -1+(int)enuNote._numNotes )
+					                                % (int)enuNote._numNotes  );
 				cMouseOverNote.highlight();
 			}
 		}
@@ -982,8 +982,8 @@ namespace Clue_CS2022
 		{
 			if( !bolInit )
 				return;
-			if( cButtons[3] != null )
-				cButtons[3].draw();
+			if( cButtons[(int)enuButtons.MouseOver] != null )
+				cButtons[(int)enuButtons.MouseOver].draw();
 			
 		}
 		

@@ -416,7 +416,7 @@ namespace Clue_CS2022
                 // Deals round-robin by suspect. With 18 cards left the next card goes to suspect
                 // 0, with 17 left to suspect 1, and so on, wrapping every 6 cards. This assumes 18
                 // cards start in strCards.
-                enuSuspects eSuspect                    = (enuSuspects)((18 - MaxCards) % 6);
+                enuSuspects eSuspect                    = (enuSuspects)((18 - MaxCards) % (int)enuSuspects._numSuspects);
                 string strCardCode                      = cAnimateDealCards.strCards.Substring(0, 2);
                 cAnimateDealCards.strCards              = cAnimateDealCards.strCards.Substring(2);
                 enuCards eCardName                      = (enuCards)Convert.ToInt16(strCardCode);

@@ -119,7 +119,7 @@ namespace Clue_CS2022
             // Cards 0 to 20 make up the full deck. Each weapon, suspect and room maps to one card
             // number through the classCard converters, which is how the three solution cards are
             // recognised.
-            for (var intCount = enuCards.MissScarlet; (int)intCount < 21; intCount++)
+            for (var intCount = enuCards.MissScarlet; intCount < enuCards._numCards; intCount++)
             {
                 if (bolExcludeMurderCards && (intCount == murderCardMurder || intCount == murderCardSuspect || intCount == murderCardRoom))
                 {
@@ -184,7 +184,7 @@ namespace Clue_CS2022
                 cSuspects[(int)startinghand].receiveCard(ref cCard);
                 // Cards go round the six suspects in order, always starting at MissScarlet. With
                 // 18 dealt cards each suspect receives exactly three.
-                startinghand = (enuSuspects)(((int)startinghand + 1) % 6);
+                startinghand = (enuSuspects)(((int)startinghand + 1) % (int)enuSuspects._numSuspects);
             }
 
         }
@@ -200,7 +200,7 @@ namespace Clue_CS2022
             var cPlayer = getPlayerSuspect();
             for (var card = 0; card < cPlayer.cCards.Length; card++)
             {
-                for (var suspect = enuSuspects.MissScarlet; (int)suspect < 6; suspect++)
+                for (var suspect = enuSuspects.MissScarlet; suspect < enuSuspects._numSuspects; suspect++)
                 {
                     var noteChange = enuNote.X;
                     // The two suspects are compared by reference, so the check goes to the
@@ -217,7 +217,7 @@ namespace Clue_CS2022
             }
             // This second pass must come after the first, because it relies on the checks the
             // first loop has just set.
-            for (var card = enuCards.MissScarlet; (int)card < 21; card++)
+            for (var card = enuCards.MissScarlet; card < enuCards._numCards; card++)
             {
                 // A check that is already there stays put. Only the cards the player does not hold
                 // become X.
@@ -252,20 +252,20 @@ namespace Clue_CS2022
             // Each pick uses a value in [0,10000) taken modulo the category size: 6 suspects, 9
             // rooms and 6 weapons. This must run before shuffleCards so the deck can leave these
             // three cards out.
-            cMurder.eSuspect = (enuSuspects)(((int)(rnd.NextDouble() * 10000)) % 6);
-            cMurder.eRoom = (enuRooms)(((int)(rnd.NextDouble() * 10000)) % 9);
-            cMurder.eWeapon = (enuWeapons)(((int)(rnd.NextDouble() * 10000)) % 6);
+            cMurder.eSuspect = (enuSuspects)(((int)(rnd.NextDouble() * 10000)) % (int)enuSuspects._numSuspects);
+            cMurder.eRoom = (enuRooms)(((int)(rnd.NextDouble() * 10000)) % (int)enuRooms._numRooms);
+            cMurder.eWeapon = (enuWeapons)(((int)(rnd.NextDouble() * 10000)) % (int)enuWeapons._numWeapons);
         }
 
         private void resetWeapons()
         {
             // _numRooms is used as the room value for every weapon.
-            for (var weapon = enuWeapons.Knife; (int)weapon < 6; weapon++) cWeapons[(int)weapon].eRoom = enuRooms._numRooms;
+            for (var weapon = enuWeapons.Knife; weapon < enuWeapons._numWeapons; weapon++) cWeapons[(int)weapon].eRoom = enuRooms._numRooms;
         }
 
         private void resetSuspects(enuSuspects ePlayerCharacter)
         {
-            for (var suspect = enuSuspects.MissScarlet; (int)suspect < 6; suspect++)
+            for (var suspect = enuSuspects.MissScarlet; suspect < enuSuspects._numSuspects; suspect++)
             {
                 cSuspects[(int)suspect].bolCanSuggest = false;
                 cSuspects[(int)suspect].bolEliminated = false;

@@ -324,7 +324,7 @@ namespace Clue_CS2022
                     // After the hover frames run out the mode moves to the next leg. Modulo 13
                     // wraps it from the thirteenth mode back to the first, so the introduction
                     // loops.
-                    eIntroMode = (enuIntroAnimationMode)(((int)(eIntroMode + 1)) % 13);
+                    eIntroMode = (enuIntroAnimationMode)(((int)(eIntroMode + 1)) % (int)enuIntroAnimationMode._numIntroMode);
                 }
             }
 
@@ -559,7 +559,7 @@ namespace Clue_CS2022
                             // The hands of all six suspects are drawn onto the base. A card's face
                             // is shown only when its owner is player controlled; every other card
                             // is drawn as a card back at the same angle.
-                            for (enuSuspects esuspect = enuSuspects.MissScarlet; (int)esuspect < 6; esuspect++)
+                            for (enuSuspects esuspect = enuSuspects.MissScarlet; esuspect < enuSuspects._numSuspects; esuspect++)
                             {
                                 for (int k = 0; k < cSuspects[(int)esuspect].cCards.Length; k++)
                                 {

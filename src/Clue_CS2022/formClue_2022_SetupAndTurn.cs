@@ -693,7 +693,7 @@ namespace Clue_CS2022
                 // Wraps round the six seats with modulo 6 and skips eliminated suspects. If every
                 // suspect were eliminated this loop would never end, so at least one must stay
                 // active.
-                intSuspectTurn = (intSuspectTurn + 1) % 6;
+                intSuspectTurn = (intSuspectTurn + 1) % (int)enuSuspects._numSuspects;
                 // Count a new round when the turn comes round to the first seat again, even when
                 // its suspect is eliminated and skipped.
                 if (intSuspectTurn == 0)

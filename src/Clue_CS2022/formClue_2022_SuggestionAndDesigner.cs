@@ -78,7 +78,7 @@ namespace Clue_CS2022
             // Responder is the suggester's index plus the counter, wrapped over the six suspects;
             // for example suggester 4 with counter 3 gives (4+3)%6 = 1.
             enuSuspects eRespondingSuspect =
-                (enuSuspects)(((int)cSuspects[intSuspectTurn].eName + cSuggestionAnimation.intProveSuggestionCycleCounter)%6);
+                (enuSuspects)(((int)cSuspects[intSuspectTurn].eName + cSuggestionAnimation.intProveSuggestionCycleCounter)%(int)enuSuspects._numSuspects);
             // A human responder must pick a card on screen, so the flow pauses here until a
             // response button is clicked.
             if (cSuspects[(int)eRespondingSuspect].bolPlayerControlled==true)
@@ -250,7 +250,7 @@ namespace Clue_CS2022
             DrawRespondingSuspect(eRespondingSuspect);
             writeResponse(eResponse,eRespondingSuspect);
 
-            for (enuSuspects eTemp = enuSuspects.MissScarlet; (int)eTemp < 6; eTemp++)
+            for (enuSuspects eTemp = enuSuspects.MissScarlet; eTemp < enuSuspects._numSuspects; eTemp++)
                 if (cSuspects[(int)eTemp].bolPlayerControlled == false
                     && eRespondingSuspect != eTemp)
                 {
