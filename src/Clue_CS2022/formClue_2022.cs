@@ -528,7 +528,7 @@ namespace Clue_CS2022
             cAnimationIntro.cBoardUnderLense.cArrayParcels = new classIntro_Animation_BoardParcel[cAnimationIntro.cBoardUnderLense.szArray.Width, cAnimationIntro.cBoardUnderLense.szArray.Height];
             // Integer division drops any remainder, so the right and bottom strips narrower than
             // one parcel are never sampled.
-            cAnimationIntro.cBoardUnderLense.szParcels = new Size((int)bmpBehindScene.Width / intBoardWidth, (int)bmpBehindScene.Height / intBoardHeight);
+            cAnimationIntro.cBoardUnderLense.szParcels = new Size(bmpBehindScene.Width / intBoardWidth, bmpBehindScene.Height / intBoardHeight);
             Rectangle recSource = new Rectangle(0, 0, cAnimationIntro.cBoardUnderLense.szParcels.Width, cAnimationIntro.cBoardUnderLense.szParcels.Height);
             for (int intX = 0; intX < cAnimationIntro.cBoardUnderLense.szArray.Width; intX++)
             {

@@ -376,7 +376,7 @@ namespace Clue_CS2022
                         // The face narrows from full width toward zero. At step 5 of mid 10 it is
                         // at half width. Its width is scaled from the card-back width, which
                         // should match the face.
-                        double dblProp = (double)((double)(intMidStep - cAnimationAccusation.lstElements[(int)eCardType].intStep) / (double)intMidStep);
+                        double dblProp = (double)(intMidStep - cAnimationAccusation.lstElements[(int)eCardType].intStep) / (double)intMidStep;
                         int intWidth = (int)(dblProp * cCardUnknown.cBmp.getImage(0).Width);
                         if (intWidth < 1) intWidth = 1;
                         Bitmap bmp_CardBack = new Bitmap(cAnimationAccusation.lstElements[(int)eCardType].bmp, intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);

@@ -109,7 +109,7 @@ namespace Clue_CS2022 {
 
                 // The loop covers the card types from weapon up to, but not including, numCards.
                 // This assumes that weapon is the first value of enuCardType.
-                for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType._numCardTypes); i++) {
+                for (enuCardType i = enuCardType.weapon; i < enuCardType._numCardTypes; i++) {
                     cAnimationAccusation.lstElements[(int)i].intStep++;
 
                     int intStepHalfWay = cAnimationAccusation.lstElements[(int)i].intMaxSteps / 2;
@@ -315,7 +315,7 @@ namespace Clue_CS2022 {
                     // twice at each position: gray on the shaded board (g) and in color on the
                     // plain board (g2). Both boards must stay in step, because the floodlight pass
                     // below cuts holes into the color copy.
-                    for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType._numCardTypes); i++) {
+                    for (enuCardType i = enuCardType.weapon; i < enuCardType._numCardTypes; i++) {
                         // For the first 21 frames the cards stay stacked at the room center while
                         // the floodlights sweep. Only after that do they slide to their end
                         // points. With delay 15, a card reaches ptEnd at frame 36 at the earliest.

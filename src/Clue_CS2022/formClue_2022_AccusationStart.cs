@@ -55,7 +55,7 @@ namespace Clue_CS2022
                 bmpSuspectAccusing.Dispose();
 
                 // All three cards are drawn at this size, 200 px square.
-                int intSizeRoom = (int)((double)200);
+                int intSizeRoom = 200;
                 // With a 200 px card, the margin is 168 px and the top row sits at Y = 110. The
                 // room and weapon cards land 168 px left and right of the board's centre line, and
                 // the suspect card lands between them, 20 px lower.
@@ -154,7 +154,7 @@ namespace Clue_CS2022
                 //Set values for Suspect Picture
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos =
                     cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart =
-                    new Point((int)(bmpBoard.Width / 2), -50);
+                    new Point(bmpBoard.Width / 2, -50);
 
                 // The suspect card starts above the centre of the board and falls straight down.
                 // Its end point has the same X as its start, so its travel angle is vertical.
@@ -714,7 +714,7 @@ namespace Clue_CS2022
             {
                 Rectangle recDestination = new Rectangle(cLibTray.Location, cLibTray.Size);
                 Rectangle recSource = new Rectangle(0, 0, cLibTray.Width, cLibTray.Height);
-                gfx.DrawImage((Bitmap)picBoard.Image, recSource, recDestination, GraphicsUnit.Pixel);
+                gfx.DrawImage(picBoard.Image, recSource, recDestination, GraphicsUnit.Pixel);
             }
 
             cLibTray.BackgroundImage = bmp;

@@ -171,12 +171,12 @@ namespace Clue_CS2022
 				case enuMode.Suggest:
 					// The click is matched by reference against the button under the mouse. It
 					// only counts when that button is the one for the current mode.
-					if( cButtons[(int)enuButtons.MouseOver] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Ok] == (System.Object)cButtons[(int)enuButtons.MouseOver] )
+					if( cButtons[(int)enuButtons.MouseOver] != null && cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && cButtons[(int)enuButtons.MakeSuggestion_Ok] == cButtons[(int)enuButtons.MouseOver] )
 					{
 						btnMakeSuggestion_OK_click();
 						return true;
 					}
-					else if( cButtons[(int)enuButtons.MouseOver] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] == (System.Object)cButtons[(int)enuButtons.MouseOver] && cSuspects[intSuspectTurn].bolPlayerControlled == true )
+					else if( cButtons[(int)enuButtons.MouseOver] != null && cButtons[(int)enuButtons.MakeSuggestion_Cancel] != null && cButtons[(int)enuButtons.MakeSuggestion_Cancel] == cButtons[(int)enuButtons.MouseOver] && cSuspects[intSuspectTurn].bolPlayerControlled == true )
 					{
 						btnMakeSuggestion_Cancel_click();
 						return true;
@@ -184,7 +184,7 @@ namespace Clue_CS2022
 				break;
 
 				case enuMode.respondToSuggestion:
-					if( cButtons[(int)enuButtons.MouseOver] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[(int)enuButtons.MouseOver] )
+					if( cButtons[(int)enuButtons.MouseOver] != null && cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && cButtons[(int)enuButtons.RespondToSuggestion_Ok] == cButtons[(int)enuButtons.MouseOver] )
 					{
 						btnRespondSuggestion_OK_click();
 						return true;
@@ -274,7 +274,7 @@ namespace Clue_CS2022
 					classRoom cRoom = null;
 					// The room is looked up only when eRoom is below the tiles value, which marks
 					// a real room.
-					if( (int)cSus.eRoom < (int)enuRooms.tiles )
+					if( cSus.eRoom < enuRooms.tiles )
 						cRoom = cRooms[(int)cSus.eRoom];
 					// Starts at the suspect's current tile and is overwritten on each step back.
 					// When the suspect starts in a room, it ends on the door tile the path leaves
@@ -287,7 +287,7 @@ namespace Clue_CS2022
 					
 					while( cSE != null && (
 											!(	cSus.eRoom != enuRooms.tiles ||	cSE == cSus.cSEAllowableMoves[cSus.ptTile.X,cSus.ptTile.Y] )
-						||	( 	( int)cSus.eRoom < (int)enuRooms.tiles		&&		!RoomDoor(ref cRoom, cSE.pt)	)
+						||	( 	cSus.eRoom < enuRooms.tiles		&&		!RoomDoor(ref cRoom, cSE.pt)	)
 						)
 					)
 					{   //	follow the suspect's path back from the player's mouse click, 
@@ -304,7 +304,7 @@ namespace Clue_CS2022
 					// When the suspect started inside a room, the tile the walk back stopped on
 					// becomes its position. The suspect is then treated as on the tiles, so the
 					// animation starts from that door rather than from the room.
-					if( (int)cSus.eRoom < (int)enuRooms.tiles )
+					if( cSus.eRoom < enuRooms.tiles )
 					{
 						cSus.ptTile = ptPreviousTile;
 						cSus.eRoom = enuRooms.tiles;
@@ -667,7 +667,7 @@ namespace Clue_CS2022
 						{
 							if( cButton.eMode == enuMode.any || cButton.eMode == eMode )
 							{
-								if( (object)cButtons[(int)enuButtons.MouseOver] != (object)cButton )
+								if( cButtons[(int)enuButtons.MouseOver] != cButton )
 								{
 									if( cButtons[(int)enuButtons.MouseOver] != null )
 										cButtons[(int)enuButtons.MouseOver].draw();
@@ -734,7 +734,7 @@ namespace Clue_CS2022
 			bringControlsUpFront();
 
 			picDieBox.Left = 5;
-			picDieBox.Width = (int)( grbControls.Width - 10 );
+			picDieBox.Width = grbControls.Width - 10;
 
 			pnlControls.Top = 25;
 			pnlControls.Left = 5;
@@ -827,7 +827,7 @@ namespace Clue_CS2022
 			if( cEventTicket_AutoProceed == null )
 			{	
 				cEventTicket_AutoProceed = cEC.Ticket
-				(	"AutoProceed", (long)intBaseAutoProceedInterval, tmrAutoProceed_Tick	);
+				(	"AutoProceed", intBaseAutoProceedInterval, tmrAutoProceed_Tick	);
 				
 				cEventTicket_AutoProceed.quit();
 			}
@@ -925,7 +925,7 @@ namespace Clue_CS2022
 						{	//mouse position is over note tile x,y						
 							classNote tempNote = cPlayerNotes[(int)eSuspectID,(int)eCardID];
 							
-							if( (object)cMouseOverNote != (object)tempNote )
+							if( cMouseOverNote != tempNote )
 							{
 								if(cMouseOverNote != null)
 									cMouseOverNote.draw();

@@ -580,7 +580,7 @@ namespace Clue_CS2022
             {
                 // The kitchen pile is drawn only from the phase after the weapon is gathered
                 // onward, i.e. once at least one murder card has landed there.
-                if ((int)eDealMode > (int)enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
+                if (eDealMode > enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                     AnimateDealCards_drawMurderCards(grap);
                 // The selected card is also in targetCards, so the loop below draws it at its new
                 // position.

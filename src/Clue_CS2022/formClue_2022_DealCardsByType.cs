@@ -127,8 +127,8 @@ namespace Clue_CS2022
                     int a = 0, b = 0;
                     while (a == b)
                     {
-                        b = (int)((double)rnd.NextDouble() * 1000) % cards.Length;
-                        a = (int)((double)rnd.NextDouble() * 1000) % cards.Length;
+                        b = (int)(rnd.NextDouble() * 1000) % cards.Length;
+                        a = (int)(rnd.NextDouble() * 1000) % cards.Length;
                     }
                     classCard x = cards[a];
                     cards[a] = cards[b];
@@ -276,7 +276,7 @@ namespace Clue_CS2022
             {
                 // Start and end points are moved to the card's right edge because the flip is
                 // measured from that edge and travels one card width rightward.
-                int x = (int)(cCards[0].cBmp.getImage(0).Width / 2);
+                int x = cCards[0].cBmp.getImage(0).Width / 2;
                 for (int i = 0; i != cards.Length; i++)
                 {
                     classCard cCard = cards[i];
@@ -298,7 +298,7 @@ namespace Clue_CS2022
                     for (int i = 0; i != cards.Length; i++)
                     {
                         classCard cCard = cards[i];
-                        cCard.cAnimationInfo.ptPos.X += (int)(cCard.cBmp.getImage(0).Width);
+                        cCard.cAnimationInfo.ptPos.X += cCard.cBmp.getImage(0).Width;
                     }
                     cAnimateDealCards.intAnimationCounter = 0;
                     eDealMode++;
@@ -312,7 +312,7 @@ namespace Clue_CS2022
                 // Example: with 30 steps and a distance of 600, step 15 places the flip edge 300
                 // pixels past x0.
                 int x = (int)(((double)cAnimateDealCards.intAnimationCounter / (double)intMaxSteps)*dblTravelDistance);
-                int x0 = cards[0].cAnimationInfo.ptStart.X - (int)(cCards[0].cBmp.getImage(0).Width);
+                int x0 = cards[0].cAnimationInfo.ptStart.X - cCards[0].cBmp.getImage(0).Width;
                 int nPassed = cards.Length;
                 Point ptLast = new Point(0, 0);
                 Point ptCard;
@@ -364,7 +364,7 @@ namespace Clue_CS2022
                                 double x1 = (-b + Math.Sqrt(Math.Pow(b, 2) - 4 * a * cc)) / (2 * a);
                                 double x2 = (-b - Math.Sqrt(Math.Pow(b, 2) - 4 * a * cc)) / (2 * a);
                                 Point _diff = new Point(0, 0);
-                                int _width = (int)cCards[0].cBmp.getImage(0).Width;
+                                int _width = cCards[0].cBmp.getImage(0).Width;
                                 // Only a root between the previous lean and zero is a real contact
                                 // point; otherwise the card lies flat at full width.
                                 if (x2 > diff1.X - 1 && x2 < 0)
@@ -380,7 +380,7 @@ namespace Clue_CS2022
                                     _width = (int)(dx - x1);
                                 }
                                 else
-                                    _diff = new Point((int)(cards[j].cAnimationInfo.ptStart.X - cCards[0].cBmp.getImage(0).Width), 0);
+                                    _diff = new Point(cards[j].cAnimationInfo.ptStart.X - cCards[0].cBmp.getImage(0).Width, 0);
                                 // An X of zero would make the next slope divide by zero, so it is
                                 // pushed to one.
                                 if (_diff.X == 0)
@@ -439,7 +439,7 @@ namespace Clue_CS2022
                                 double _c = dx * dx - cCards[0].cBmp.getImage(0).Width * cCards[0].cBmp.getImage(0).Width;
                                 double x1 = (-b + Math.Sqrt(Math.Pow(b, 2) - 4 * a * _c)) / (2 * a);
                                 double x2 = (-b - Math.Sqrt(Math.Pow(b, 2) - 4 * a * _c)) / (2 * a);
-                                int _width = (int)cCards[0].cBmp.getImage(0).Width;
+                                int _width = cCards[0].cBmp.getImage(0).Width;
                                 if (x1 > 0 && x1 < _point.X)
                                 {
                                     _width = (int)(x1 + dx);
@@ -451,7 +451,7 @@ namespace Clue_CS2022
                                     _point = new Point((int)(dx - x2), (int)(slope1 * x2));
                                 }
                                 else
-                                    _point = new Point(c.cAnimationInfo.ptStart.X + (int)(cCards[0].cBmp.getImage(0).Width), 0);
+                                    _point = new Point(c.cAnimationInfo.ptStart.X + cCards[0].cBmp.getImage(0).Width, 0);
                                 ptCard = new Point(c.cAnimationInfo.ptStart.X, c.cAnimationInfo.ptStart.Y - cCards[0].cBmp.getImage(0).Height / 2);
                                 Bitmap bmpCard = new Bitmap(this.bmpCardBack, _width, cCards[0].cBmp.getImage(0).Height);
                                 g.DrawImage(bmpCard, ptCard);

@@ -18,8 +18,8 @@ namespace Clue_CS2022
             var intWarnerScale = 1.5;
             // The frame is drawn at 1.5 times its resource size. For example, a 200x100 frame
             // becomes 300x150.
-            var sizWarner = new Size((int)(((Bitmap)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval)).Width * intWarnerScale),
-                (int)(((Bitmap)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval)).Height * intWarnerScale));
+            var sizWarner = new Size((int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Width * intWarnerScale),
+                (int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Height * intWarnerScale));
             var bmpWarner = new Bitmap(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval, sizWarner);
             
             // The corner pixel is read before the centre is made transparent. It is applied later
@@ -205,7 +205,7 @@ namespace Clue_CS2022
                     var noteChange = enuNote.X;
                     // The two suspects are compared by reference, so the check goes to the
                     // player's own entry and the X to everyone else.
-                    if ((object)cSuspects[(int)suspect] == (object)cPlayer) noteChange = enuNote.check;
+                    if (cSuspects[(int)suspect] == cPlayer) noteChange = enuNote.check;
                     // The note is written only when it differs, but it is redrawn every time
                     // either way.
                     if (cPlayerNotes[(int)cSuspects[(int)suspect].eName, (int)cPlayer.cCards[card].eCardName].Note != noteChange)
