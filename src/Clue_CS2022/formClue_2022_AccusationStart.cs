@@ -712,9 +712,9 @@ namespace Clue_CS2022
 
             using (Graphics gfx = Graphics.FromImage(bmp))
             {
-                Rectangle recDestination = new Rectangle(cLibTray.Location, cLibTray.Size);
-                Rectangle recSource = new Rectangle(0, 0, cLibTray.Width, cLibTray.Height);
-                gfx.DrawImage(picBoard.Image, recSource, recDestination, GraphicsUnit.Pixel);
+                Rectangle recSource = new Rectangle(cLibTray.Location, cLibTray.Size);
+                Rectangle recDestination = new Rectangle(0, 0, cLibTray.Width, cLibTray.Height);
+                gfx.DrawImage(picBoard.Image, recDestination, recSource, GraphicsUnit.Pixel);
             }
 
             cLibTray.BackgroundImage = bmp;
