@@ -104,9 +104,9 @@ namespace Clue_CS2022
 
                             // This point is the bubble's top-left corner for rectTarget: centred
                             // horizontally and flush with the overlay's bottom edge.
-                            Point ptBubbleBR = new Point((cAnimationAccusation.bmpAccusationForeground.Width - bmp.Width) / 2, cAnimationAccusation.bmpAccusationForeground.Height - bmp.Height);
+                            Point ptBubbleTL = new Point((cAnimationAccusation.bmpAccusationForeground.Width - bmp.Width) / 2, cAnimationAccusation.bmpAccusationForeground.Height - bmp.Height);
 
-                            Rectangle rectTarget = new Rectangle(ptBubbleBR, bmp.Size);
+                            Rectangle rectTarget = new Rectangle(ptBubbleTL, bmp.Size);
                             // A one-pixel border is trimmed from the source so edge pixels of the
                             // scaled image are not drawn.
                             Rectangle rectSource = new Rectangle(1, 1, bmp.Width - 2, bmp.Height - 2);
@@ -379,9 +379,9 @@ namespace Clue_CS2022
                         double dblProp = (double)(intMidStep - cAnimationAccusation.lstElements[(int)eCardType].intStep) / (double)intMidStep;
                         int intWidth = (int)(dblProp * cCardUnknown.cBmp.getImage(0).Width);
                         if (intWidth < 1) intWidth = 1;
-                        Bitmap bmp_CardBack = new Bitmap(cAnimationAccusation.lstElements[(int)eCardType].bmp, intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);
-                        g_bmpAccusationBoard.DrawImage(bmp_CardBack, cAnimationAccusation.lstElements[(int)eCardType].ptPos.X - bmp_CardBack.Width / 2, cAnimationAccusation.lstElements[(int)eCardType].ptPos.Y - bmp_CardBack.Height / 2);
-                        bmp_CardBack.Dispose();
+                        Bitmap bmp_CardFace = new Bitmap(cAnimationAccusation.lstElements[(int)eCardType].bmp, intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);
+                        g_bmpAccusationBoard.DrawImage(bmp_CardFace, cAnimationAccusation.lstElements[(int)eCardType].ptPos.X - bmp_CardFace.Width / 2, cAnimationAccusation.lstElements[(int)eCardType].ptPos.Y - bmp_CardFace.Height / 2);
+                        bmp_CardFace.Dispose();
                     }
 
                     // The flip is finished only once every card has reached intMaxSteps.
