@@ -412,11 +412,11 @@ namespace Clue_CS2022
             {
                 // strCards holds two-digit card codes, so this value is the number of cards still
                 // to deal.
-                int MaxCards                            = cAnimateDealCards.strCards.Length / 2;
+                int CardsLeft                            = cAnimateDealCards.strCards.Length / 2;
                 // Deals round-robin by suspect. With 18 cards left the next card goes to suspect
                 // 0, with 17 left to suspect 1, and so on, wrapping every 6 cards. This assumes 18
                 // cards start in strCards.
-                enuSuspects eSuspect                    = (enuSuspects)((18 - MaxCards) % (int)enuSuspects._numSuspects);
+                enuSuspects eSuspect                    = (enuSuspects)((18 - CardsLeft) % (int)enuSuspects._numSuspects);
                 string strCardCode                      = cAnimateDealCards.strCards.Substring(0, 2);
                 cAnimateDealCards.strCards              = cAnimateDealCards.strCards.Substring(2);
                 enuCards eCardName                      = (enuCards)Convert.ToInt16(strCardCode);
@@ -491,28 +491,26 @@ namespace Clue_CS2022
 
                 for (int i = 0; i < cAnimateDealCards.lstCardsCurrentAnimation.Count; i++)
                 {
-                    classCard unDealtCard                       = cAnimateDealCards.lstCardsCurrentAnimation[i];
-                    if (unDealtCard.cAnimationInfo.intStep < unDealtCard.cAnimationInfo.intMaxSteps)
+                    classCard dealtCard                       = cAnimateDealCards.lstCardsCurrentAnimation[i];
+                    if (dealtCard.cAnimationInfo.intStep < dealtCard.cAnimationInfo.intMaxSteps)
                     {
                         bolAllCardsDealt                = false;
-                        unDealtCard.cAnimationInfo.intStep++;
-                        // The named value is the distance travelled along the travel angle, not a
-                        // vertical coordinate.
-                        double VerticalPosition         = unDealtCard.cAnimationInfo.dblTravelInitialVelocity * unDealtCard.cAnimationInfo.intStep + .5 * unDealtCard.cAnimationInfo.dblTravelAcceleration * unDealtCard.cAnimationInfo.intStep * unDealtCard.cAnimationInfo.intStep;
-                        unDealtCard.cAnimationInfo.ptPos= new Point(unDealtCard.cAnimationInfo.ptStart.X + (int)(VerticalPosition * Math.Cos(unDealtCard.cAnimationInfo.dblTravelAngle)),
-                                                                    unDealtCard.cAnimationInfo.ptStart.Y + (int)(VerticalPosition * Math.Sin(unDealtCard.cAnimationInfo.dblTravelAngle)));
-                        unDealtCard.cAnimationInfo.dblAngleFacing += unDealtCard.cAnimationInfo.dblAngleTurning;
-                        while (unDealtCard.cAnimationInfo.dblAngleFacing >= dblTwoPi) unDealtCard.cAnimationInfo.dblAngleFacing -= dblTwoPi;
-                        while (unDealtCard.cAnimationInfo.dblAngleFacing < 0.0) unDealtCard.cAnimationInfo.dblAngleFacing += dblTwoPi;
-                        unDealtCard.cAnimationInfo.dblAngleTurning = unDealtCard.cAnimationInfo.dblAngleTurning * unDealtCard.cAnimationInfo.dblAngleTurningAttenuation;
+                        dealtCard.cAnimationInfo.intStep++;
+                        double dblDistToTravel         = dealtCard.cAnimationInfo.dblTravelInitialVelocity * dealtCard.cAnimationInfo.intStep + .5 * dealtCard.cAnimationInfo.dblTravelAcceleration * dealtCard.cAnimationInfo.intStep * dealtCard.cAnimationInfo.intStep;
+                        dealtCard.cAnimationInfo.ptPos= new Point(dealtCard.cAnimationInfo.ptStart.X + (int)(dblDistToTravel * Math.Cos(dealtCard.cAnimationInfo.dblTravelAngle)),
+                                                                    dealtCard.cAnimationInfo.ptStart.Y + (int)(dblDistToTravel * Math.Sin(dealtCard.cAnimationInfo.dblTravelAngle)));
+                        dealtCard.cAnimationInfo.dblAngleFacing += dealtCard.cAnimationInfo.dblAngleTurning;
+                        while (dealtCard.cAnimationInfo.dblAngleFacing >= dblTwoPi) dealtCard.cAnimationInfo.dblAngleFacing -= dblTwoPi;
+                        while (dealtCard.cAnimationInfo.dblAngleFacing < 0.0) dealtCard.cAnimationInfo.dblAngleFacing += dblTwoPi;
+                        dealtCard.cAnimationInfo.dblAngleTurning = dealtCard.cAnimationInfo.dblAngleTurning * dealtCard.cAnimationInfo.dblAngleTurningAttenuation;
 
                     }
-                    int index                           = getImageIndex(unDealtCard.cAnimationInfo.dblAngleFacing);
+                    int index                           = getImageIndex(dealtCard.cAnimationInfo.dblAngleFacing);
 
                     // Only cards held by the player-controlled suspect are drawn face up. All
                     // other cards show the back.
-                    Bitmap bmpCard                              = unDealtCard.cSuspect.bolPlayerControlled ? unDealtCard.cBmp.getImage(index) : cCardUnknown.cBmp.getImage(index);
-                    Point ptCard                                = new Point(unDealtCard.cAnimationInfo.ptPos.X - bmpCard.Width / 2, unDealtCard.cAnimationInfo.ptPos.Y - bmpCard.Height / 2);
+                    Bitmap bmpCard                              = dealtCard.cSuspect.bolPlayerControlled ? dealtCard.cBmp.getImage(index) : cCardUnknown.cBmp.getImage(index);
+                    Point ptCard                                = new Point(dealtCard.cAnimationInfo.ptPos.X - bmpCard.Width / 2, dealtCard.cAnimationInfo.ptPos.Y - bmpCard.Height / 2);
                     grap.DrawImage(bmpCard, ptCard);
                 }
 
