@@ -173,11 +173,10 @@ namespace Clue_CS2022
                     // fall short, which is why its position is snapped to ptEnd on its last step.
                     card.cAnimationInfo.velTravel.X     = (int)(card.cAnimationInfo.dblTravelDistance / card.cAnimationInfo.intMaxSteps * Math.Cos(card.cAnimationInfo.dblTravelAngle));
                     card.cAnimationInfo.velTravel.Y     = (int)(card.cAnimationInfo.dblTravelDistance / card.cAnimationInfo.intMaxSteps * Math.Sin(card.cAnimationInfo.dblTravelAngle));
-                    double WhichWayToTurn               = i;
                     // Card i turns i full circles over its flight (i·2π spread across
                     // intMaxSteps), so it ends facing the way it started. The spin direction is
                     // chosen at random. Card 0 does not spin.
-                    card.cAnimationInfo.dblAngleTurning = WhichWayToTurn * 2.0 * Math.PI / card.cAnimationInfo.intMaxSteps * ((int)(rnd.NextDouble() * 1000.0) % 2 == 0 ? 1 : -1);
+                    card.cAnimationInfo.dblAngleTurning = i * 2.0 * Math.PI / card.cAnimationInfo.intMaxSteps * ((int)(rnd.NextDouble() * 1000.0) % 2 == 0 ? 1 : -1);
 
 
                 }
