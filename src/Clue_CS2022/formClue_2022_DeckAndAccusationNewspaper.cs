@@ -110,7 +110,7 @@ namespace Clue_CS2022
         private string shuffleCards(bool bolExcludeMurderCards)
         {
             var shuffledCards = "";
-            var murderCardMurder = classCard.getECardFromEWeapon(cMurder.eWeapon);
+            var murderCardWeapon = classCard.getECardFromEWeapon(cMurder.eWeapon);
             var murderCardSuspect = classCard.getECardFromESuspect(cMurder.eSuspect);
             var murderCardRoom = classCard.getECardFromERoom(cMurder.eRoom);
             var numCard = 0;
@@ -119,16 +119,16 @@ namespace Clue_CS2022
             // Cards 0 to 20 make up the full deck. Each weapon, suspect and room maps to one card
             // number through the classCard converters, which is how the three solution cards are
             // recognised.
-            for (var intCount = enuCards.MissScarlet; intCount < enuCards._numCards; intCount++)
+            for (var eCard = enuCards.MissScarlet; eCard < enuCards._numCards; eCard++)
             {
-                if (bolExcludeMurderCards && (intCount == murderCardMurder || intCount == murderCardSuspect || intCount == murderCardRoom))
+                if (bolExcludeMurderCards && (eCard == murderCardWeapon || eCard == murderCardSuspect || eCard == murderCardRoom))
                 {
                     continue; //exclude murder cards
                 }
                 // Each card is written as a two-digit number, for example 7 becomes "07". Both the
                 // shuffle and dealCards cut the string two characters at a time, so the width has
                 // to stay fixed at 2.
-                shuffledCards += ((int)intCount).ToString("d2");
+                shuffledCards += ((int)eCard).ToString("d2");
 
             }//end for count == enuCards.MissScarlet
 
@@ -172,7 +172,7 @@ namespace Clue_CS2022
             // anyone.
             var shuffledCards = strCardsDealt = shuffleCards();
 
-            var startinghand = enuSuspects.MissScarlet;
+            var eReceivingSuspect = enuSuspects.MissScarlet;
 
             while (shuffledCards.Length > 0)
             {
@@ -181,10 +181,10 @@ namespace Clue_CS2022
                 // Each two-digit chunk is turned into an index into cCards, in the range 0 to 20.
                 var intCard = Convert.ToInt16(strCard);
                 var cCard = cCards[intCard];
-                cSuspects[(int)startinghand].receiveCard(ref cCard);
+                cSuspects[(int)eReceivingSuspect].receiveCard(ref cCard);
                 // Cards go round the six suspects in order, always starting at MissScarlet. With
                 // 18 dealt cards each suspect receives exactly three.
-                startinghand = (enuSuspects)(((int)startinghand + 1) % (int)enuSuspects._numSuspects);
+                eReceivingSuspect = (enuSuspects)(((int)eReceivingSuspect + 1) % (int)enuSuspects._numSuspects);
             }
 
         }
