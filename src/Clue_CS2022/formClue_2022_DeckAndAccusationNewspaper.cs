@@ -15,21 +15,21 @@ namespace Clue_CS2022
         private void warnPlayerWhoseTurnItIs()
         {
             AccuseButtonEnabled = false;
-            var intWarnerScale = 1.5;
+            var dblWarnerScale = 1.5;
             // The frame is drawn at 1.5 times its resource size. For example, a 200x100 frame
             // becomes 300x150.
-            var sizWarner = new Size((int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Width * intWarnerScale),
-                (int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Height * intWarnerScale));
+            var sizWarner = new Size((int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Width * dblWarnerScale),
+                (int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Height * dblWarnerScale));
             var bmpWarner = new Bitmap(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval, sizWarner);
             
             // The corner pixel is read before the centre is made transparent. It is applied later
             // to bmpWarner2, so that the area outside the oval disappears only after the portrait
             // has been drawn underneath.
-            var corMakeWarnerColors = bmpWarner.GetPixel(0, 0);
-            var corMakeWarnerColors2 = bmpWarner.GetPixel(bmpWarner.Width / 2, bmpWarner.Height / 2);
+            var clrWarnerCorner = bmpWarner.GetPixel(0, 0);
+            var clrWarnerCenter = bmpWarner.GetPixel(bmpWarner.Width / 2, bmpWarner.Height / 2);
             // Clearing the centre colour lets the portrait, which is drawn first into bmpWarner2,
             // show through the frame.
-            bmpWarner.MakeTransparent(corMakeWarnerColors2);
+            bmpWarner.MakeTransparent(clrWarnerCenter);
 
             var bmpWarner2 = new Bitmap(bmpWarner.Width, bmpWarner.Height);
 
@@ -47,16 +47,16 @@ namespace Clue_CS2022
                 g.DrawImage(bmpWarner, new Point(0, 0));
             }
             
-            bmpWarner2.MakeTransparent(corMakeWarnerColors);
+            bmpWarner2.MakeTransparent(clrWarnerCorner);
 
-            var bmnAlert = new Bitmap(picBoard.Width, picBoard.Height);
+            var bmpAlert = new Bitmap(picBoard.Width, picBoard.Height);
             // The X position is centred on the primary screen's working area, not on picBoard. It
             // is then limited so that at most half of the warner can run past the right edge of
             // the board bitmap.
-            var ptPicBoostPos = new Point((Screen.PrimaryScreen.WorkingArea.Width - bmpWarner2.Width) / 2, 100);
-            if (ptPicBoostPos.X > bmnAlert.Width - bmpWarner2.Width / 2) ptPicBoostPos.X = bmnAlert.Width - bmpWarner2.Width / 2;
+            var ptWarnerPos = new Point((Screen.PrimaryScreen.WorkingArea.Width - bmpWarner2.Width) / 2, 100);
+            if (ptWarnerPos.X > bmpAlert.Width - bmpWarner2.Width / 2) ptWarnerPos.X = bmpAlert.Width - bmpWarner2.Width / 2;
 
-            using (Graphics g = Graphics.FromImage(bmnAlert))
+            using (Graphics g = Graphics.FromImage(bmpAlert))
             {
                 // The board and notebook images are combined into one bitmap, because picBoard is
                 // brought to the front and covers the notebook panel.
@@ -64,19 +64,19 @@ namespace Clue_CS2022
                 using (var bmpNotebookCopy = new Bitmap(picNotebook.Image)) g.DrawImage(bmpNotebookCopy, new Point(pnlNotebook.Left, 0));
                 // The source rectangle is one pixel smaller than sizWarner in each direction,
                 // which slightly stretches the image into the destination.
-                g.DrawImage(bmpWarner2, new Rectangle(ptPicBoostPos, sizWarner),
+                g.DrawImage(bmpWarner2, new Rectangle(ptWarnerPos, sizWarner),
                     new Rectangle(new Point(0, 0), new Size(sizWarner.Width - 1, sizWarner.Height - 1)), GraphicsUnit.Pixel);
             }
 
             picBoard.BringToFront();
             // The image replaced is the one drawBoard has just shown, which nothing else holds.
             var imgOld = picBoard.Image;
-            picBoard.Image = bmnAlert;
+            picBoard.Image = bmpAlert;
             imgOld.Dispose();
             picBoard.Refresh();
             // picBoard is narrowed to end 10 px after the warner, which uncovers the controls to
             // the right of it.
-            picBoard.Width = ptPicBoostPos.X + sizWarner.Width + 10;
+            picBoard.Width = ptWarnerPos.X + sizWarner.Width + 10;
 
             if (cSuspects[intSuspectTurn].bolPlayerControlled)
             {
@@ -85,7 +85,7 @@ namespace Clue_CS2022
                 btnWarnPlayerWhoseTurnItIs.Text = "Your turn " + cSuspects[intSuspectTurn].eName.ToString();
                 // The button is centred under the frame, 50 px below it. Its width is read after
                 // the text and AutoSize are set.
-                btnWarnPlayerWhoseTurnItIs.Location = new Point(ptPicBoostPos.X + bmpWarner.Width / 2 - btnWarnPlayerWhoseTurnItIs.Width / 2, ptPicBoostPos.Y + bmpWarner.Height + 50);
+                btnWarnPlayerWhoseTurnItIs.Location = new Point(ptWarnerPos.X + bmpWarner.Width / 2 - btnWarnPlayerWhoseTurnItIs.Width / 2, ptWarnerPos.Y + bmpWarner.Height + 50);
                 btnWarnPlayerWhoseTurnItIs.BackgroundImage = null;
                 btnWarnPlayerWhoseTurnItIs.Visible = true;
                 btnWarnPlayerWhoseTurnItIs.BringToFront();
