@@ -442,9 +442,9 @@ namespace Clue_CS2022
                 #region case 0
                 case 0:     //Moving suspect into prison, and bars.
                     var bolMoveOn = true;
-                    var bmpCloud = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
+                    var bmpFrame = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
-                    using (var g = Graphics.FromImage(bmpCloud))
+                    using (var g = Graphics.FromImage(bmpFrame))
                     {
                         for (var intCount = 0; intCount < cAnimationAccusation.lstElements.Count; intCount++)
                         {
@@ -476,17 +476,17 @@ namespace Clue_CS2022
                                     break;
                             }
 
-                            var intSuspectResizeWidth = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
+                            var szElement = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
                                 (int)(cAnimationAccusation.lstElements[intCount].bmp.Height * cAnimationAccusation.lstElements[intCount].dblSizeFactor));
 
                             // The size factor is applied around ptPos, so the image stays centred
                             // on its path.
-                            var recSuspectPos = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - intSuspectResizeWidth.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - intSuspectResizeWidth.Height / 2);
-                            g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(recSuspectPos, intSuspectResizeWidth));
+                            var ptElement = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - szElement.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - szElement.Height / 2);
+                            g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(ptElement, szElement));
                         } //next intCount
                     } //end using graphics
 
-                    picBoard.Image = bmpCloud;
+                    picBoard.Image = bmpFrame;
                     picBoard.Refresh();
 
                     //If everything is ready to move on, prepare the next step (the newspaper)
@@ -495,28 +495,28 @@ namespace Clue_CS2022
                         // The final scene is drawn into a canvas the size of the bars: brown fill,
                         // the culprit centred, then the bars. The result is turned grey to make
                         // the newspaper photo.
-                        var bitSprinkledBackGround = new Bitmap(cAnimationAccusation.lstElements[1].bmp.Width, cAnimationAccusation.lstElements[1].bmp.Height);
-                        using (var g = Graphics.FromImage(bitSprinkledBackGround))
+                        var bmpPrisonScene = new Bitmap(cAnimationAccusation.lstElements[1].bmp.Width, cAnimationAccusation.lstElements[1].bmp.Height);
+                        using (var g = Graphics.FromImage(bmpPrisonScene))
                         {
-                            g.FillRectangle(new SolidBrush(Color.Brown), new Rectangle(0, 0, bitSprinkledBackGround.Width, bitSprinkledBackGround.Height));
-                            var intSuspectWidth = new Size((int)(cAnimationAccusation.lstElements[0].bmp.Width * cAnimationAccusation.lstElements[0].dblSizeFactor),
+                            g.FillRectangle(new SolidBrush(Color.Brown), new Rectangle(0, 0, bmpPrisonScene.Width, bmpPrisonScene.Height));
+                            var szSuspect = new Size((int)(cAnimationAccusation.lstElements[0].bmp.Width * cAnimationAccusation.lstElements[0].dblSizeFactor),
                                 (int)(cAnimationAccusation.lstElements[0].bmp.Height * cAnimationAccusation.lstElements[0].dblSizeFactor));
 
-                            var ptCenter = new Point((bitSprinkledBackGround.Width - intSuspectWidth.Width) / 2, (bitSprinkledBackGround.Height - intSuspectWidth.Height) / 2);
+                            var ptCenter = new Point((bmpPrisonScene.Width - szSuspect.Width) / 2, (bmpPrisonScene.Height - szSuspect.Height) / 2);
 
-                            g.DrawImage(cAnimationAccusation.lstElements[0].bmp, new Rectangle(ptCenter, intSuspectWidth));
+                            g.DrawImage(cAnimationAccusation.lstElements[0].bmp, new Rectangle(ptCenter, szSuspect));
 
-                            var intBarsWidth = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
+                            var szBars = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
                             (int)(cAnimationAccusation.lstElements[1].bmp.Height * cAnimationAccusation.lstElements[1].dblSizeFactor));
 
                             var ptBarsStart = new Point(0, 0);
 
-                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptBarsStart, intBarsWidth));
+                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptBarsStart, szBars));
                         }
 
                         // Element 1 now holds the prison photo and element 0 holds the newsprint
                         // page. Their roles change for step 1.
-                        cAnimationAccusation.lstElements[1].bmp = MakeGrayscale3(bitSprinkledBackGround);
+                        cAnimationAccusation.lstElements[1].bmp = MakeGrayscale3(bmpPrisonScene);
                         cAnimationAccusation.lstElements[0].bmp = new Bitmap(global::the_Game_of_Clue_C__2022.Properties.Resources.newsprint);
 
                         using (var g = Graphics.FromImage(cAnimationAccusation.lstElements[0].bmp))
@@ -563,9 +563,9 @@ namespace Clue_CS2022
                 #region case 1
                 case 1:     //Move the prison picture onto the newspaper.
                     bolMoveOn = true;
-                    bmpCloud = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
+                    bmpFrame = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
-                    using (var g = Graphics.FromImage(bmpCloud))
+                    using (var g = Graphics.FromImage(bmpFrame))
                     {
                         for (var intCount = 0; intCount < cAnimationAccusation.lstElements.Count; intCount++)
                         {
@@ -608,7 +608,7 @@ namespace Clue_CS2022
                         } //next intCount
                     }//end using graphics
 
-                    picBoard.Image = bmpCloud;
+                    picBoard.Image = bmpFrame;
                     picBoard.Refresh();
 
                     if (bolMoveOn)
@@ -625,12 +625,12 @@ namespace Clue_CS2022
                             // the printed photo is the same size as the last frame.
                             cAnimationAccusation.lstElements[1].dblSizeFactor = dblStart + (dblFinish - dblStart) * ((double)cAnimationAccusation.lstElements[1].intStep / cAnimationAccusation.lstElements[1].intMaxSteps);
 
-                            var recPrison = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
+                            var szPrison = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
                                 (int)(cAnimationAccusation.lstElements[1].bmp.Height * cAnimationAccusation.lstElements[1].dblSizeFactor));
 
                             var ptPrison = new Point(9, 82);
 
-                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptPrison, recPrison));
+                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptPrison, szPrison));
                         }//end using graphics
 
                         cAnimationAccusation.cNewspaper.cBmp = new classRotatedImage();
