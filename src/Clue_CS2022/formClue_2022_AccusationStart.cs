@@ -55,12 +55,12 @@ namespace Clue_CS2022
                 bmpSuspectAccusing.Dispose();
 
                 // All three cards are drawn at this size, 200 px square.
-                int intSizeRoom = 200;
+                int intCardSize = 200;
                 // With a 200 px card, the margin is 168 px and the top row sits at Y = 110. The
                 // room and weapon cards land 168 px left and right of the board's centre line, and
                 // the suspect card lands between them, 20 px lower.
-                int intCardsMargin = (int)(intSizeRoom * 0.84);
-                int intCardsTopY = (int)(intSizeRoom * 0.55);
+                int intCardsMargin = (int)(intCardSize * 0.84);
+                int intCardsTopY = (int)(intCardSize * 0.55);
 
                 // Room and weapon cards take 1.5 times this, 30 steps, while the suspect card
                 // takes 20. The suspect card therefore arrives first and the side cards keep
@@ -107,7 +107,7 @@ namespace Clue_CS2022
                 // further down is not affected.
                 using (Bitmap bmpResized = new Bitmap(
                             bmpRooms[(int)cAnimationAccusation.udrAccusation.eRoom],
-                            intSizeRoom, intSizeRoom))
+                            intCardSize, intCardSize))
                     cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray = MakeGrayscale3(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
@@ -119,7 +119,7 @@ namespace Clue_CS2022
                     // background and this 2 px frame.
                     gfx.DrawRectangle(
                         penBorder,
-                        new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
+                        new Rectangle(0, 0, intCardSize - 1, intCardSize - 1)
                         );
                 }
 
@@ -131,7 +131,7 @@ namespace Clue_CS2022
 
                 cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = new Bitmap(
                     bmpRooms[(int)cAnimationAccusation.udrAccusation.eRoom],
-                    intSizeRoom, intSizeRoom);
+                    intCardSize, intCardSize);
 
                 //Make a border around the color picture, which will be in the background of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.room].bmp))
@@ -139,7 +139,7 @@ namespace Clue_CS2022
                 {
                     gfx.DrawRectangle(
                         penBorder,
-                        new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
+                        new Rectangle(0, 0, intCardSize - 1, intCardSize - 1)
                         );
                 }
 
@@ -180,7 +180,7 @@ namespace Clue_CS2022
 
                 using (Bitmap bmpResized = new Bitmap(
                                 bmpSuspects[(int)cAnimationAccusation.udrAccusation.eSuspect],
-                                intSizeRoom, intSizeRoom))
+                                intCardSize, intCardSize))
                     cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray = MakeGrayscale3(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
@@ -189,7 +189,7 @@ namespace Clue_CS2022
                 {
                     gfx.DrawRectangle(
                         penBorder,
-                        new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
+                        new Rectangle(0, 0, intCardSize - 1, intCardSize - 1)
                         );
                 }
 
@@ -199,7 +199,7 @@ namespace Clue_CS2022
 
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = new Bitmap(
                             bmpSuspects[(int)cAnimationAccusation.udrAccusation.eSuspect],
-                            intSizeRoom, intSizeRoom);
+                            intCardSize, intCardSize);
 
                 //Make a border around the color picture, which will be in the background of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp))
@@ -207,7 +207,7 @@ namespace Clue_CS2022
                 {
                     gfx.DrawRectangle(
                         penBorder,
-                        new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
+                        new Rectangle(0, 0, intCardSize - 1, intCardSize - 1)
                         );
                 }
 
@@ -247,7 +247,7 @@ namespace Clue_CS2022
                 // Weapon pictures come from the tray image set, bmpWeapons_PicTray, not from a
                 // separate card set.
                 using (Bitmap bmpResized = new Bitmap(bmpWeapons_PicTray[(int)cAnimationAccusation.udrAccusation.eWeapon],
-                            intSizeRoom, intSizeRoom))
+                            intCardSize, intCardSize))
                     cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray = MakeGrayscale3(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
@@ -256,7 +256,7 @@ namespace Clue_CS2022
                 {
                     gfx.DrawRectangle(
                         penBorder,
-                        new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
+                        new Rectangle(0, 0, intCardSize - 1, intCardSize - 1)
                         );
                 }
 
@@ -266,7 +266,7 @@ namespace Clue_CS2022
 
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = new Bitmap(
                             bmpWeapons_PicTray[(int)cAnimationAccusation.udrAccusation.eWeapon],
-                            intSizeRoom, intSizeRoom);
+                            intCardSize, intCardSize);
 
                 //Make a border around the color picture, which will be in the background of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp))
@@ -274,7 +274,7 @@ namespace Clue_CS2022
                 {
                     gfx.DrawRectangle(
                         penBorder,
-                        new Rectangle(0, 0, intSizeRoom - 1, intSizeRoom - 1)
+                        new Rectangle(0, 0, intCardSize - 1, intCardSize - 1)
                         );
                 }
 
