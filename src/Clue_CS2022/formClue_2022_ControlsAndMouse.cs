@@ -559,46 +559,46 @@ namespace Clue_CS2022
 					// This is the fraction of the current half already covered. It scales the
 					// half-distance, so step 12 of 12 reaches the midpoint, or the end on the
 					// second half.
-					double dblTemp = ( (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps );
-					double dblTemp2 = cAnimationSecretPassage.dblDistanceBetweenPoints * dblTemp;
+					double dblFractionTraveled = ( (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps );
+					double dblDistanceTraveled = cAnimationSecretPassage.dblDistanceBetweenPoints * dblFractionTraveled;
 					
 					
-					Point ptTemp = new Point
+					Point ptPos = new Point
 					(
-						(int)( cAnimationSecretPassage.ptStart.X + dblTemp2 * Math.Cos( cAnimationSecretPassage.dblAngleBetweenPoints ) )
-						,(int)( cAnimationSecretPassage.ptStart.Y + dblTemp2 * Math.Sin( cAnimationSecretPassage.dblAngleBetweenPoints ) )	
+						(int)( cAnimationSecretPassage.ptStart.X + dblDistanceTraveled * Math.Cos( cAnimationSecretPassage.dblAngleBetweenPoints ) )
+						,(int)( cAnimationSecretPassage.ptStart.Y + dblDistanceTraveled * Math.Sin( cAnimationSecretPassage.dblAngleBetweenPoints ) )	
 					);
 
 					// Suspect Graphic 
 					
 					int intWidth = bmpSuspects[0].Width - 35;	//	use any suspect as basis for suspect graphc width
 			
-					double dblTemp3 = (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps;
+					double dblFractionGrow = (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps;
 				
 					if( cAnimationSecretPassage.bolMoveToCenterOfScreen == false )
 					{
-						dblTemp3 = (double)(cAnimationSecretPassage.intMaxSteps - cAnimationSecretPassage.intStepCounter) / (double)cAnimationSecretPassage.intMaxSteps;
+						dblFractionGrow = (double)(cAnimationSecretPassage.intMaxSteps - cAnimationSecretPassage.intStepCounter) / (double)cAnimationSecretPassage.intMaxSteps;
 					}
 					
 					// The size is measured from the centre point, so the portrait stays centred on
 					// its path while its size changes.
-					Size sizeNew = new Size( (int)( intWidth * dblTemp3 ) + 35, (int)( intWidth * dblTemp3 ) + 35 );
+					Size sizeNew = new Size( (int)( intWidth * dblFractionGrow ) + 35, (int)( intWidth * dblFractionGrow ) + 35 );
 						
 					Point ptPlacement = new Point
 					(
-						ptTemp.X - sizeNew.Width / 2
-						,ptTemp.Y  - sizeNew.Height / 2
+						ptPos.X - sizeNew.Width / 2
+						,ptPos.Y  - sizeNew.Height / 2
 					);
 					
-					Rectangle recTemp = new Rectangle( ptPlacement, sizeNew );
+					Rectangle rectDest = new Rectangle( ptPlacement, sizeNew );
 					
-					Rectangle recTemp2 = new Rectangle( 0, 0, bmpSuspects[intSuspectTurn].Width, bmpSuspects[intSuspectTurn].Height );
+					Rectangle rectSource = new Rectangle( 0, 0, bmpSuspects[intSuspectTurn].Width, bmpSuspects[intSuspectTurn].Height );
 					
 					g.DrawImage
 					(
 						bmpSuspects[intSuspectTurn]
-						,recTemp
-						,recTemp2
+						,rectDest
+						,rectSource
 						,GraphicsUnit.Pixel
 					);
 					
