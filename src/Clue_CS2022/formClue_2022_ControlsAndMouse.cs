@@ -857,11 +857,11 @@ namespace Clue_CS2022
 		/// </summary>
 		private void hsbSpeed_ValueChanged(object sender, EventArgs e)
 		{
-			double dblFastestPlaybackTime	= 10.0; 
-			double dblSlowestPlaybackTime	= 0.1;
-			double dblStepSize				= ( dblFastestPlaybackTime - dblSlowestPlaybackTime ) / (double)-hsbSpeed.Maximum;
+			double dblSlowestSpeedFactor	= 10.0; 
+			double dblFastestSpeedFactor	= 0.1;
+			double dblStepSize				= ( dblSlowestSpeedFactor - dblFastestSpeedFactor ) / (double)-hsbSpeed.Maximum;
 			
-			dblSpeedFactor = dblStepSize * (double)hsbSpeed.Value + dblFastestPlaybackTime;
+			dblSpeedFactor = dblStepSize * (double)hsbSpeed.Value + dblSlowestSpeedFactor;
 			
 			cEventTicket_AutoProceed.Milliseconds_ConditionTestDelay = (int)( intBaseAutoProceedInterval * dblSpeedFactor );
 		}
