@@ -157,8 +157,8 @@ namespace Clue_CS2022 {
                 Bitmap bmp = new Bitmap(bmpGameBoard);
                 using (Graphics g = Graphics.FromImage(bmp)) {
                     // graphically drawing weapon being summoned to suggesting suspect
-                    double dblFractionOfAngleTraveled = (double)cAnimationSummonWeapon.intStepCounter / cAnimationSummonWeapon.intMaxSteps;
-                    double dblDistanceTraveled = cAnimationSummonWeapon.dblDistanceBetweenPoints * dblFractionOfAngleTraveled;
+                    double dblFractionTraveled = (double)cAnimationSummonWeapon.intStepCounter / cAnimationSummonWeapon.intMaxSteps;
+                    double dblDistanceTraveled = cAnimationSummonWeapon.dblDistanceBetweenPoints * dblFractionTraveled;
                     Point ptPos = new Point((int)(cAnimationSummonWeapon.ptStart.X + dblDistanceTraveled * Math.Cos(cAnimationSummonWeapon.dblAngleBetweenPoints)), (int)(cAnimationSummonWeapon.ptStart.Y + dblDistanceTraveled * Math.Sin(cAnimationSummonWeapon.dblAngleBetweenPoints)));
                     // calc sizes
                     int intBmpSz = bmpWeapons_Board[0].Width - 35;
@@ -245,8 +245,8 @@ namespace Clue_CS2022 {
                 Bitmap bmp = new Bitmap(bmpGameBoard);
                 using (Graphics g = Graphics.FromImage(bmp)) {
                     // graphically drawing suspect being summoned to suggesting suspect
-                    double dblFractionOfAngleTraveled = (double)cAnimationSummonSuspect.intStepCounter / cAnimationSummonSuspect.intMaxSteps;
-                    double dblDistanceTraveled = cAnimationSummonSuspect.dblDistanceBetweenPoints * dblFractionOfAngleTraveled;
+                    double dblFractionTraveled = (double)cAnimationSummonSuspect.intStepCounter / cAnimationSummonSuspect.intMaxSteps;
+                    double dblDistanceTraveled = cAnimationSummonSuspect.dblDistanceBetweenPoints * dblFractionTraveled;
                     Point ptPos = new Point((int)(cAnimationSummonSuspect.ptStart.X + dblDistanceTraveled * Math.Cos(cAnimationSummonSuspect.dblAngleBetweenPoints)), (int)(cAnimationSummonSuspect.ptStart.Y + dblDistanceTraveled * Math.Sin(cAnimationSummonSuspect.dblAngleBetweenPoints)));
                     // calc sizes
                     int intBmpSz = bmpSuspects[0].Width - 35;
