@@ -176,7 +176,7 @@ namespace Clue_CS2022
                 // must stay in the same order as that enum.
                 for (int i = 0; i < cAnimationIntro.lstSprites.Count; i++)
                 {
-                    enuIntroAnimationSprites currentEnum = (enuIntroAnimationSprites)i;
+                    enuIntroAnimationSprites eSprite = (enuIntroAnimationSprites)i;
                     double dblDistance = classMath.distanceBetweenTwoPoints(ptSprite, cAnimationIntro.lstSprites[i].udrAniInfo.ptPos);
 
                     // Only sprites within 200 pixels of the lens centre are drawn. Their frames
@@ -188,11 +188,11 @@ namespace Clue_CS2022
                         // that it lands correctly inside bmpTemp.
                         Point ptSpriteDest = new Point(cAnimationIntro.lstSprites[i].udrAniInfo.ptPos.X - (dest.Left), cAnimationIntro.lstSprites[i].udrAniInfo.ptPos.Y - (dest.Top));
 
-                        SpriteEditor_2017.classSpriteData cSD = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData;
+                        SpriteEditor_2017.classSpriteData cSD = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData;
 
                         // Data Functions
                         {
-                            switch (currentEnum)
+                            switch (eSprite)
                             {
                                 case enuIntroAnimationSprites.BettyBoop:
                                     // On first sight the sprite gets its starting animation.
@@ -200,7 +200,7 @@ namespace Clue_CS2022
                                     // animation is picked by a coin toss.
                                     if (cSD.cAnimationData.cAnimation == null)
                                     {
-                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[4];
+                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[4];
                                     }
                                     else
                                     {
@@ -214,11 +214,11 @@ namespace Clue_CS2022
 
                                             if (intNumber % 2 == 0)
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[4];                  // idle lr
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[4];                  // idle lr
                                             }
                                             else
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[5];                  // idle  rl
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[5];                  // idle  rl
                                             }
                                         }
                                     }
@@ -226,7 +226,7 @@ namespace Clue_CS2022
 
                                 case enuIntroAnimationSprites.waldo:
                                     if (cSD.cAnimationData.cAnimation == null)
-                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[0];
+                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[0];
                                     else
                                     {
                                         if ((cSD.cAnimationData.intFrameIndex + 1 >= cSD.cAnimationData.cAnimation.lstFrames.Count))
@@ -236,11 +236,11 @@ namespace Clue_CS2022
 
                                             if (intNumber % 2 == 0)
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[0];                 // left
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[0];                 // left
                                             }
                                             else
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[1];                // right
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[1];                // right
                                             }
                                         }
                                     }
@@ -258,7 +258,7 @@ namespace Clue_CS2022
                         // Draw
                         List<Bitmap> lstSprite = cSD.Draw();
 
-                        SpriteEditor_2017.classSprite_Limb cFootData = (SpriteEditor_2017.classSprite_Limb)cSD.cAnimationData.cSprite.cCostumeInfo_Default.cBT_Limbs.Search("torso");
+                        SpriteEditor_2017.classSprite_Limb cTorsoLimb = (SpriteEditor_2017.classSprite_Limb)cSD.cAnimationData.cSprite.cCostumeInfo_Default.cBT_Limbs.Search("torso");
                         if (lstSprite.Count > 0)
                         {
                             SpriteEditor_2017.classAnimation_Frame cFrame = cSD.cAnimationData.cAnimation.lstFrames[cSD.cAnimationData.intFrameIndex];
@@ -292,9 +292,9 @@ namespace Clue_CS2022
             bmpTemp.MakeTransparent(cAnimationIntro.cMagnifyingGlass.clrBackground);
 
             //      New copy of the original background image so we don't draw over the original
-            Bitmap bmpBoundingBoxes = new Bitmap(cAnimationIntro.bmpBoard);
+            Bitmap bmpFrame = new Bitmap(cAnimationIntro.bmpBoard);
 
-            using (Graphics g = Graphics.FromImage(bmpBoundingBoxes))
+            using (Graphics g = Graphics.FromImage(bmpFrame))
             {
                 Point ptLenseDest = getMagnifyingLenseTLOnRegularBoard(cAnimationIntro.cMagnifyingGlass.ptPos);
                 g.DrawImage(bmpTemp, ptLenseDest);
@@ -307,7 +307,7 @@ namespace Clue_CS2022
             // The frame replaced here is the previous frame, or on the first frame the intro's own
             // bmpBoard, which every frame is copied from and so is kept.
             Image imgOld = picBoard.Image;
-            picBoard.Image = bmpBoundingBoxes;
+            picBoard.Image = bmpFrame;
             if (imgOld != null && imgOld != cAnimationIntro.bmpBoard) imgOld.Dispose();
             picBoard.Refresh();
 
