@@ -108,7 +108,7 @@ namespace Clue_CS2022
 
         public classAccusation_Animation cAnimationAccusation = new classAccusation_Animation();
 
-        private Color clrFloordlights = Color.Red;
+        private Color clrFloodlights = Color.Red;
         private Bitmap bmpFloodlights;
 
         private Color clrField = Color.Blue;
@@ -344,14 +344,14 @@ namespace Clue_CS2022
 
             bmpFloodlights = new Bitmap(bmpBoard.Width, bmpBoard.Height);
             // Every pixel is filled with clrField. The MakeTransparent call then clears only
-            // pixels in clrFloordlights, so areas painted later with br show the board through the
+            // pixels in clrFloodlights, so areas painted later with br show the board through the
             // field colour.
             using (Graphics g = Graphics.FromImage(bmpFloodlights))
             {
                 g.FillRectangle(new SolidBrush(clrField), new System.Drawing.Rectangle(0, 0, bmpBoard.Width, bmpBoard.Height));
             }
-            bmpFloodlights.MakeTransparent(clrFloordlights);
-            br = new SolidBrush(clrFloordlights);
+            bmpFloodlights.MakeTransparent(clrFloodlights);
+            br = new SolidBrush(clrFloodlights);
             advanceProBar();
 
             // The murder is committed before the deal, so the hidden cards are fixed before the

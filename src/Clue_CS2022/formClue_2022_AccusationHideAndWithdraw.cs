@@ -304,8 +304,8 @@ namespace Clue_CS2022
                     }
                 }
                 // Only the floodlight circles punch through. The rest of that layer is keyed out
-                // by clrFloordlights.
-                bmpFloodlights_Accusation.MakeTransparent(clrFloordlights);
+                // by clrFloodlights.
+                bmpFloodlights_Accusation.MakeTransparent(clrFloodlights);
                 Bitmap bmpAccusationBoardFloodlights = new Bitmap(bmpAccusationBoard);
                 using (Graphics g_AccusationFloodlights = Graphics.FromImage(bmpAccusationBoardFloodlights))
                 {
@@ -396,7 +396,7 @@ namespace Clue_CS2022
                 // all.
                 g_BoardFloodlightsAccusation.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
             }
-            bmpFloodlights_Accusation.MakeTransparent(clrFloordlights);
+            bmpFloodlights_Accusation.MakeTransparent(clrFloodlights);
             Bitmap bmpAccusationBoardFloodlights = new Bitmap(bmpAccusationBoard);
             using (Graphics g_AccusationFloodlights = Graphics.FromImage(bmpAccusationBoardFloodlights))
             {

@@ -169,7 +169,7 @@ namespace Clue_CS2022 {
                 g.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
             }
 
-            bmpFloodlightsForCards.MakeTransparent(clrFloordlights);
+            bmpFloodlightsForCards.MakeTransparent(clrFloodlights);
             Bitmap bmpBoardFloodlightsUnk = new Bitmap(bmpBoardTemp);
             using (Graphics g = Graphics.FromImage(bmpBoardFloodlightsUnk)) {
                 g.DrawImage(bmpFloodlightsForCards, new Point(0, 0));
@@ -414,10 +414,10 @@ namespace Clue_CS2022 {
                     }
                 }
 
-                // The floodlight layer is cut out by color. Pixels painted in clrFloordlights
+                // The floodlight layer is cut out by color. Pixels painted in clrFloodlights
                 // become transparent, so after drawing, only the unlit part of bmpFloodlights
                 // covers the board.
-                bmpFloodlightsForCards.MakeTransparent(clrFloordlights);
+                bmpFloodlightsForCards.MakeTransparent(clrFloodlights);
                 Bitmap bmpBoardFloodlightsUnk = new Bitmap(bmpAccusationBoard);
                 using (Graphics g2 = Graphics.FromImage(bmpBoardFloodlightsUnk)) {
                     g2.DrawImage(bmpFloodlightsForCards, new Point(0, 0));
