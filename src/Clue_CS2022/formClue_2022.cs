@@ -113,7 +113,7 @@ namespace Clue_CS2022
 
         private Color clrField = Color.Blue;
 
-        private Brush br;
+        private Brush brFloodlights;
 
         private int _intSizeFloodlights = 40;
 
@@ -344,14 +344,14 @@ namespace Clue_CS2022
 
             bmpFloodlights = new Bitmap(bmpBoard.Width, bmpBoard.Height);
             // Every pixel is filled with clrField. The MakeTransparent call then clears only
-            // pixels in clrFloodlights, so areas painted later with br show the board through the
+            // pixels in clrFloodlights, so areas painted later with brFloodlights show the board through the
             // field colour.
             using (Graphics g = Graphics.FromImage(bmpFloodlights))
             {
                 g.FillRectangle(new SolidBrush(clrField), new System.Drawing.Rectangle(0, 0, bmpBoard.Width, bmpBoard.Height));
             }
             bmpFloodlights.MakeTransparent(clrFloodlights);
-            br = new SolidBrush(clrFloodlights);
+            brFloodlights = new SolidBrush(clrFloodlights);
             advanceProBar();
 
             // The murder is committed before the deal, so the hidden cards are fixed before the

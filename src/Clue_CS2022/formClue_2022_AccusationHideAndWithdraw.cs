@@ -300,7 +300,7 @@ namespace Clue_CS2022
                     {
                         // Every floodlight in lstUdrFloodlights is stamped as a filled circle of
                         // radius intSizeFloodlights.
-                        g_BoardFloodlightsAccusation.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                        g_BoardFloodlightsAccusation.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                     }
                 }
                 // Only the floodlight circles punch through. The rest of that layer is keyed out
@@ -394,7 +394,7 @@ namespace Clue_CS2022
             {
                 // Only the first floodlight is lit during the flip. The retract stage lights them
                 // all.
-                g_BoardFloodlightsAccusation.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                g_BoardFloodlightsAccusation.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
             }
             bmpFloodlights_Accusation.MakeTransparent(clrFloodlights);
             Bitmap bmpAccusationBoardFloodlights = new Bitmap(bmpAccusationBoard);

@@ -161,12 +161,12 @@ namespace Clue_CS2022 {
                         // the cards. The modulo cycles through the card positions when there are
                         // more floodlights than cards. lstPtPos always holds three entries here.
                         Point ptPos = lstPtPos[i % lstPtPos.Count];
-                        g.FillEllipse(br, new Rectangle(ptPos.X - intSizeFloodlights, ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                        g.FillEllipse(brFloodlights, new Rectangle(ptPos.X - intSizeFloodlights, ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                     }
                 }
                 // The first floodlight is also drawn at its own last position, where it stopped at
                 // the room center in the previous phase.
-                g.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                g.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
             }
 
             bmpFloodlightsForCards.MakeTransparent(clrFloodlights);
@@ -358,7 +358,7 @@ namespace Clue_CS2022 {
                             // through the under-20-pixel shortcut below. Truncated velocity steps
                             // alone rarely land exactly on it.
                             if (bolFinalQuarertDelay && cAnimationAccusation.lstUdrFloodlights[i].ptPos == ptCenterRoom) {
-                                g2.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                                g2.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                                 bolAllReachedEnd = true;
                                 // The break skips the move-and-draw code further down for this
                                 // floodlight and for any later ones in this frame. So on the final
@@ -410,7 +410,7 @@ namespace Clue_CS2022 {
                         udrAnimationFacingMove.ptPos.Y += udrAnimationFacingMove.velTravel.Y;
                         udrAnimationFacingMove.intStep++;
 
-                        g2.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                        g2.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                     }
                 }
 
