@@ -183,8 +183,7 @@ namespace Clue_CS2022
                     {
                         c.cAnimationInfo.ptStart = c.cAnimationInfo.ptPos;
                         c.cAnimationInfo.ptEnd = ptDestination;
-                        int inttimeMax = (int)(rnd.NextDouble() * 1000) % 7 + 7;
-                        c.cAnimationInfo.intMaxSteps = inttimeMax;
+                        c.cAnimationInfo.intMaxSteps = (int)(rnd.NextDouble() * 1000) % 7 + 7;
                         c.cAnimationInfo.intStep = 0;
                         // Turns the card back to upright by the shorter way: angles above pi
                         // unwind forward to two pi, the rest back to zero.
@@ -308,7 +307,6 @@ namespace Clue_CS2022
                 // The sweep has to cover the whole row plus one card width on each side, so every
                 // card is fully flipped by the last step.
                 double dblTravelDistance = 2 * (double)cCards[0].cBmp.getImage(0).Width + (double)cards[cards.Length-1].cAnimationInfo.ptStart.X - (double)cards[0].cAnimationInfo.ptStart.X;
-                double dblTravelAngle = 0;
                 // Example: with 30 steps and a distance of 600, step 15 places the flip edge 300
                 // pixels past x0.
                 int x = (int)(((double)cAnimateDealCards.intAnimationCounter / (double)intMaxSteps)*dblTravelDistance);
@@ -332,10 +330,8 @@ namespace Clue_CS2022
                 {
                     if (nPassed < cards.Length)
                     {
-                        int _dist = x;
                         classCard c = cards[nPassed];
-                        int cxCard = c.cAnimationInfo.ptStart.X;
-                        ptCard = new Point(_dist + x0, c.cAnimationInfo.ptPos.Y - c.cBmp.getImage(0).Height / 2);
+                        ptCard = new Point(x + x0, c.cAnimationInfo.ptPos.Y - c.cBmp.getImage(0).Height / 2);
                         int widthNew = c.cAnimationInfo.ptStart.X - ptCard.X;
                         Bitmap bmpCard2 = new Bitmap(c.cBmp.getImage(0), widthNew, cCards[0].cBmp.getImage(0).Height);
                         g.DrawImage(bmpCard2, ptCard);
@@ -347,11 +343,9 @@ namespace Clue_CS2022
                             // other leg is the height it lifts. Example: card width 100, visible
                             // width 60 gives a lift of 80.
                             ptLast = new Point(-bmpCard2.Width, (int)Math.Sqrt(Math.Pow((double)cCards[0].cBmp.getImage(0).Width, 2) - Math.Pow((double)bmpCard2.Width, 2)));
-                            dblTravelAngle = (double)ptLast.Y / ptLast.X;
                             Point diff1 = ptLast;
                             for (int j = nPassed + 1; j != cards.Length; j++)
                             {
-                                classCard f = cards[j];
                                 // Each following card leans on the one before it; this solves for
                                 // where a line of the previous card's slope meets a circle of
                                 // radius card width around this card's start, giving how much of
