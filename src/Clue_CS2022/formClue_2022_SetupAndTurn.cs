@@ -122,7 +122,6 @@ namespace Clue_CS2022
                     if (System.IO.File.Exists(sFilename)) cBmpDie[i].loadBaseImages(sFilename);
                     else
                     {
-                        Pen penBlack = new Pen(Color.White, 2);
                         Bitmap bmp = the_Game_of_Clue_C__2022.Properties.Resources.Mouse00;
                         // i = 0 keeps the Mouse00 default; only 1 and 2 are switched.
                         switch (i)
@@ -152,7 +151,6 @@ namespace Clue_CS2022
                         cBmpDie[i].loadBaseImages(sFilename);
                     else
                     {
-                        Pen penBlack = new Pen(Color.White, 2);
                         Bitmap bmp = the_Game_of_Clue_C__2022.Properties.Resources.die1;
                         // Face 1 keeps the die1 default set before the switch.
                         switch (i)
