@@ -596,12 +596,12 @@ namespace Clue_CS2022
 
                                     cAnimationAccusation.lstElements[intCount].dblSizeFactor = dblStart + (dblFinish - dblStart) * ((double)cAnimationAccusation.lstElements[intCount].intStep / cAnimationAccusation.lstElements[intCount].intMaxSteps);
 
-                                    var NewspaperSize = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
+                                    var szPhoto = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
                                         (int)(cAnimationAccusation.lstElements[intCount].bmp.Height * cAnimationAccusation.lstElements[intCount].dblSizeFactor));
 
-                                    var NewspaperPos = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - NewspaperSize.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - NewspaperSize.Height / 2);
+                                    var ptPhoto = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - szPhoto.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - szPhoto.Height / 2);
 
-                                    g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(NewspaperPos, NewspaperSize));
+                                    g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(ptPhoto, szPhoto));
 
                                     break;
                             }
