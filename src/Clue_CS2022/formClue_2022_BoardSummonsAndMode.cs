@@ -624,11 +624,11 @@ namespace Clue_CS2022 {
             if (intWidth <= 0) intWidth = 1;
             Bitmap bmp = new Bitmap(intWidth, bmpLbl.Height);
             using (Graphics g = Graphics.FromImage(bmp)) {
-                Rectangle r1 = new Rectangle(0, 0, rectBmp.Width, bmp.Height);
+                Rectangle recDest = new Rectangle(0, 0, rectBmp.Width, bmp.Height);
                 // The source starts 7 px in, which cuts the left padding added by TextRenderer.
                 // The source rectangle runs past the image edge on the right.
-                Rectangle r2 = new Rectangle(leftMargin, 0, rectBmp.Width, bmp.Height);
-                g.DrawImage(bmpLbl, r1, r2, GraphicsUnit.Pixel);
+                Rectangle recSource = new Rectangle(leftMargin, 0, rectBmp.Width, bmp.Height);
+                g.DrawImage(bmpLbl, recDest, recSource, GraphicsUnit.Pixel);
             }
             bmpLbl.Dispose();
 
