@@ -380,12 +380,12 @@ namespace Clue_CS2022 {
                                     udrAnimationFacingMove.dblTravelAngle = classMath.arcTan(udrAnimationFacingMove.ptEnd, udrAnimationFacingMove.ptStart);
                                     udrAnimationFacingMove.dblTravelDistance = classMath.distanceBetweenTwoPoints(udrAnimationFacingMove.ptEnd, udrAnimationFacingMove.ptStart);
 
-                                    int intController = 20;
+                                    int intSnapDistance = 20;
                                     // If the target is under 20 pixels away, the floodlight jumps
                                     // straight onto it. This also avoids intMaxSteps becoming 0
                                     // below, which would make the velocity division yield
                                     // infinity.
-                                    if (udrAnimationFacingMove.dblTravelDistance < intController) {
+                                    if (udrAnimationFacingMove.dblTravelDistance < intSnapDistance) {
                                         udrAnimationFacingMove.ptPos = udrAnimationFacingMove.ptEnd;
                                         bolRepeat = false;
                                     } else {
