@@ -250,21 +250,21 @@ namespace Clue_CS2022
             DrawRespondingSuspect(eRespondingSuspect);
             writeResponse(eResponse,eRespondingSuspect);
 
-            for (enuSuspects eTemp = enuSuspects.MissScarlet; eTemp < enuSuspects._numSuspects; eTemp++)
-                if (cSuspects[(int)eTemp].bolPlayerControlled == false
-                    && eRespondingSuspect != eTemp)
+            for (enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect++)
+                if (cSuspects[(int)eSuspect].bolPlayerControlled == false
+                    && eRespondingSuspect != eSuspect)
                 {
-                    enuCards eCardToSendTemp = eResponse;
+                    enuCards eCardToSend = eResponse;
                     // Only the suggester sees the actual card; other computer suspects learn only
                     // that some card was shown.
-                    if (eTemp != cSuspects[intSuspectTurn].eName)
+                    if (eSuspect != cSuspects[intSuspectTurn].eName)
                     {
                         if (eResponse != enuCards.NoCardShown)
                         {
-                            eCardToSendTemp = enuCards.Unknown;
+                            eCardToSend = enuCards.Unknown;
                         }
                     }
-                    cSuspects[(int)eTemp].ResponseToSuggestion(eRespondingSuspect, eCardToSendTemp);
+                    cSuspects[(int)eSuspect].ResponseToSuggestion(eRespondingSuspect, eCardToSend);
                 }
             // Moves on to the next responder; setting the counter to 6 ends the round, because one
             // shown card disproves the suggestion.
