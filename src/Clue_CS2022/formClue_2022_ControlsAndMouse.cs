@@ -1003,22 +1003,22 @@ namespace Clue_CS2022
 		private void drawSuspectAILevel()
 		{	//	draws creates an image on the fly
 			//	and draws "AI" levels over the six portraits
-			Font font1 = new Font("Blackadder itc", 18);
-			Bitmap bmpTemp = new Bitmap( the_Game_of_Clue_C__2022.Properties.Resources.setAI );
+			Font fntAILevel = new Font("Blackadder itc", 18);
+			Bitmap bmpSetAI = new Bitmap( the_Game_of_Clue_C__2022.Properties.Resources.setAI );
 			
-			using(Graphics g = Graphics.FromImage(bmpTemp))
+			using(Graphics g = Graphics.FromImage(bmpSetAI))
 			{	//	print the AI level in each of the six portrait images used to control AI skill levels
 				for(enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect++) 
 				{
-					Bitmap bmpTemp2 = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), font1, Color.Black );
+					Bitmap bmpAILevel = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), fntAILevel, Color.Black );
 
-					g.DrawImage( bmpTemp2, ptSetAI[(int)eSuspect] );
-					bmpTemp2.Dispose();
+					g.DrawImage( bmpAILevel, ptSetAI[(int)eSuspect] );
+					bmpAILevel.Dispose();
 				}
 			}
 			// The previous background is the image this method made last time, held by nothing else.
 			Image imgOld = grbSetAI.BackgroundImage;
-			grbSetAI.BackgroundImage = bmpTemp;
+			grbSetAI.BackgroundImage = bmpSetAI;
 			if( imgOld != null )
 				imgOld.Dispose();
 
