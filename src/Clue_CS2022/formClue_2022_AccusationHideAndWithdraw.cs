@@ -255,7 +255,7 @@ namespace Clue_CS2022
             // Card images used for this frame. The shadow is a grayscale copy of the card back.
             Bitmap bmpCardBack = cCardUnknown.cBmp.getImage(0);
             Bitmap bmpMurderShadow;
-            using (Bitmap bmpCardBackCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpMurderShadow = MakeGrayscale3(bmpCardBackCopy);
+            using (Bitmap bmpCardBackCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpMurderShadow = MakeGrayscale(bmpCardBackCopy);
             // Both boards are copied every frame, so the stored base images stay untouched.
             Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
             Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard);

@@ -66,7 +66,7 @@ namespace Clue_CS2022 {
                 // Two backgrounds are built once and reused for every frame. One is a gray board
                 // with the gray foreground. The other is a color board with the color foreground.
                 // Each gets the accuser and the speech bubble drawn on top.
-                cAnimationAccusation.bmpShadedAccusationBoard = MakeGrayscale3(bmpGameBoard);
+                cAnimationAccusation.bmpShadedAccusationBoard = MakeGrayscale(bmpGameBoard);
                 using (Graphics g = Graphics.FromImage(cAnimationAccusation.bmpShadedAccusationBoard)) {
                     g.DrawImage(cAnimationAccusation.bmpAccusationForegroundGray, new Point(0, 0));
 
@@ -300,7 +300,7 @@ namespace Clue_CS2022 {
             // The gray card back is drawn onto the shaded board so the cards look unlit outside
             // the floodlights.
             Bitmap bmpCardUnknownGray;
-            using (Bitmap bmpCardUnknownCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpCardUnknownGray = MakeGrayscale3(bmpCardUnknownCopy);
+            using (Bitmap bmpCardUnknownCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpCardUnknownGray = MakeGrayscale(bmpCardUnknownCopy);
 
             Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
             Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
@@ -464,7 +464,7 @@ namespace Clue_CS2022 {
         /// Each output channel becomes 0.3 R + 0.59 G + 0.11 B, and alpha is kept. For example,
         /// pure red (255,0,0) becomes (76,76,76) after rounding.
         /// </summary>
-        public Bitmap MakeGrayscale3(Bitmap original) {
+        public Bitmap MakeGrayscale(Bitmap original) {
 
             //create a blank bitmap the same size as original
             Bitmap newBitmap = new Bitmap(original.Width, original.Height);

@@ -37,7 +37,7 @@ namespace Clue_CS2022
                 // exist before the accusing suspect is stamped onto each, so the suspect and
                 // bubble look the same on both boards.
                 cAnimationAccusation.bmpAccusationBoard = new Bitmap(picBoard.Image);
-                cAnimationAccusation.bmpShadedAccusationBoard = MakeGrayscale3(cAnimationAccusation.bmpAccusationBoard);
+                cAnimationAccusation.bmpShadedAccusationBoard = MakeGrayscale(cAnimationAccusation.bmpAccusationBoard);
 
                 Bitmap bmpSuspectAccusing = getAccusingSuspectAndBubbleImage(
                         (enuSuspects)intSuspectTurn,
@@ -108,7 +108,7 @@ namespace Clue_CS2022
                 using (Bitmap bmpResized = new Bitmap(
                             bmpRooms[(int)cAnimationAccusation.udrAccusation.eRoom],
                             intCardSize, intCardSize))
-                    cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray = MakeGrayscale3(bmpResized);
+                    cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray = MakeGrayscale(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.room].bmpGray))
@@ -181,7 +181,7 @@ namespace Clue_CS2022
                 using (Bitmap bmpResized = new Bitmap(
                                 bmpSuspects[(int)cAnimationAccusation.udrAccusation.eSuspect],
                                 intCardSize, intCardSize))
-                    cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray = MakeGrayscale3(bmpResized);
+                    cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray = MakeGrayscale(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmpGray))
@@ -248,7 +248,7 @@ namespace Clue_CS2022
                 // separate card set.
                 using (Bitmap bmpResized = new Bitmap(bmpWeapons_PicTray[(int)cAnimationAccusation.udrAccusation.eWeapon],
                             intCardSize, intCardSize))
-                    cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray = MakeGrayscale3(bmpResized);
+                    cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray = MakeGrayscale(bmpResized);
 
                 //Make a border around the gray picture, which will be in the foreground of the image
                 using (Graphics gfx = Graphics.FromImage(cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmpGray))

@@ -516,7 +516,7 @@ namespace Clue_CS2022
 
                         // Element 1 now holds the prison photo and element 0 holds the newsprint
                         // page. Their roles change for step 1.
-                        cAnimationAccusation.lstElements[1].bmp = MakeGrayscale3(bmpPrisonScene);
+                        cAnimationAccusation.lstElements[1].bmp = MakeGrayscale(bmpPrisonScene);
                         cAnimationAccusation.lstElements[0].bmp = new Bitmap(global::the_Game_of_Clue_C__2022.Properties.Resources.newsprint);
 
                         using (var g = Graphics.FromImage(cAnimationAccusation.lstElements[0].bmp))
