@@ -51,7 +51,7 @@ namespace Clue_CS2022
                 case enuDealCardsMode.gatherFaceDownWeapons:
                     // Stack positions are indexed weapon 0, room 1, suspect 2. These indices must
                     // match at every gather for the same card type.
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[0], enuCardType.weapon, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.weapon], enuCardType.weapon, false);
                     break;
 
                 case enuDealCardsMode.spreadWeapondsCardsFaceDown:
@@ -62,7 +62,7 @@ namespace Clue_CS2022
                     break;
 
                 case enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[0], enuCardType.weapon, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.weapon], enuCardType.weapon, false);
                     break;
 
                 case enuDealCardsMode.spreadSuspectCardsFaceUp:
@@ -76,7 +76,7 @@ namespace Clue_CS2022
                     break;
 
                 case enuDealCardsMode.gatherFaceDownSuspects:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[2], enuCardType.Suspect, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.Suspect], enuCardType.Suspect, false);
                     break;
 
                 case enuDealCardsMode.spreadSuspectdsCardsFaceDown:
@@ -87,7 +87,7 @@ namespace Clue_CS2022
                     AnimateDealCards_SelectCard(enuCardType.Suspect);
                     break;
                 case enuDealCardsMode.gatherFaceDownSuspects_LessMurderSuspect:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[2], enuCardType.Suspect, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.Suspect], enuCardType.Suspect, false);
                     break;
                 case enuDealCardsMode.spreadRoomCardsFaceUp:
                     AnimateDealCards_SpreadCards(enuCardType.room, true);
@@ -100,7 +100,7 @@ namespace Clue_CS2022
                     break;
 
                 case enuDealCardsMode.gatherFaceDownRooms:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[1], enuCardType.room, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.room], enuCardType.room, false);
                     break;
 
                 case enuDealCardsMode.spreadRoomdsCardsFaceDown:
@@ -111,7 +111,7 @@ namespace Clue_CS2022
                     AnimateDealCards_SelectCard(enuCardType.room);
                     break;
                 case enuDealCardsMode.gatherFaceDownRooms_LessMurderRoom:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[1], enuCardType.room, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.room], enuCardType.room, false);
                     break;
                 case enuDealCardsMode.shuffleCards:
                     bmpDealAnimationBoard_Base.Dispose();

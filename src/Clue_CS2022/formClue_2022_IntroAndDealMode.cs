@@ -445,7 +445,7 @@ namespace Clue_CS2022
                             classCard cCard = cAnimateDealCards.udrTypeOrder.lstSuspects[cAnimateDealCards.udrTypeOrder.lstSuspects.Count - 1];
                             // By this stage the weapon stack has been dealt with, so a card back
                             // is drawn at type stack 0 instead of a face.
-                            Point pt = new Point(ptAnimationTypeStackPos[0].X - intOffsetX, ptAnimationTypeStackPos[0].Y - intOffsetY);
+                            Point pt = new Point(ptAnimationTypeStackPos[(int)enuCardType.weapon].X - intOffsetX, ptAnimationTypeStackPos[(int)enuCardType.weapon].Y - intOffsetY);
                             g.DrawImage(cCardUnknown.cBmp.getImage(0), pt);
 
                             cCard = cAnimateDealCards.udrTypeOrder.lstRooms[cAnimateDealCards.udrTypeOrder.lstRooms.Count - 1];
@@ -486,10 +486,10 @@ namespace Clue_CS2022
                         {
                             // For the room phases, stacks 0 and 2 have both been handled, so both
                             // are drawn as card backs.
-                            Point pt = new Point(ptAnimationTypeStackPos[0].X - intOffsetX, ptAnimationTypeStackPos[0].Y - intOffsetY);
+                            Point pt = new Point(ptAnimationTypeStackPos[(int)enuCardType.weapon].X - intOffsetX, ptAnimationTypeStackPos[(int)enuCardType.weapon].Y - intOffsetY);
                             g.DrawImage(cCardUnknown.cBmp.getImage(0), pt);
 
-                            pt = new Point(ptAnimationTypeStackPos[2].X - intOffsetX, ptAnimationTypeStackPos[2].Y - intOffsetY);
+                            pt = new Point(ptAnimationTypeStackPos[(int)enuCardType.Suspect].X - intOffsetX, ptAnimationTypeStackPos[(int)enuCardType.Suspect].Y - intOffsetY);
                             g.DrawImage(cCardUnknown.cBmp.getImage(0), pt);
                         }
                         break;
