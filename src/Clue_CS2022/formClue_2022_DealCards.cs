@@ -484,9 +484,9 @@ namespace Clue_CS2022
                     grap.DrawImage(bmpCard, ptCard);
                 }
                 // The murder pile in the kitchen is drawn on every frame.
-                Bitmap bmpCard2                         = cCardUnknown.cBmp.getImage(0);
-                Point ptCard2                           = new Point(getRoomCenter(enuRooms.Kitchen).X - bmpCard2.Width / 2, getRoomCenter(enuRooms.Kitchen).Y - bmpCard2.Height / 2);
-                grap.DrawImage(bmpCard2, ptCard2);
+                Bitmap bmpMurderPile                         = cCardUnknown.cBmp.getImage(0);
+                Point ptMurderPile                           = new Point(getRoomCenter(enuRooms.Kitchen).X - bmpMurderPile.Width / 2, getRoomCenter(enuRooms.Kitchen).Y - bmpMurderPile.Height / 2);
+                grap.DrawImage(bmpMurderPile, ptMurderPile);
 
                 for (int i = 0; i < cAnimateDealCards.lstCardsCurrentAnimation.Count; i++)
                 {
