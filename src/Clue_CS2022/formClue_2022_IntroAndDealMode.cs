@@ -263,11 +263,11 @@ namespace Clue_CS2022
                         {
                             SpriteEditor_2017.classAnimation_Frame cFrame = cSD.cAnimationData.cAnimation.lstFrames[cSD.cAnimationData.intFrameIndex];
 
-                            Bitmap bmp0 = lstSprite[0];
+                            Bitmap bmpSprite = lstSprite[0];
                             // Each frame carries its own top-left offset, added so the frame lines
                             // up with the sprite's position.
-                            Point pt2 = new Point(ptSpriteDest.X + cFrame.ptTL.X, ptSpriteDest.Y + cFrame.ptTL.Y);
-                            g.DrawImage(bmp0, pt2);
+                            Point ptFrame = new Point(ptSpriteDest.X + cFrame.ptTL.X, ptSpriteDest.Y + cFrame.ptTL.Y);
+                            g.DrawImage(bmpSprite, ptFrame);
                         }
                     }
                 }
