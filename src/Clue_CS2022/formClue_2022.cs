@@ -108,12 +108,12 @@ namespace Clue_CS2022
 
         public classAccusation_Animation cAnimationAccusation = new classAccusation_Animation();
 
-        private Color clrFloordlights = Color.Red;
+        private Color clrFloodlights = Color.Red;
         private Bitmap bmpFloodlights;
 
         private Color clrField = Color.Blue;
 
-        private Brush br;
+        private Brush brFloodlights;
 
         private int _intSizeFloodlights = 40;
 
@@ -272,7 +272,7 @@ namespace Clue_CS2022
             bmpBannerCardToShow.MakeTransparent();
             bmpBannerNoCard.MakeTransparent();
 
-            cButtons = new classButton[4];
+            cButtons = new classButton[(int)enuButtons._numButtons];
 
             if (cEventTicket_NextPLayer == null)
             {
@@ -330,7 +330,7 @@ namespace Clue_CS2022
             // The suspect tray and the room tray share this tick handler, so turning either tray
             // updates the current suggestion or accusation.
             cLibPicTraySuspects.tmrRotate.Tick += new System.EventHandler(cLibPicTraySuspectTmrRotate_Tick);
-            for (enuSuspects eSuspect = enuSuspects.MissScarlet; (int)eSuspect < 6; eSuspect += 1) cLibPicTraySuspects.addImageToTray(bmpSuspects[(int)eSuspect], eSuspect.ToString());
+            for (enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect += 1) cLibPicTraySuspects.addImageToTray(bmpSuspects[(int)eSuspect], eSuspect.ToString());
             cLibPicTraySuspects.Visible = false;
             advanceProBar();
 
@@ -339,19 +339,19 @@ namespace Clue_CS2022
             cLibPicTrayWeapons.Location = new Point(355, 0);
             cLibPicTrayWeapons.RoundImages = true;
             cLibPicTrayWeapons.tmrRotate.Tick += new System.EventHandler(cLibPicTrayWeaponTmrRotate_Tick);
-            for (enuWeapons eWeapon = enuWeapons.Knife; (int)eWeapon < 6; eWeapon += 1) cLibPicTrayWeapons.addImageToTray(new Bitmap(bmpWeapons_PicTray[(int)eWeapon]), eWeapon.ToString());
+            for (enuWeapons eWeapon = enuWeapons.Knife; eWeapon < enuWeapons._numWeapons; eWeapon += 1) cLibPicTrayWeapons.addImageToTray(new Bitmap(bmpWeapons_PicTray[(int)eWeapon]), eWeapon.ToString());
             cLibPicTrayWeapons.Visible = false;
 
             bmpFloodlights = new Bitmap(bmpBoard.Width, bmpBoard.Height);
             // Every pixel is filled with clrField. The MakeTransparent call then clears only
-            // pixels in clrFloordlights, so areas painted later with br show the board through the
+            // pixels in clrFloodlights, so areas painted later with brFloodlights show the board through the
             // field colour.
             using (Graphics g = Graphics.FromImage(bmpFloodlights))
             {
                 g.FillRectangle(new SolidBrush(clrField), new System.Drawing.Rectangle(0, 0, bmpBoard.Width, bmpBoard.Height));
             }
-            bmpFloodlights.MakeTransparent(clrFloordlights);
-            br = new SolidBrush(clrFloordlights);
+            bmpFloodlights.MakeTransparent(clrFloodlights);
+            brFloodlights = new SolidBrush(clrFloodlights);
             advanceProBar();
 
             // The murder is committed before the deal, so the hidden cards are fixed before the
@@ -528,7 +528,7 @@ namespace Clue_CS2022
             cAnimationIntro.cBoardUnderLense.cArrayParcels = new classIntro_Animation_BoardParcel[cAnimationIntro.cBoardUnderLense.szArray.Width, cAnimationIntro.cBoardUnderLense.szArray.Height];
             // Integer division drops any remainder, so the right and bottom strips narrower than
             // one parcel are never sampled.
-            cAnimationIntro.cBoardUnderLense.szParcels = new Size((int)bmpBehindScene.Width / intBoardWidth, (int)bmpBehindScene.Height / intBoardHeight);
+            cAnimationIntro.cBoardUnderLense.szParcels = new Size(bmpBehindScene.Width / intBoardWidth, bmpBehindScene.Height / intBoardHeight);
             Rectangle recSource = new Rectangle(0, 0, cAnimationIntro.cBoardUnderLense.szParcels.Width, cAnimationIntro.cBoardUnderLense.szParcels.Height);
             for (int intX = 0; intX < cAnimationIntro.cBoardUnderLense.szArray.Width; intX++)
             {

@@ -162,7 +162,7 @@ namespace Clue_CS2022
 			}
 
 			// With nothing under the mouse there is no button click to handle.
-			if( cButtons[3] == null )	//	no mouse event
+			if( cButtons[(int)enuButtons.MouseOver] == null )	//	no mouse event
 				return false;
 				
 			//	 Check to see if OK or Cancel button is clicked	(only used during a "Suggest", not a "response to a suggestion")
@@ -171,12 +171,12 @@ namespace Clue_CS2022
 				case enuMode.Suggest:
 					// The click is matched by reference against the button under the mouse. It
 					// only counts when that button is the one for the current mode.
-					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Ok] == (System.Object)cButtons[3] )
+					if( cButtons[(int)enuButtons.MouseOver] != null && cButtons[(int)enuButtons.MakeSuggestion_Ok] != null && cButtons[(int)enuButtons.MakeSuggestion_Ok] == cButtons[(int)enuButtons.MouseOver] )
 					{
 						btnMakeSuggestion_OK_click();
 						return true;
 					}
-					else if( cButtons[3] != null && (object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] != null && (System.Object)cButtons[(int)enuButtons.MakeSuggestion_Cancel] == (System.Object)cButtons[3] && cSuspects[intSuspectTurn].bolPlayerControlled == true )
+					else if( cButtons[(int)enuButtons.MouseOver] != null && cButtons[(int)enuButtons.MakeSuggestion_Cancel] != null && cButtons[(int)enuButtons.MakeSuggestion_Cancel] == cButtons[(int)enuButtons.MouseOver] && cSuspects[intSuspectTurn].bolPlayerControlled == true )
 					{
 						btnMakeSuggestion_Cancel_click();
 						return true;
@@ -184,7 +184,7 @@ namespace Clue_CS2022
 				break;
 
 				case enuMode.respondToSuggestion:
-					if( cButtons[3] != null && (object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && (System.Object)cButtons[(int)enuButtons.RespondToSuggestion_Ok] == (System.Object)cButtons[3] )
+					if( cButtons[(int)enuButtons.MouseOver] != null && cButtons[(int)enuButtons.RespondToSuggestion_Ok] != null && cButtons[(int)enuButtons.RespondToSuggestion_Ok] == cButtons[(int)enuButtons.MouseOver] )
 					{
 						btnRespondSuggestion_OK_click();
 						return true;
@@ -274,7 +274,7 @@ namespace Clue_CS2022
 					classRoom cRoom = null;
 					// The room is looked up only when eRoom is below the tiles value, which marks
 					// a real room.
-					if( (int)cSus.eRoom < (int)enuRooms.tiles )
+					if( cSus.eRoom < enuRooms.tiles )
 						cRoom = cRooms[(int)cSus.eRoom];
 					// Starts at the suspect's current tile and is overwritten on each step back.
 					// When the suspect starts in a room, it ends on the door tile the path leaves
@@ -287,7 +287,7 @@ namespace Clue_CS2022
 					
 					while( cSE != null && (
 											!(	cSus.eRoom != enuRooms.tiles ||	cSE == cSus.cSEAllowableMoves[cSus.ptTile.X,cSus.ptTile.Y] )
-						||	( 	( int)cSus.eRoom < (int)enuRooms.tiles		&&		!RoomDoor(ref cRoom, cSE.pt)	)
+						||	( 	cSus.eRoom < enuRooms.tiles		&&		!RoomDoor(ref cRoom, cSE.pt)	)
 						)
 					)
 					{   //	follow the suspect's path back from the player's mouse click, 
@@ -304,7 +304,7 @@ namespace Clue_CS2022
 					// When the suspect started inside a room, the tile the walk back stopped on
 					// becomes its position. The suspect is then treated as on the tiles, so the
 					// animation starts from that door rather than from the room.
-					if( (int)cSus.eRoom < (int)enuRooms.tiles )
+					if( cSus.eRoom < enuRooms.tiles )
 					{
 						cSus.ptTile = ptPreviousTile;
 						cSus.eRoom = enuRooms.tiles;
@@ -346,7 +346,7 @@ namespace Clue_CS2022
 			
 			// The button under the mouse is kept in slot 3 so click and wheel handlers can act on
 			// it later.
-			cButtons[3] = getMouseOverButton( new Point( e.X, e.Y ) );
+			cButtons[(int)enuButtons.MouseOver] = getMouseOverButton( new Point( e.X, e.Y ) );
 
 		}//	private void Pic_MouseMove( object sender, MouseEventArgs e )
 		
@@ -559,46 +559,46 @@ namespace Clue_CS2022
 					// This is the fraction of the current half already covered. It scales the
 					// half-distance, so step 12 of 12 reaches the midpoint, or the end on the
 					// second half.
-					double dblTemp = ( (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps );
-					double dblTemp2 = cAnimationSecretPassage.dblDistanceBetweenPoints * dblTemp;
+					double dblFractionTraveled = ( (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps );
+					double dblDistanceTraveled = cAnimationSecretPassage.dblDistanceBetweenPoints * dblFractionTraveled;
 					
 					
-					Point ptTemp = new Point
+					Point ptPos = new Point
 					(
-						(int)( cAnimationSecretPassage.ptStart.X + dblTemp2 * Math.Cos( cAnimationSecretPassage.dblAngleBetweenPoints ) )
-						,(int)( cAnimationSecretPassage.ptStart.Y + dblTemp2 * Math.Sin( cAnimationSecretPassage.dblAngleBetweenPoints ) )	
+						(int)( cAnimationSecretPassage.ptStart.X + dblDistanceTraveled * Math.Cos( cAnimationSecretPassage.dblAngleBetweenPoints ) )
+						,(int)( cAnimationSecretPassage.ptStart.Y + dblDistanceTraveled * Math.Sin( cAnimationSecretPassage.dblAngleBetweenPoints ) )	
 					);
 
 					// Suspect Graphic 
 					
 					int intWidth = bmpSuspects[0].Width - 35;	//	use any suspect as basis for suspect graphc width
 			
-					double dblTemp3 = (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps;
+					double dblFractionGrow = (double)cAnimationSecretPassage.intStepCounter / (double)cAnimationSecretPassage.intMaxSteps;
 				
 					if( cAnimationSecretPassage.bolMoveToCenterOfScreen == false )
 					{
-						dblTemp3 = (double)(cAnimationSecretPassage.intMaxSteps - cAnimationSecretPassage.intStepCounter) / (double)cAnimationSecretPassage.intMaxSteps;
+						dblFractionGrow = (double)(cAnimationSecretPassage.intMaxSteps - cAnimationSecretPassage.intStepCounter) / (double)cAnimationSecretPassage.intMaxSteps;
 					}
 					
 					// The size is measured from the centre point, so the portrait stays centred on
 					// its path while its size changes.
-					Size sizeNew = new Size( (int)( intWidth * dblTemp3 ) + 35, (int)( intWidth * dblTemp3 ) + 35 );
+					Size sizeNew = new Size( (int)( intWidth * dblFractionGrow ) + 35, (int)( intWidth * dblFractionGrow ) + 35 );
 						
 					Point ptPlacement = new Point
 					(
-						ptTemp.X - sizeNew.Width / 2
-						,ptTemp.Y  - sizeNew.Height / 2
+						ptPos.X - sizeNew.Width / 2
+						,ptPos.Y  - sizeNew.Height / 2
 					);
 					
-					Rectangle recTemp = new Rectangle( ptPlacement, sizeNew );
+					Rectangle rectDest = new Rectangle( ptPlacement, sizeNew );
 					
-					Rectangle recTemp2 = new Rectangle( 0, 0, bmpSuspects[intSuspectTurn].Width, bmpSuspects[intSuspectTurn].Height );
+					Rectangle rectSource = new Rectangle( 0, 0, bmpSuspects[intSuspectTurn].Width, bmpSuspects[intSuspectTurn].Height );
 					
 					g.DrawImage
 					(
 						bmpSuspects[intSuspectTurn]
-						,recTemp
-						,recTemp2
+						,rectDest
+						,rectSource
 						,GraphicsUnit.Pixel
 					);
 					
@@ -667,10 +667,10 @@ namespace Clue_CS2022
 						{
 							if( cButton.eMode == enuMode.any || cButton.eMode == eMode )
 							{
-								if( (object)cButtons[3] != (object)cButton )
+								if( cButtons[(int)enuButtons.MouseOver] != cButton )
 								{
-									if( cButtons[3] != null )
-										cButtons[3].draw();
+									if( cButtons[(int)enuButtons.MouseOver] != null )
+										cButtons[(int)enuButtons.MouseOver].draw();
 									cButton.highlight();
 								}
 								return cButton;
@@ -678,8 +678,8 @@ namespace Clue_CS2022
 						}//	if( ptMouse.X > cButton.pt.X && ptMouse.X < cButton.pt.X + cButton.sz.Width )
 				}
 			}
-			if( cButtons[3] != null )
-				cButtons[3].draw();
+			if( cButtons[(int)enuButtons.MouseOver] != null )
+				cButtons[(int)enuButtons.MouseOver].draw();
 			return null;
 		}//	private classButton getMouseOverButton( Point ptMouse )
 		
@@ -734,7 +734,7 @@ namespace Clue_CS2022
 			bringControlsUpFront();
 
 			picDieBox.Left = 5;
-			picDieBox.Width = (int)( grbControls.Width - 10 );
+			picDieBox.Width = grbControls.Width - 10;
 
 			pnlControls.Top = 25;
 			pnlControls.Left = 5;
@@ -827,7 +827,7 @@ namespace Clue_CS2022
 			if( cEventTicket_AutoProceed == null )
 			{	
 				cEventTicket_AutoProceed = cEC.Ticket
-				(	"AutoProceed", (long)intBaseAutoProceedInterval, tmrAutoProceed_Tick	);
+				(	"AutoProceed", intBaseAutoProceedInterval, tmrAutoProceed_Tick	);
 				
 				cEventTicket_AutoProceed.quit();
 			}
@@ -857,11 +857,11 @@ namespace Clue_CS2022
 		/// </summary>
 		private void hsbSpeed_ValueChanged(object sender, EventArgs e)
 		{
-			double dblFastestPlaybackTime	= 10.0; 
-			double dblSlowestPlaybackTime	= 0.1;
-			double dblStepSize				= ( dblFastestPlaybackTime - dblSlowestPlaybackTime ) / (double)-hsbSpeed.Maximum;
+			double dblSlowestSpeedFactor	= 10.0; 
+			double dblFastestSpeedFactor	= 0.1;
+			double dblStepSize				= ( dblSlowestSpeedFactor - dblFastestSpeedFactor ) / (double)-hsbSpeed.Maximum;
 			
-			dblSpeedFactor = dblStepSize * (double)hsbSpeed.Value + dblFastestPlaybackTime;
+			dblSpeedFactor = dblStepSize * (double)hsbSpeed.Value + dblSlowestSpeedFactor;
 			
 			cEventTicket_AutoProceed.Milliseconds_ConditionTestDelay = (int)( intBaseAutoProceedInterval * dblSpeedFactor );
 		}
@@ -897,9 +897,9 @@ namespace Clue_CS2022
 				// result is never negative: from 0 this gives 3. Wheel down steps forward one and
 				// wraps from 3 to 0.
 				if(e.Delta > 0)
-					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note - 1 + 4 ) % 4 );
+					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note - 1 + (int)enuNote._numNotes ) % (int)enuNote._numNotes );
 				else
-					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note + 1 ) % 4 );
+					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note + 1 ) % (int)enuNote._numNotes );
 				cMouseOverNote.highlight();
 			}
 		}//	private void picNotebook_MouseWheel(object sender, MouseEventArgs e)
@@ -925,7 +925,7 @@ namespace Clue_CS2022
 						{	//mouse position is over note tile x,y						
 							classNote tempNote = cPlayerNotes[(int)eSuspectID,(int)eCardID];
 							
-							if( (object)cMouseOverNote != (object)tempNote )
+							if( cMouseOverNote != tempNote )
 							{
 								if(cMouseOverNote != null)
 									cMouseOverNote.draw();
@@ -959,11 +959,11 @@ namespace Clue_CS2022
 				// both wrapping over four symbols.
 				if( e.Button == MouseButtons.Left)
 					cMouseOverNote.Note = (enuNote)( ( (int)cMouseOverNote.Note+1 )
-					                                % 4 );
+					                                % (int)enuNote._numNotes );
 				else
 					if( e.Button == MouseButtons.Right )
-					cMouseOverNote.Note = (enuNote)( (  (int) cMouseOverNote.Note -1+4 )
-					                                % 4  );
+					cMouseOverNote.Note = (enuNote)( (  (int) cMouseOverNote.Note -1+(int)enuNote._numNotes )
+					                                % (int)enuNote._numNotes  );
 				cMouseOverNote.highlight();
 			}
 		}
@@ -982,8 +982,8 @@ namespace Clue_CS2022
 		{
 			if( !bolInit )
 				return;
-			if( cButtons[3] != null )
-				cButtons[3].draw();
+			if( cButtons[(int)enuButtons.MouseOver] != null )
+				cButtons[(int)enuButtons.MouseOver].draw();
 			
 		}
 		
@@ -1003,22 +1003,22 @@ namespace Clue_CS2022
 		private void drawSuspectAILevel()
 		{	//	draws creates an image on the fly
 			//	and draws "AI" levels over the six portraits
-			Font font1 = new Font("Blackadder itc", 18);
-			Bitmap bmpTemp = new Bitmap( the_Game_of_Clue_C__2022.Properties.Resources.setAI );
+			Font fntAILevel = new Font("Blackadder itc", 18);
+			Bitmap bmpSetAI = new Bitmap( the_Game_of_Clue_C__2022.Properties.Resources.setAI );
 			
-			using(Graphics g = Graphics.FromImage(bmpTemp))
+			using(Graphics g = Graphics.FromImage(bmpSetAI))
 			{	//	print the AI level in each of the six portrait images used to control AI skill levels
 				for(enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect++) 
 				{
-					Bitmap bmpTemp2 = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), font1, Color.Black );
+					Bitmap bmpAILevel = getTextImage( cSuspects[(int)eSuspect].eAILevel.ToString(), fntAILevel, Color.Black );
 
-					g.DrawImage( bmpTemp2, ptSetAI[(int)eSuspect] );
-					bmpTemp2.Dispose();
+					g.DrawImage( bmpAILevel, ptSetAI[(int)eSuspect] );
+					bmpAILevel.Dispose();
 				}
 			}
 			// The previous background is the image this method made last time, held by nothing else.
 			Image imgOld = grbSetAI.BackgroundImage;
-			grbSetAI.BackgroundImage = bmpTemp;
+			grbSetAI.BackgroundImage = bmpSetAI;
 			if( imgOld != null )
 				imgOld.Dispose();
 

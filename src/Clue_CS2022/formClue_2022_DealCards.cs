@@ -51,7 +51,7 @@ namespace Clue_CS2022
                 case enuDealCardsMode.gatherFaceDownWeapons:
                     // Stack positions are indexed weapon 0, room 1, suspect 2. These indices must
                     // match at every gather for the same card type.
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[0], enuCardType.weapon, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.weapon], enuCardType.weapon, false);
                     break;
 
                 case enuDealCardsMode.spreadWeapondsCardsFaceDown:
@@ -62,7 +62,7 @@ namespace Clue_CS2022
                     break;
 
                 case enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[0], enuCardType.weapon, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.weapon], enuCardType.weapon, false);
                     break;
 
                 case enuDealCardsMode.spreadSuspectCardsFaceUp:
@@ -76,7 +76,7 @@ namespace Clue_CS2022
                     break;
 
                 case enuDealCardsMode.gatherFaceDownSuspects:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[2], enuCardType.Suspect, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.Suspect], enuCardType.Suspect, false);
                     break;
 
                 case enuDealCardsMode.spreadSuspectdsCardsFaceDown:
@@ -87,7 +87,7 @@ namespace Clue_CS2022
                     AnimateDealCards_SelectCard(enuCardType.Suspect);
                     break;
                 case enuDealCardsMode.gatherFaceDownSuspects_LessMurderSuspect:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[2], enuCardType.Suspect, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.Suspect], enuCardType.Suspect, false);
                     break;
                 case enuDealCardsMode.spreadRoomCardsFaceUp:
                     AnimateDealCards_SpreadCards(enuCardType.room, true);
@@ -100,7 +100,7 @@ namespace Clue_CS2022
                     break;
 
                 case enuDealCardsMode.gatherFaceDownRooms:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[1], enuCardType.room, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.room], enuCardType.room, false);
                     break;
 
                 case enuDealCardsMode.spreadRoomdsCardsFaceDown:
@@ -111,7 +111,7 @@ namespace Clue_CS2022
                     AnimateDealCards_SelectCard(enuCardType.room);
                     break;
                 case enuDealCardsMode.gatherFaceDownRooms_LessMurderRoom:
-                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[1], enuCardType.room, false);
+                    AnimateDealCards_GatherType(ptAnimationTypeStackPos[(int)enuCardType.room], enuCardType.room, false);
                     break;
                 case enuDealCardsMode.shuffleCards:
                     bmpDealAnimationBoard_Base.Dispose();
@@ -173,11 +173,10 @@ namespace Clue_CS2022
                     // fall short, which is why its position is snapped to ptEnd on its last step.
                     card.cAnimationInfo.velTravel.X     = (int)(card.cAnimationInfo.dblTravelDistance / card.cAnimationInfo.intMaxSteps * Math.Cos(card.cAnimationInfo.dblTravelAngle));
                     card.cAnimationInfo.velTravel.Y     = (int)(card.cAnimationInfo.dblTravelDistance / card.cAnimationInfo.intMaxSteps * Math.Sin(card.cAnimationInfo.dblTravelAngle));
-                    double WhichWayToTurn               = i;
                     // Card i turns i full circles over its flight (i·2π spread across
                     // intMaxSteps), so it ends facing the way it started. The spin direction is
                     // chosen at random. Card 0 does not spin.
-                    card.cAnimationInfo.dblAngleTurning = WhichWayToTurn * 2.0 * Math.PI / card.cAnimationInfo.intMaxSteps * ((int)(rnd.NextDouble() * 1000.0) % 2 == 0 ? 1 : -1);
+                    card.cAnimationInfo.dblAngleTurning = i * 2.0 * Math.PI / card.cAnimationInfo.intMaxSteps * ((int)(rnd.NextDouble() * 1000.0) % 2 == 0 ? 1 : -1);
 
 
                 }
@@ -412,11 +411,11 @@ namespace Clue_CS2022
             {
                 // strCards holds two-digit card codes, so this value is the number of cards still
                 // to deal.
-                int MaxCards                            = cAnimateDealCards.strCards.Length / 2;
+                int CardsLeft                            = cAnimateDealCards.strCards.Length / 2;
                 // Deals round-robin by suspect. With 18 cards left the next card goes to suspect
                 // 0, with 17 left to suspect 1, and so on, wrapping every 6 cards. This assumes 18
                 // cards start in strCards.
-                enuSuspects eSuspect                    = (enuSuspects)((18 - MaxCards) % 6);
+                enuSuspects eSuspect                    = (enuSuspects)((18 - CardsLeft) % (int)enuSuspects._numSuspects);
                 string strCardCode                      = cAnimateDealCards.strCards.Substring(0, 2);
                 cAnimateDealCards.strCards              = cAnimateDealCards.strCards.Substring(2);
                 enuCards eCardName                      = (enuCards)Convert.ToInt16(strCardCode);
@@ -485,34 +484,32 @@ namespace Clue_CS2022
                     grap.DrawImage(bmpCard, ptCard);
                 }
                 // The murder pile in the kitchen is drawn on every frame.
-                Bitmap bmpCard2                         = cCardUnknown.cBmp.getImage(0);
-                Point ptCard2                           = new Point(getRoomCenter(enuRooms.Kitchen).X - bmpCard2.Width / 2, getRoomCenter(enuRooms.Kitchen).Y - bmpCard2.Height / 2);
-                grap.DrawImage(bmpCard2, ptCard2);
+                Bitmap bmpMurderPile                         = cCardUnknown.cBmp.getImage(0);
+                Point ptMurderPile                           = new Point(getRoomCenter(enuRooms.Kitchen).X - bmpMurderPile.Width / 2, getRoomCenter(enuRooms.Kitchen).Y - bmpMurderPile.Height / 2);
+                grap.DrawImage(bmpMurderPile, ptMurderPile);
 
                 for (int i = 0; i < cAnimateDealCards.lstCardsCurrentAnimation.Count; i++)
                 {
-                    classCard unDealtCard                       = cAnimateDealCards.lstCardsCurrentAnimation[i];
-                    if (unDealtCard.cAnimationInfo.intStep < unDealtCard.cAnimationInfo.intMaxSteps)
+                    classCard dealtCard                       = cAnimateDealCards.lstCardsCurrentAnimation[i];
+                    if (dealtCard.cAnimationInfo.intStep < dealtCard.cAnimationInfo.intMaxSteps)
                     {
                         bolAllCardsDealt                = false;
-                        unDealtCard.cAnimationInfo.intStep++;
-                        // The named value is the distance travelled along the travel angle, not a
-                        // vertical coordinate.
-                        double VerticalPosition         = unDealtCard.cAnimationInfo.dblTravelInitialVelocity * unDealtCard.cAnimationInfo.intStep + .5 * unDealtCard.cAnimationInfo.dblTravelAcceleration * unDealtCard.cAnimationInfo.intStep * unDealtCard.cAnimationInfo.intStep;
-                        unDealtCard.cAnimationInfo.ptPos= new Point(unDealtCard.cAnimationInfo.ptStart.X + (int)(VerticalPosition * Math.Cos(unDealtCard.cAnimationInfo.dblTravelAngle)),
-                                                                    unDealtCard.cAnimationInfo.ptStart.Y + (int)(VerticalPosition * Math.Sin(unDealtCard.cAnimationInfo.dblTravelAngle)));
-                        unDealtCard.cAnimationInfo.dblAngleFacing += unDealtCard.cAnimationInfo.dblAngleTurning;
-                        while (unDealtCard.cAnimationInfo.dblAngleFacing >= dblTwoPi) unDealtCard.cAnimationInfo.dblAngleFacing -= dblTwoPi;
-                        while (unDealtCard.cAnimationInfo.dblAngleFacing < 0.0) unDealtCard.cAnimationInfo.dblAngleFacing += dblTwoPi;
-                        unDealtCard.cAnimationInfo.dblAngleTurning = unDealtCard.cAnimationInfo.dblAngleTurning * unDealtCard.cAnimationInfo.dblAngleTurningAttenuation;
+                        dealtCard.cAnimationInfo.intStep++;
+                        double dblDistToTravel         = dealtCard.cAnimationInfo.dblTravelInitialVelocity * dealtCard.cAnimationInfo.intStep + .5 * dealtCard.cAnimationInfo.dblTravelAcceleration * dealtCard.cAnimationInfo.intStep * dealtCard.cAnimationInfo.intStep;
+                        dealtCard.cAnimationInfo.ptPos= new Point(dealtCard.cAnimationInfo.ptStart.X + (int)(dblDistToTravel * Math.Cos(dealtCard.cAnimationInfo.dblTravelAngle)),
+                                                                    dealtCard.cAnimationInfo.ptStart.Y + (int)(dblDistToTravel * Math.Sin(dealtCard.cAnimationInfo.dblTravelAngle)));
+                        dealtCard.cAnimationInfo.dblAngleFacing += dealtCard.cAnimationInfo.dblAngleTurning;
+                        while (dealtCard.cAnimationInfo.dblAngleFacing >= dblTwoPi) dealtCard.cAnimationInfo.dblAngleFacing -= dblTwoPi;
+                        while (dealtCard.cAnimationInfo.dblAngleFacing < 0.0) dealtCard.cAnimationInfo.dblAngleFacing += dblTwoPi;
+                        dealtCard.cAnimationInfo.dblAngleTurning = dealtCard.cAnimationInfo.dblAngleTurning * dealtCard.cAnimationInfo.dblAngleTurningAttenuation;
 
                     }
-                    int index                           = getImageIndex(unDealtCard.cAnimationInfo.dblAngleFacing);
+                    int index                           = getImageIndex(dealtCard.cAnimationInfo.dblAngleFacing);
 
                     // Only cards held by the player-controlled suspect are drawn face up. All
                     // other cards show the back.
-                    Bitmap bmpCard                              = unDealtCard.cSuspect.bolPlayerControlled ? unDealtCard.cBmp.getImage(index) : cCardUnknown.cBmp.getImage(index);
-                    Point ptCard                                = new Point(unDealtCard.cAnimationInfo.ptPos.X - bmpCard.Width / 2, unDealtCard.cAnimationInfo.ptPos.Y - bmpCard.Height / 2);
+                    Bitmap bmpCard                              = dealtCard.cSuspect.bolPlayerControlled ? dealtCard.cBmp.getImage(index) : cCardUnknown.cBmp.getImage(index);
+                    Point ptCard                                = new Point(dealtCard.cAnimationInfo.ptPos.X - bmpCard.Width / 2, dealtCard.cAnimationInfo.ptPos.Y - bmpCard.Height / 2);
                     grap.DrawImage(bmpCard, ptCard);
                 }
 
@@ -580,7 +577,7 @@ namespace Clue_CS2022
             {
                 // The kitchen pile is drawn only from the phase after the weapon is gathered
                 // onward, i.e. once at least one murder card has landed there.
-                if ((int)eDealMode > (int)enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
+                if (eDealMode > enuDealCardsMode.gatherFaceDownWeapons_LessMurderWeapon)
                     AnimateDealCards_drawMurderCards(grap);
                 // The selected card is also in targetCards, so the loop below draws it at its new
                 // position.

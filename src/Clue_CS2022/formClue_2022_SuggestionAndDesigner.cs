@@ -78,7 +78,7 @@ namespace Clue_CS2022
             // Responder is the suggester's index plus the counter, wrapped over the six suspects;
             // for example suggester 4 with counter 3 gives (4+3)%6 = 1.
             enuSuspects eRespondingSuspect =
-                (enuSuspects)(((int)cSuspects[intSuspectTurn].eName + cSuggestionAnimation.intProveSuggestionCycleCounter)%6);
+                (enuSuspects)(((int)cSuspects[intSuspectTurn].eName + cSuggestionAnimation.intProveSuggestionCycleCounter)%(int)enuSuspects._numSuspects);
             // A human responder must pick a card on screen, so the flow pauses here until a
             // response button is clicked.
             if (cSuspects[(int)eRespondingSuspect].bolPlayerControlled==true)
@@ -250,21 +250,21 @@ namespace Clue_CS2022
             DrawRespondingSuspect(eRespondingSuspect);
             writeResponse(eResponse,eRespondingSuspect);
 
-            for (enuSuspects eTemp = enuSuspects.MissScarlet; (int)eTemp < 6; eTemp++)
-                if (cSuspects[(int)eTemp].bolPlayerControlled == false
-                    && eRespondingSuspect != eTemp)
+            for (enuSuspects eSuspect = enuSuspects.MissScarlet; eSuspect < enuSuspects._numSuspects; eSuspect++)
+                if (cSuspects[(int)eSuspect].bolPlayerControlled == false
+                    && eRespondingSuspect != eSuspect)
                 {
-                    enuCards eCardToSendTemp = eResponse;
+                    enuCards eCardToSend = eResponse;
                     // Only the suggester sees the actual card; other computer suspects learn only
                     // that some card was shown.
-                    if (eTemp != cSuspects[intSuspectTurn].eName)
+                    if (eSuspect != cSuspects[intSuspectTurn].eName)
                     {
                         if (eResponse != enuCards.NoCardShown)
                         {
-                            eCardToSendTemp = enuCards.Unknown;
+                            eCardToSend = enuCards.Unknown;
                         }
                     }
-                    cSuspects[(int)eTemp].ResponseToSuggestion(eRespondingSuspect, eCardToSendTemp);
+                    cSuspects[(int)eSuspect].ResponseToSuggestion(eRespondingSuspect, eCardToSend);
                 }
             // Moves on to the next responder; setting the counter to 6 ends the round, because one
             // shown card disproves the suggestion.

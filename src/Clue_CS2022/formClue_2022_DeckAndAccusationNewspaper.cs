@@ -15,21 +15,21 @@ namespace Clue_CS2022
         private void warnPlayerWhoseTurnItIs()
         {
             AccuseButtonEnabled = false;
-            var intWarnerScale = 1.5;
+            var dblWarnerScale = 1.5;
             // The frame is drawn at 1.5 times its resource size. For example, a 200x100 frame
             // becomes 300x150.
-            var sizWarner = new Size((int)(((Bitmap)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval)).Width * intWarnerScale),
-                (int)(((Bitmap)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval)).Height * intWarnerScale));
+            var sizWarner = new Size((int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Width * dblWarnerScale),
+                (int)(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval.Height * dblWarnerScale));
             var bmpWarner = new Bitmap(global::the_Game_of_Clue_C__2022.Properties.Resources.picture_frame_oval, sizWarner);
             
             // The corner pixel is read before the centre is made transparent. It is applied later
             // to bmpWarner2, so that the area outside the oval disappears only after the portrait
             // has been drawn underneath.
-            var corMakeWarnerColors = bmpWarner.GetPixel(0, 0);
-            var corMakeWarnerColors2 = bmpWarner.GetPixel(bmpWarner.Width / 2, bmpWarner.Height / 2);
+            var clrWarnerCorner = bmpWarner.GetPixel(0, 0);
+            var clrWarnerCenter = bmpWarner.GetPixel(bmpWarner.Width / 2, bmpWarner.Height / 2);
             // Clearing the centre colour lets the portrait, which is drawn first into bmpWarner2,
             // show through the frame.
-            bmpWarner.MakeTransparent(corMakeWarnerColors2);
+            bmpWarner.MakeTransparent(clrWarnerCenter);
 
             var bmpWarner2 = new Bitmap(bmpWarner.Width, bmpWarner.Height);
 
@@ -47,16 +47,16 @@ namespace Clue_CS2022
                 g.DrawImage(bmpWarner, new Point(0, 0));
             }
             
-            bmpWarner2.MakeTransparent(corMakeWarnerColors);
+            bmpWarner2.MakeTransparent(clrWarnerCorner);
 
-            var bmnAlert = new Bitmap(picBoard.Width, picBoard.Height);
+            var bmpAlert = new Bitmap(picBoard.Width, picBoard.Height);
             // The X position is centred on the primary screen's working area, not on picBoard. It
             // is then limited so that at most half of the warner can run past the right edge of
             // the board bitmap.
-            var ptPicBoostPos = new Point((Screen.PrimaryScreen.WorkingArea.Width - bmpWarner2.Width) / 2, 100);
-            if (ptPicBoostPos.X > bmnAlert.Width - bmpWarner2.Width / 2) ptPicBoostPos.X = bmnAlert.Width - bmpWarner2.Width / 2;
+            var ptWarnerPos = new Point((Screen.PrimaryScreen.WorkingArea.Width - bmpWarner2.Width) / 2, 100);
+            if (ptWarnerPos.X > bmpAlert.Width - bmpWarner2.Width / 2) ptWarnerPos.X = bmpAlert.Width - bmpWarner2.Width / 2;
 
-            using (Graphics g = Graphics.FromImage(bmnAlert))
+            using (Graphics g = Graphics.FromImage(bmpAlert))
             {
                 // The board and notebook images are combined into one bitmap, because picBoard is
                 // brought to the front and covers the notebook panel.
@@ -64,19 +64,19 @@ namespace Clue_CS2022
                 using (var bmpNotebookCopy = new Bitmap(picNotebook.Image)) g.DrawImage(bmpNotebookCopy, new Point(pnlNotebook.Left, 0));
                 // The source rectangle is one pixel smaller than sizWarner in each direction,
                 // which slightly stretches the image into the destination.
-                g.DrawImage(bmpWarner2, new Rectangle(ptPicBoostPos, sizWarner),
+                g.DrawImage(bmpWarner2, new Rectangle(ptWarnerPos, sizWarner),
                     new Rectangle(new Point(0, 0), new Size(sizWarner.Width - 1, sizWarner.Height - 1)), GraphicsUnit.Pixel);
             }
 
             picBoard.BringToFront();
             // The image replaced is the one drawBoard has just shown, which nothing else holds.
             var imgOld = picBoard.Image;
-            picBoard.Image = bmnAlert;
+            picBoard.Image = bmpAlert;
             imgOld.Dispose();
             picBoard.Refresh();
             // picBoard is narrowed to end 10 px after the warner, which uncovers the controls to
             // the right of it.
-            picBoard.Width = ptPicBoostPos.X + sizWarner.Width + 10;
+            picBoard.Width = ptWarnerPos.X + sizWarner.Width + 10;
 
             if (cSuspects[intSuspectTurn].bolPlayerControlled)
             {
@@ -85,7 +85,7 @@ namespace Clue_CS2022
                 btnWarnPlayerWhoseTurnItIs.Text = "Your turn " + cSuspects[intSuspectTurn].eName.ToString();
                 // The button is centred under the frame, 50 px below it. Its width is read after
                 // the text and AutoSize are set.
-                btnWarnPlayerWhoseTurnItIs.Location = new Point(ptPicBoostPos.X + bmpWarner.Width / 2 - btnWarnPlayerWhoseTurnItIs.Width / 2, ptPicBoostPos.Y + bmpWarner.Height + 50);
+                btnWarnPlayerWhoseTurnItIs.Location = new Point(ptWarnerPos.X + bmpWarner.Width / 2 - btnWarnPlayerWhoseTurnItIs.Width / 2, ptWarnerPos.Y + bmpWarner.Height + 50);
                 btnWarnPlayerWhoseTurnItIs.BackgroundImage = null;
                 btnWarnPlayerWhoseTurnItIs.Visible = true;
                 btnWarnPlayerWhoseTurnItIs.BringToFront();
@@ -110,7 +110,7 @@ namespace Clue_CS2022
         private string shuffleCards(bool bolExcludeMurderCards)
         {
             var shuffledCards = "";
-            var murderCardMurder = classCard.getECardFromEWeapon(cMurder.eWeapon);
+            var murderCardWeapon = classCard.getECardFromEWeapon(cMurder.eWeapon);
             var murderCardSuspect = classCard.getECardFromESuspect(cMurder.eSuspect);
             var murderCardRoom = classCard.getECardFromERoom(cMurder.eRoom);
             var numCard = 0;
@@ -119,16 +119,16 @@ namespace Clue_CS2022
             // Cards 0 to 20 make up the full deck. Each weapon, suspect and room maps to one card
             // number through the classCard converters, which is how the three solution cards are
             // recognised.
-            for (var intCount = enuCards.MissScarlet; (int)intCount < 21; intCount++)
+            for (var eCard = enuCards.MissScarlet; eCard < enuCards._numCards; eCard++)
             {
-                if (bolExcludeMurderCards && (intCount == murderCardMurder || intCount == murderCardSuspect || intCount == murderCardRoom))
+                if (bolExcludeMurderCards && (eCard == murderCardWeapon || eCard == murderCardSuspect || eCard == murderCardRoom))
                 {
                     continue; //exclude murder cards
                 }
                 // Each card is written as a two-digit number, for example 7 becomes "07". Both the
                 // shuffle and dealCards cut the string two characters at a time, so the width has
                 // to stay fixed at 2.
-                shuffledCards += ((int)intCount).ToString("d2");
+                shuffledCards += ((int)eCard).ToString("d2");
 
             }//end for count == enuCards.MissScarlet
 
@@ -172,7 +172,7 @@ namespace Clue_CS2022
             // anyone.
             var shuffledCards = strCardsDealt = shuffleCards();
 
-            var startinghand = enuSuspects.MissScarlet;
+            var eReceivingSuspect = enuSuspects.MissScarlet;
 
             while (shuffledCards.Length > 0)
             {
@@ -181,10 +181,10 @@ namespace Clue_CS2022
                 // Each two-digit chunk is turned into an index into cCards, in the range 0 to 20.
                 var intCard = Convert.ToInt16(strCard);
                 var cCard = cCards[intCard];
-                cSuspects[(int)startinghand].receiveCard(ref cCard);
+                cSuspects[(int)eReceivingSuspect].receiveCard(ref cCard);
                 // Cards go round the six suspects in order, always starting at MissScarlet. With
                 // 18 dealt cards each suspect receives exactly three.
-                startinghand = (enuSuspects)(((int)startinghand + 1) % 6);
+                eReceivingSuspect = (enuSuspects)(((int)eReceivingSuspect + 1) % (int)enuSuspects._numSuspects);
             }
 
         }
@@ -200,12 +200,12 @@ namespace Clue_CS2022
             var cPlayer = getPlayerSuspect();
             for (var card = 0; card < cPlayer.cCards.Length; card++)
             {
-                for (var suspect = enuSuspects.MissScarlet; (int)suspect < 6; suspect++)
+                for (var suspect = enuSuspects.MissScarlet; suspect < enuSuspects._numSuspects; suspect++)
                 {
                     var noteChange = enuNote.X;
                     // The two suspects are compared by reference, so the check goes to the
                     // player's own entry and the X to everyone else.
-                    if ((object)cSuspects[(int)suspect] == (object)cPlayer) noteChange = enuNote.check;
+                    if (cSuspects[(int)suspect] == cPlayer) noteChange = enuNote.check;
                     // The note is written only when it differs, but it is redrawn every time
                     // either way.
                     if (cPlayerNotes[(int)cSuspects[(int)suspect].eName, (int)cPlayer.cCards[card].eCardName].Note != noteChange)
@@ -217,7 +217,7 @@ namespace Clue_CS2022
             }
             // This second pass must come after the first, because it relies on the checks the
             // first loop has just set.
-            for (var card = enuCards.MissScarlet; (int)card < 21; card++)
+            for (var card = enuCards.MissScarlet; card < enuCards._numCards; card++)
             {
                 // A check that is already there stays put. Only the cards the player does not hold
                 // become X.
@@ -252,20 +252,20 @@ namespace Clue_CS2022
             // Each pick uses a value in [0,10000) taken modulo the category size: 6 suspects, 9
             // rooms and 6 weapons. This must run before shuffleCards so the deck can leave these
             // three cards out.
-            cMurder.eSuspect = (enuSuspects)(((int)(rnd.NextDouble() * 10000)) % 6);
-            cMurder.eRoom = (enuRooms)(((int)(rnd.NextDouble() * 10000)) % 9);
-            cMurder.eWeapon = (enuWeapons)(((int)(rnd.NextDouble() * 10000)) % 6);
+            cMurder.eSuspect = (enuSuspects)(((int)(rnd.NextDouble() * 10000)) % (int)enuSuspects._numSuspects);
+            cMurder.eRoom = (enuRooms)(((int)(rnd.NextDouble() * 10000)) % (int)enuRooms._numRooms);
+            cMurder.eWeapon = (enuWeapons)(((int)(rnd.NextDouble() * 10000)) % (int)enuWeapons._numWeapons);
         }
 
         private void resetWeapons()
         {
             // _numRooms is used as the room value for every weapon.
-            for (var weapon = enuWeapons.Knife; (int)weapon < 6; weapon++) cWeapons[(int)weapon].eRoom = enuRooms._numRooms;
+            for (var weapon = enuWeapons.Knife; weapon < enuWeapons._numWeapons; weapon++) cWeapons[(int)weapon].eRoom = enuRooms._numRooms;
         }
 
         private void resetSuspects(enuSuspects ePlayerCharacter)
         {
-            for (var suspect = enuSuspects.MissScarlet; (int)suspect < 6; suspect++)
+            for (var suspect = enuSuspects.MissScarlet; suspect < enuSuspects._numSuspects; suspect++)
             {
                 cSuspects[(int)suspect].bolCanSuggest = false;
                 cSuspects[(int)suspect].bolEliminated = false;
@@ -442,9 +442,9 @@ namespace Clue_CS2022
                 #region case 0
                 case 0:     //Moving suspect into prison, and bars.
                     var bolMoveOn = true;
-                    var bmpCloud = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
+                    var bmpFrame = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
-                    using (var g = Graphics.FromImage(bmpCloud))
+                    using (var g = Graphics.FromImage(bmpFrame))
                     {
                         for (var intCount = 0; intCount < cAnimationAccusation.lstElements.Count; intCount++)
                         {
@@ -476,17 +476,17 @@ namespace Clue_CS2022
                                     break;
                             }
 
-                            var intSuspectResizeWidth = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
+                            var szElement = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
                                 (int)(cAnimationAccusation.lstElements[intCount].bmp.Height * cAnimationAccusation.lstElements[intCount].dblSizeFactor));
 
                             // The size factor is applied around ptPos, so the image stays centred
                             // on its path.
-                            var recSuspectPos = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - intSuspectResizeWidth.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - intSuspectResizeWidth.Height / 2);
-                            g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(recSuspectPos, intSuspectResizeWidth));
+                            var ptElement = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - szElement.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - szElement.Height / 2);
+                            g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(ptElement, szElement));
                         } //next intCount
                     } //end using graphics
 
-                    picBoard.Image = bmpCloud;
+                    picBoard.Image = bmpFrame;
                     picBoard.Refresh();
 
                     //If everything is ready to move on, prepare the next step (the newspaper)
@@ -495,28 +495,28 @@ namespace Clue_CS2022
                         // The final scene is drawn into a canvas the size of the bars: brown fill,
                         // the culprit centred, then the bars. The result is turned grey to make
                         // the newspaper photo.
-                        var bitSprinkledBackGround = new Bitmap(cAnimationAccusation.lstElements[1].bmp.Width, cAnimationAccusation.lstElements[1].bmp.Height);
-                        using (var g = Graphics.FromImage(bitSprinkledBackGround))
+                        var bmpPrisonScene = new Bitmap(cAnimationAccusation.lstElements[1].bmp.Width, cAnimationAccusation.lstElements[1].bmp.Height);
+                        using (var g = Graphics.FromImage(bmpPrisonScene))
                         {
-                            g.FillRectangle(new SolidBrush(Color.Brown), new Rectangle(0, 0, bitSprinkledBackGround.Width, bitSprinkledBackGround.Height));
-                            var intSuspectWidth = new Size((int)(cAnimationAccusation.lstElements[0].bmp.Width * cAnimationAccusation.lstElements[0].dblSizeFactor),
+                            g.FillRectangle(new SolidBrush(Color.Brown), new Rectangle(0, 0, bmpPrisonScene.Width, bmpPrisonScene.Height));
+                            var szSuspect = new Size((int)(cAnimationAccusation.lstElements[0].bmp.Width * cAnimationAccusation.lstElements[0].dblSizeFactor),
                                 (int)(cAnimationAccusation.lstElements[0].bmp.Height * cAnimationAccusation.lstElements[0].dblSizeFactor));
 
-                            var ptCenter = new Point((bitSprinkledBackGround.Width - intSuspectWidth.Width) / 2, (bitSprinkledBackGround.Height - intSuspectWidth.Height) / 2);
+                            var ptCenter = new Point((bmpPrisonScene.Width - szSuspect.Width) / 2, (bmpPrisonScene.Height - szSuspect.Height) / 2);
 
-                            g.DrawImage(cAnimationAccusation.lstElements[0].bmp, new Rectangle(ptCenter, intSuspectWidth));
+                            g.DrawImage(cAnimationAccusation.lstElements[0].bmp, new Rectangle(ptCenter, szSuspect));
 
-                            var intBarsWidth = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
+                            var szBars = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
                             (int)(cAnimationAccusation.lstElements[1].bmp.Height * cAnimationAccusation.lstElements[1].dblSizeFactor));
 
                             var ptBarsStart = new Point(0, 0);
 
-                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptBarsStart, intBarsWidth));
+                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptBarsStart, szBars));
                         }
 
                         // Element 1 now holds the prison photo and element 0 holds the newsprint
                         // page. Their roles change for step 1.
-                        cAnimationAccusation.lstElements[1].bmp = MakeGrayscale3(bitSprinkledBackGround);
+                        cAnimationAccusation.lstElements[1].bmp = MakeGrayscale(bmpPrisonScene);
                         cAnimationAccusation.lstElements[0].bmp = new Bitmap(global::the_Game_of_Clue_C__2022.Properties.Resources.newsprint);
 
                         using (var g = Graphics.FromImage(cAnimationAccusation.lstElements[0].bmp))
@@ -563,9 +563,9 @@ namespace Clue_CS2022
                 #region case 1
                 case 1:     //Move the prison picture onto the newspaper.
                     bolMoveOn = true;
-                    bmpCloud = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
+                    bmpFrame = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
-                    using (var g = Graphics.FromImage(bmpCloud))
+                    using (var g = Graphics.FromImage(bmpFrame))
                     {
                         for (var intCount = 0; intCount < cAnimationAccusation.lstElements.Count; intCount++)
                         {
@@ -596,19 +596,19 @@ namespace Clue_CS2022
 
                                     cAnimationAccusation.lstElements[intCount].dblSizeFactor = dblStart + (dblFinish - dblStart) * ((double)cAnimationAccusation.lstElements[intCount].intStep / cAnimationAccusation.lstElements[intCount].intMaxSteps);
 
-                                    var NewspaperSize = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
+                                    var szPhoto = new Size((int)(cAnimationAccusation.lstElements[intCount].bmp.Width * cAnimationAccusation.lstElements[intCount].dblSizeFactor),
                                         (int)(cAnimationAccusation.lstElements[intCount].bmp.Height * cAnimationAccusation.lstElements[intCount].dblSizeFactor));
 
-                                    var NewspaperPos = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - NewspaperSize.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - NewspaperSize.Height / 2);
+                                    var ptPhoto = new Point(cAnimationAccusation.lstElements[intCount].ptPos.X - szPhoto.Width / 2, cAnimationAccusation.lstElements[intCount].ptPos.Y - szPhoto.Height / 2);
 
-                                    g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(NewspaperPos, NewspaperSize));
+                                    g.DrawImage(cAnimationAccusation.lstElements[intCount].bmp, new Rectangle(ptPhoto, szPhoto));
 
                                     break;
                             }
                         } //next intCount
                     }//end using graphics
 
-                    picBoard.Image = bmpCloud;
+                    picBoard.Image = bmpFrame;
                     picBoard.Refresh();
 
                     if (bolMoveOn)
@@ -625,12 +625,12 @@ namespace Clue_CS2022
                             // the printed photo is the same size as the last frame.
                             cAnimationAccusation.lstElements[1].dblSizeFactor = dblStart + (dblFinish - dblStart) * ((double)cAnimationAccusation.lstElements[1].intStep / cAnimationAccusation.lstElements[1].intMaxSteps);
 
-                            var recPrison = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
+                            var szPrison = new Size((int)(cAnimationAccusation.lstElements[1].bmp.Width * cAnimationAccusation.lstElements[1].dblSizeFactor),
                                 (int)(cAnimationAccusation.lstElements[1].bmp.Height * cAnimationAccusation.lstElements[1].dblSizeFactor));
 
                             var ptPrison = new Point(9, 82);
 
-                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptPrison, recPrison));
+                            g.DrawImage(cAnimationAccusation.lstElements[1].bmp, new Rectangle(ptPrison, szPrison));
                         }//end using graphics
 
                         cAnimationAccusation.cNewspaper.cBmp = new classRotatedImage();

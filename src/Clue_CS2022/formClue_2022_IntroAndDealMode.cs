@@ -176,7 +176,7 @@ namespace Clue_CS2022
                 // must stay in the same order as that enum.
                 for (int i = 0; i < cAnimationIntro.lstSprites.Count; i++)
                 {
-                    enuIntroAnimationSprites currentEnum = (enuIntroAnimationSprites)i;
+                    enuIntroAnimationSprites eSprite = (enuIntroAnimationSprites)i;
                     double dblDistance = classMath.distanceBetweenTwoPoints(ptSprite, cAnimationIntro.lstSprites[i].udrAniInfo.ptPos);
 
                     // Only sprites within 200 pixels of the lens centre are drawn. Their frames
@@ -188,11 +188,11 @@ namespace Clue_CS2022
                         // that it lands correctly inside bmpTemp.
                         Point ptSpriteDest = new Point(cAnimationIntro.lstSprites[i].udrAniInfo.ptPos.X - (dest.Left), cAnimationIntro.lstSprites[i].udrAniInfo.ptPos.Y - (dest.Top));
 
-                        SpriteEditor_2017.classSpriteData cSD = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData;
+                        SpriteEditor_2017.classSpriteData cSD = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData;
 
                         // Data Functions
                         {
-                            switch (currentEnum)
+                            switch (eSprite)
                             {
                                 case enuIntroAnimationSprites.BettyBoop:
                                     // On first sight the sprite gets its starting animation.
@@ -200,7 +200,7 @@ namespace Clue_CS2022
                                     // animation is picked by a coin toss.
                                     if (cSD.cAnimationData.cAnimation == null)
                                     {
-                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[4];
+                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[4];
                                     }
                                     else
                                     {
@@ -214,11 +214,11 @@ namespace Clue_CS2022
 
                                             if (intNumber % 2 == 0)
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[4];                  // idle lr
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[4];                  // idle lr
                                             }
                                             else
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[5];                  // idle  rl
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[5];                  // idle  rl
                                             }
                                         }
                                     }
@@ -226,7 +226,7 @@ namespace Clue_CS2022
 
                                 case enuIntroAnimationSprites.waldo:
                                     if (cSD.cAnimationData.cAnimation == null)
-                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[0];
+                                        cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[0];
                                     else
                                     {
                                         if ((cSD.cAnimationData.intFrameIndex + 1 >= cSD.cAnimationData.cAnimation.lstFrames.Count))
@@ -236,11 +236,11 @@ namespace Clue_CS2022
 
                                             if (intNumber % 2 == 0)
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[0];                 // left
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[0];                 // left
                                             }
                                             else
                                             {
-                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)currentEnum].cSpriteData.cAnimationData.cSprite.lstAnimations[1];                // right
+                                                cSD.cAnimationData.cAnimation = cAnimationIntro.lstSprites[(int)eSprite].cSpriteData.cAnimationData.cSprite.lstAnimations[1];                // right
                                             }
                                         }
                                     }
@@ -258,16 +258,16 @@ namespace Clue_CS2022
                         // Draw
                         List<Bitmap> lstSprite = cSD.Draw();
 
-                        SpriteEditor_2017.classSprite_Limb cFootData = (SpriteEditor_2017.classSprite_Limb)cSD.cAnimationData.cSprite.cCostumeInfo_Default.cBT_Limbs.Search("torso");
+                        SpriteEditor_2017.classSprite_Limb cTorsoLimb = (SpriteEditor_2017.classSprite_Limb)cSD.cAnimationData.cSprite.cCostumeInfo_Default.cBT_Limbs.Search("torso");
                         if (lstSprite.Count > 0)
                         {
                             SpriteEditor_2017.classAnimation_Frame cFrame = cSD.cAnimationData.cAnimation.lstFrames[cSD.cAnimationData.intFrameIndex];
 
-                            Bitmap bmp0 = lstSprite[0];
+                            Bitmap bmpSprite = lstSprite[0];
                             // Each frame carries its own top-left offset, added so the frame lines
                             // up with the sprite's position.
-                            Point pt2 = new Point(ptSpriteDest.X + cFrame.ptTL.X, ptSpriteDest.Y + cFrame.ptTL.Y);
-                            g.DrawImage(bmp0, pt2);
+                            Point ptFrame = new Point(ptSpriteDest.X + cFrame.ptTL.X, ptSpriteDest.Y + cFrame.ptTL.Y);
+                            g.DrawImage(bmpSprite, ptFrame);
                         }
                     }
                 }
@@ -292,9 +292,9 @@ namespace Clue_CS2022
             bmpTemp.MakeTransparent(cAnimationIntro.cMagnifyingGlass.clrBackground);
 
             //      New copy of the original background image so we don't draw over the original
-            Bitmap bmpBoundingBoxes = new Bitmap(cAnimationIntro.bmpBoard);
+            Bitmap bmpFrame = new Bitmap(cAnimationIntro.bmpBoard);
 
-            using (Graphics g = Graphics.FromImage(bmpBoundingBoxes))
+            using (Graphics g = Graphics.FromImage(bmpFrame))
             {
                 Point ptLenseDest = getMagnifyingLenseTLOnRegularBoard(cAnimationIntro.cMagnifyingGlass.ptPos);
                 g.DrawImage(bmpTemp, ptLenseDest);
@@ -307,7 +307,7 @@ namespace Clue_CS2022
             // The frame replaced here is the previous frame, or on the first frame the intro's own
             // bmpBoard, which every frame is copied from and so is kept.
             Image imgOld = picBoard.Image;
-            picBoard.Image = bmpBoundingBoxes;
+            picBoard.Image = bmpFrame;
             if (imgOld != null && imgOld != cAnimationIntro.bmpBoard) imgOld.Dispose();
             picBoard.Refresh();
 
@@ -324,7 +324,7 @@ namespace Clue_CS2022
                     // After the hover frames run out the mode moves to the next leg. Modulo 13
                     // wraps it from the thirteenth mode back to the first, so the introduction
                     // loops.
-                    eIntroMode = (enuIntroAnimationMode)(((int)(eIntroMode + 1)) % 13);
+                    eIntroMode = (enuIntroAnimationMode)(((int)(eIntroMode + 1)) % (int)enuIntroAnimationMode._numIntroMode);
                 }
             }
 
@@ -445,7 +445,7 @@ namespace Clue_CS2022
                             classCard cCard = cAnimateDealCards.udrTypeOrder.lstSuspects[cAnimateDealCards.udrTypeOrder.lstSuspects.Count - 1];
                             // By this stage the weapon stack has been dealt with, so a card back
                             // is drawn at type stack 0 instead of a face.
-                            Point pt = new Point(ptAnimationTypeStackPos[0].X - intOffsetX, ptAnimationTypeStackPos[0].Y - intOffsetY);
+                            Point pt = new Point(ptAnimationTypeStackPos[(int)enuCardType.weapon].X - intOffsetX, ptAnimationTypeStackPos[(int)enuCardType.weapon].Y - intOffsetY);
                             g.DrawImage(cCardUnknown.cBmp.getImage(0), pt);
 
                             cCard = cAnimateDealCards.udrTypeOrder.lstRooms[cAnimateDealCards.udrTypeOrder.lstRooms.Count - 1];
@@ -486,10 +486,10 @@ namespace Clue_CS2022
                         {
                             // For the room phases, stacks 0 and 2 have both been handled, so both
                             // are drawn as card backs.
-                            Point pt = new Point(ptAnimationTypeStackPos[0].X - intOffsetX, ptAnimationTypeStackPos[0].Y - intOffsetY);
+                            Point pt = new Point(ptAnimationTypeStackPos[(int)enuCardType.weapon].X - intOffsetX, ptAnimationTypeStackPos[(int)enuCardType.weapon].Y - intOffsetY);
                             g.DrawImage(cCardUnknown.cBmp.getImage(0), pt);
 
-                            pt = new Point(ptAnimationTypeStackPos[2].X - intOffsetX, ptAnimationTypeStackPos[2].Y - intOffsetY);
+                            pt = new Point(ptAnimationTypeStackPos[(int)enuCardType.Suspect].X - intOffsetX, ptAnimationTypeStackPos[(int)enuCardType.Suspect].Y - intOffsetY);
                             g.DrawImage(cCardUnknown.cBmp.getImage(0), pt);
                         }
                         break;
@@ -559,7 +559,7 @@ namespace Clue_CS2022
                             // The hands of all six suspects are drawn onto the base. A card's face
                             // is shown only when its owner is player controlled; every other card
                             // is drawn as a card back at the same angle.
-                            for (enuSuspects esuspect = enuSuspects.MissScarlet; (int)esuspect < 6; esuspect++)
+                            for (enuSuspects esuspect = enuSuspects.MissScarlet; esuspect < enuSuspects._numSuspects; esuspect++)
                             {
                                 for (int k = 0; k < cSuspects[(int)esuspect].cCards.Length; k++)
                                 {

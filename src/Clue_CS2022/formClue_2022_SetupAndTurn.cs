@@ -25,7 +25,7 @@ namespace Clue_CS2022
             bmpSuspects[(int)enuSuspects.ProfPlum] = new Bitmap(the_Game_of_Clue_C__2022.Properties.Resources.SuspectProfPlum); bmpSuspects[(int)enuSuspects.ProfPlum].MakeTransparent();
 
             cSuspects = new classSuspect[6];
-            // Fills one classSuspect per enum value up to _Max; the array is sized 6, so _Max must
+            // Fills one classSuspect per enum value up to _numSuspects; the array is sized 6, so _numSuspects must
             // be 6 or higher indices throw.
             for (enuSuspects sName = enuSuspects.MissScarlet; sName < enuSuspects._numSuspects; sName++)
                 cSuspects[(int)sName] = new classSuspect(sName, this);
@@ -71,7 +71,7 @@ namespace Clue_CS2022
         void initRooms()
         {
             cRooms = new classRoom[9];
-            // Starts at Study and stops before _Max, so Study must be the first enuRooms value for
+            // Starts at Study and stops before _numRooms, so Study must be the first enuRooms value for
             // all nine slots to be filled.
             for (enuRooms rName = enuRooms.Study; rName < enuRooms._numRooms; rName++)
                 cRooms[(int)rName] = new classRoom(rName, this);
@@ -122,7 +122,6 @@ namespace Clue_CS2022
                     if (System.IO.File.Exists(sFilename)) cBmpDie[i].loadBaseImages(sFilename);
                     else
                     {
-                        Pen penBlack = new Pen(Color.White, 2);
                         Bitmap bmp = the_Game_of_Clue_C__2022.Properties.Resources.Mouse00;
                         // i = 0 keeps the Mouse00 default; only 1 and 2 are switched.
                         switch (i)
@@ -152,7 +151,6 @@ namespace Clue_CS2022
                         cBmpDie[i].loadBaseImages(sFilename);
                     else
                     {
-                        Pen penBlack = new Pen(Color.White, 2);
                         Bitmap bmp = the_Game_of_Clue_C__2022.Properties.Resources.die1;
                         // Face 1 keeps the die1 default set before the switch.
                         switch (i)
@@ -172,7 +170,7 @@ namespace Clue_CS2022
         void initCards()
         {
             cCards = new classCard[21];
-            // cCards is sized 21, so enuCards from MissScarlet up to _Max must span exactly 21
+            // cCards is sized 21, so enuCards from MissScarlet up to _numCards must span exactly 21
             // values. Unknown is built separately in cCardUnknown and is not in the array.
             for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++)
             {
@@ -693,7 +691,7 @@ namespace Clue_CS2022
                 // Wraps round the six seats with modulo 6 and skips eliminated suspects. If every
                 // suspect were eliminated this loop would never end, so at least one must stay
                 // active.
-                intSuspectTurn = (intSuspectTurn + 1) % 6;
+                intSuspectTurn = (intSuspectTurn + 1) % (int)enuSuspects._numSuspects;
                 // Count a new round when the turn comes round to the first seat again, even when
                 // its suspect is eliminated and skipped.
                 if (intSuspectTurn == 0)

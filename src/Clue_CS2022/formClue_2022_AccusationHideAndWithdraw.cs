@@ -104,9 +104,9 @@ namespace Clue_CS2022
 
                             // This point is the bubble's top-left corner for rectTarget: centred
                             // horizontally and flush with the overlay's bottom edge.
-                            Point ptBubbleBR = new Point((cAnimationAccusation.bmpAccusationForeground.Width - bmp.Width) / 2, cAnimationAccusation.bmpAccusationForeground.Height - bmp.Height);
+                            Point ptBubbleTL = new Point((cAnimationAccusation.bmpAccusationForeground.Width - bmp.Width) / 2, cAnimationAccusation.bmpAccusationForeground.Height - bmp.Height);
 
-                            Rectangle rectTarget = new Rectangle(ptBubbleBR, bmp.Size);
+                            Rectangle rectTarget = new Rectangle(ptBubbleTL, bmp.Size);
                             // A one-pixel border is trimmed from the source so edge pixels of the
                             // scaled image are not drawn.
                             Rectangle rectSource = new Rectangle(1, 1, bmp.Width - 2, bmp.Height - 2);
@@ -255,7 +255,7 @@ namespace Clue_CS2022
             // Card images used for this frame. The shadow is a grayscale copy of the card back.
             Bitmap bmpCardBack = cCardUnknown.cBmp.getImage(0);
             Bitmap bmpMurderShadow;
-            using (Bitmap bmpCardBackCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpMurderShadow = MakeGrayscale3(bmpCardBackCopy);
+            using (Bitmap bmpCardBackCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpMurderShadow = MakeGrayscale(bmpCardBackCopy);
             // Both boards are copied every frame, so the stored base images stay untouched.
             Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
             Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
@@ -266,7 +266,7 @@ namespace Clue_CS2022
                 using (Graphics g_bmpAccusationBoard = Graphics.FromImage(bmpAccusationBoard))
                 {
                     g_bmpAccusationBoard.DrawImage(cAnimationAccusation.bmpAccusationForeground, new Point(0, 0));
-                    for (enuCardType eCardType = enuCardType.weapon; (int)eCardType < 3; eCardType++)
+                    for (enuCardType eCardType = enuCardType.weapon; eCardType < enuCardType._numCardTypes; eCardType++)
                     {
                         // The step is incremented before the test, so moves happen on steps 1..14.
                         // Step 15 snaps to ptEnd, which absorbs the truncation error in velTravel.
@@ -300,12 +300,12 @@ namespace Clue_CS2022
                     {
                         // Every floodlight in lstUdrFloodlights is stamped as a filled circle of
                         // radius intSizeFloodlights.
-                        g_BoardFloodlightsAccusation.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                        g_BoardFloodlightsAccusation.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[intFloodLight].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                     }
                 }
                 // Only the floodlight circles punch through. The rest of that layer is keyed out
-                // by clrFloordlights.
-                bmpFloodlights_Accusation.MakeTransparent(clrFloordlights);
+                // by clrFloodlights.
+                bmpFloodlights_Accusation.MakeTransparent(clrFloodlights);
                 Bitmap bmpAccusationBoardFloodlights = new Bitmap(bmpAccusationBoard);
                 using (Graphics g_AccusationFloodlights = Graphics.FromImage(bmpAccusationBoardFloodlights))
                 {
@@ -351,7 +351,7 @@ namespace Clue_CS2022
 
 
                 g_bmpAccusationBoard.DrawImage(cAnimationAccusation.bmpAccusationForeground, new Point(0, 0));
-                for (enuCardType eCardType = enuCardType.weapon; (int)eCardType < 3; eCardType++)
+                for (enuCardType eCardType = enuCardType.weapon; eCardType < enuCardType._numCardTypes; eCardType++)
                 {
                     cAnimationAccusation.lstElements[(int)eCardType].intStep++;
                     // Integer half of intMaxSteps. With 20 steps, steps 1..10 narrow the face and
@@ -376,12 +376,12 @@ namespace Clue_CS2022
                         // The face narrows from full width toward zero. At step 5 of mid 10 it is
                         // at half width. Its width is scaled from the card-back width, which
                         // should match the face.
-                        double dblProp = (double)((double)(intMidStep - cAnimationAccusation.lstElements[(int)eCardType].intStep) / (double)intMidStep);
+                        double dblProp = (double)(intMidStep - cAnimationAccusation.lstElements[(int)eCardType].intStep) / (double)intMidStep;
                         int intWidth = (int)(dblProp * cCardUnknown.cBmp.getImage(0).Width);
                         if (intWidth < 1) intWidth = 1;
-                        Bitmap bmp_CardBack = new Bitmap(cAnimationAccusation.lstElements[(int)eCardType].bmp, intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);
-                        g_bmpAccusationBoard.DrawImage(bmp_CardBack, cAnimationAccusation.lstElements[(int)eCardType].ptPos.X - bmp_CardBack.Width / 2, cAnimationAccusation.lstElements[(int)eCardType].ptPos.Y - bmp_CardBack.Height / 2);
-                        bmp_CardBack.Dispose();
+                        Bitmap bmp_CardFace = new Bitmap(cAnimationAccusation.lstElements[(int)eCardType].bmp, intWidth, cAnimationAccusation.lstElements[(int)eCardType].bmp.Height);
+                        g_bmpAccusationBoard.DrawImage(bmp_CardFace, cAnimationAccusation.lstElements[(int)eCardType].ptPos.X - bmp_CardFace.Width / 2, cAnimationAccusation.lstElements[(int)eCardType].ptPos.Y - bmp_CardFace.Height / 2);
+                        bmp_CardFace.Dispose();
                     }
 
                     // The flip is finished only once every card has reached intMaxSteps.
@@ -394,9 +394,9 @@ namespace Clue_CS2022
             {
                 // Only the first floodlight is lit during the flip. The retract stage lights them
                 // all.
-                g_BoardFloodlightsAccusation.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                g_BoardFloodlightsAccusation.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
             }
-            bmpFloodlights_Accusation.MakeTransparent(clrFloordlights);
+            bmpFloodlights_Accusation.MakeTransparent(clrFloodlights);
             Bitmap bmpAccusationBoardFloodlights = new Bitmap(bmpAccusationBoard);
             using (Graphics g_AccusationFloodlights = Graphics.FromImage(bmpAccusationBoardFloodlights))
             {

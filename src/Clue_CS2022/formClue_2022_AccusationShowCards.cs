@@ -17,7 +17,7 @@ namespace Clue_CS2022 {
         /// timer tick until every card reaches intMaxSteps.
         /// </summary>
         private void AnimateAccusation_ShowCards() {
-            const int delay = 30;  // DR13; AD7
+            const int delay = 30;
             // The per-phase setup runs only on the first frame after bolInit has been cleared by
             // the caller. It loads the true murder cards, not the accused ones, so a wrong
             // accusation still shows the real answer.
@@ -25,12 +25,12 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.bolInit = true;
 
                 #region Setting up card animation
-                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom))
                 ].cBmp.getImage(0);
                 // ptStart and ptEnd are both set to the current ptPos, so the cards stay where the
                 // previous phase left them. Zeroing the travel values below gives a velocity of
                 // (0,0).
-                cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.room].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.room].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos;
                 cAnimationAccusation.lstElements[(int)enuCardType.room].intMaxSteps = delay;
                 cAnimationAccusation.lstElements[(int)enuCardType.room].intStep = 0;
                 cAnimationAccusation.lstElements[(int)enuCardType.room].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.room].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.room].dblAngleFacing = 0;
@@ -38,9 +38,9 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect))
                 ].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos;
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intMaxSteps = delay;
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].intStep = 0;
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurning = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleTurningAttenuation = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblAngleFacing = 0;
@@ -48,9 +48,9 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon))
                 ].cBmp.getImage(0);
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos; // DR17
+                cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptEnd = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos;
 
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].intMaxSteps = delay;
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].intStep = 0;
@@ -66,7 +66,7 @@ namespace Clue_CS2022 {
                 // Two backgrounds are built once and reused for every frame. One is a gray board
                 // with the gray foreground. The other is a color board with the color foreground.
                 // Each gets the accuser and the speech bubble drawn on top.
-                cAnimationAccusation.bmpShadedAccusationBoard = MakeGrayscale3(bmpGameBoard);
+                cAnimationAccusation.bmpShadedAccusationBoard = MakeGrayscale(bmpGameBoard);
                 using (Graphics g = Graphics.FromImage(cAnimationAccusation.bmpShadedAccusationBoard)) {
                     g.DrawImage(cAnimationAccusation.bmpAccusationForegroundGray, new Point(0, 0));
 
@@ -99,7 +99,7 @@ namespace Clue_CS2022 {
 
             // Each frame draws on a copy, so the cached background never collects card images from
             // earlier frames.
-            Bitmap bmpBoardTemp = new Bitmap(cAnimationAccusation.bmpAccusationBoard); // DR12
+            Bitmap bmpBoardTemp = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
             // Draw 3 cards at given positions between two images:
             bool bolAllReachedEnd = true;
@@ -109,7 +109,7 @@ namespace Clue_CS2022 {
 
                 // The loop covers the card types from weapon up to, but not including, numCards.
                 // This assumes that weapon is the first value of enuCardType.
-                for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType._numCardTypes); i++) {
+                for (enuCardType i = enuCardType.weapon; i < enuCardType._numCardTypes; i++) {
                     cAnimationAccusation.lstElements[(int)i].intStep++;
 
                     int intStepHalfWay = cAnimationAccusation.lstElements[(int)i].intMaxSteps / 2;
@@ -161,15 +161,15 @@ namespace Clue_CS2022 {
                         // the cards. The modulo cycles through the card positions when there are
                         // more floodlights than cards. lstPtPos always holds three entries here.
                         Point ptPos = lstPtPos[i % lstPtPos.Count];
-                        g.FillEllipse(br, new Rectangle(ptPos.X - intSizeFloodlights, ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                        g.FillEllipse(brFloodlights, new Rectangle(ptPos.X - intSizeFloodlights, ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                     }
                 }
                 // The first floodlight is also drawn at its own last position, where it stopped at
                 // the room center in the previous phase.
-                g.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                g.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[0].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[0].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
             }
 
-            bmpFloodlightsForCards.MakeTransparent(clrFloordlights);
+            bmpFloodlightsForCards.MakeTransparent(clrFloodlights);
             Bitmap bmpBoardFloodlightsUnk = new Bitmap(bmpBoardTemp);
             using (Graphics g = Graphics.FromImage(bmpBoardFloodlightsUnk)) {
                 g.DrawImage(bmpFloodlightsForCards, new Point(0, 0));
@@ -231,10 +231,10 @@ namespace Clue_CS2022 {
         /// </summary>
         private void AnimateAccusation_PrepareToShowCards() {
             intSizeFloodlights += 2;
-            const int delay = 15; // DR13; AD8
+            const int delay = 15;
             if (!cAnimationAccusation.bolInit) {
                 #region Setting up card animations
-                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.room].bmp = cCards[(int)(classCard.getECardFromERoom(cMurder.eRoom))
                 ].cBmp.getImage(0);
                 cAnimationAccusation.lstElements[(int)enuCardType.room].ptPos = cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart = getRoomCenter(enuRooms._numRooms);
                 cAnimationAccusation.lstElements[(int)enuCardType.room].ptEnd = new Point(cAnimationAccusation.lstElements[(int)enuCardType.room].ptStart.X - cAnimationAccusation.lstElements[(int)enuCardType.room].bmp.Width, getRoomCenter(enuRooms._numRooms).Y);
@@ -248,7 +248,7 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.room].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.room].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp = cCards[(int)(classCard.getECardFromEWeapon(cMurder.eWeapon))
                 ].cBmp.getImage(0);
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptPos = getRoomCenter(enuRooms._numRooms);
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptEnd = new Point(cAnimationAccusation.lstElements[(int)enuCardType.weapon].ptStart.X + cAnimationAccusation.lstElements[(int)enuCardType.weapon].bmp.Width, getRoomCenter(enuRooms._numRooms).Y);
@@ -262,7 +262,7 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].velTravel.X = (int)(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelInitialVelocity * Math.Cos(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelAngle));
                 cAnimationAccusation.lstElements[(int)enuCardType.weapon].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.weapon].dblTravelAngle));
 
-                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect)) // DR11
+                cAnimationAccusation.lstElements[(int)enuCardType.Suspect].bmp = cCards[(int)(classCard.getECardFromESuspect(cMurder.eSuspect))
                 ].cBmp.getImage(0);
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptStart = cAnimationAccusation.lstElements[(int)enuCardType.Suspect].ptPos = getRoomCenter(enuRooms._numRooms);
                 // The suspect card's ptEnd equals its ptStart. Its distance and velocity are
@@ -279,9 +279,9 @@ namespace Clue_CS2022 {
                 cAnimationAccusation.lstElements[(int)enuCardType.Suspect].velTravel.Y = (int)(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelInitialVelocity * Math.Sin(cAnimationAccusation.lstElements[(int)enuCardType.Suspect].dblTravelAngle));
 
                 cAnimationAccusation.lstUdrFloodlights = new List<classAnimationInfo>();
-                int intFloodlights = 3; // DR11
+                int intFloodlights = 3;
                 for (int i = 0; i < intFloodlights; i++) {
-                    cAnimationAccusation.lstUdrFloodlights.Add(new classAnimationInfo()); // DR10
+                    cAnimationAccusation.lstUdrFloodlights.Add(new classAnimationInfo());
                     classAnimationInfo udrAnimationFacingMove = cAnimationAccusation.lstUdrFloodlights[i];
                     // Each floodlight starts 50 pixels outside the left or right edge, chosen at
                     // random, at a random height. Its steps are zero, so on the first frame it is
@@ -300,10 +300,10 @@ namespace Clue_CS2022 {
             // The gray card back is drawn onto the shaded board so the cards look unlit outside
             // the floodlights.
             Bitmap bmpCardUnknownGray;
-            using (Bitmap bmpCardUnknownCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpCardUnknownGray = MakeGrayscale3(bmpCardUnknownCopy);
+            using (Bitmap bmpCardUnknownCopy = new Bitmap(cCardUnknown.cBmp.getImage(0))) bmpCardUnknownGray = MakeGrayscale(bmpCardUnknownCopy);
 
-            Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard); // DR12
-            Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard); // DR12
+            Bitmap bmpShadedAccusationBoard = new Bitmap(cAnimationAccusation.bmpShadedAccusationBoard);
+            Bitmap bmpAccusationBoard = new Bitmap(cAnimationAccusation.bmpAccusationBoard);
 
             // Draw 3 cards at given positions between two images:
             bool bolAllReachedEnd = false;
@@ -315,11 +315,11 @@ namespace Clue_CS2022 {
                     // twice at each position: gray on the shaded board (g) and in color on the
                     // plain board (g2). Both boards must stay in step, because the floodlight pass
                     // below cuts holes into the color copy.
-                    for (enuCardType i = enuCardType.weapon; ((int)i) < ((int)enuCardType._numCardTypes); i++) {
+                    for (enuCardType i = enuCardType.weapon; i < enuCardType._numCardTypes; i++) {
                         // For the first 21 frames the cards stay stacked at the room center while
                         // the floodlights sweep. Only after that do they slide to their end
                         // points. With delay 15, a card reaches ptEnd at frame 36 at the earliest.
-                        if (cAnimationAccusation.intAnimationStep > 20) { // DR13 new
+                        if (cAnimationAccusation.intAnimationStep > 20) {
                             cAnimationAccusation.lstElements[(int)i].intStep++;
                             // When the last step is reached, the card snaps to ptEnd instead of
                             // adding one more velocity step. The velocity is truncated to whole
@@ -358,7 +358,7 @@ namespace Clue_CS2022 {
                             // through the under-20-pixel shortcut below. Truncated velocity steps
                             // alone rarely land exactly on it.
                             if (bolFinalQuarertDelay && cAnimationAccusation.lstUdrFloodlights[i].ptPos == ptCenterRoom) {
-                                g2.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                                g2.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                                 bolAllReachedEnd = true;
                                 // The break skips the move-and-draw code further down for this
                                 // floodlight and for any later ones in this frame. So on the final
@@ -380,12 +380,12 @@ namespace Clue_CS2022 {
                                     udrAnimationFacingMove.dblTravelAngle = classMath.arcTan(udrAnimationFacingMove.ptEnd, udrAnimationFacingMove.ptStart);
                                     udrAnimationFacingMove.dblTravelDistance = classMath.distanceBetweenTwoPoints(udrAnimationFacingMove.ptEnd, udrAnimationFacingMove.ptStart);
 
-                                    int intController = 20;
+                                    int intSnapDistance = 20;
                                     // If the target is under 20 pixels away, the floodlight jumps
                                     // straight onto it. This also avoids intMaxSteps becoming 0
                                     // below, which would make the velocity division yield
                                     // infinity.
-                                    if (udrAnimationFacingMove.dblTravelDistance < intController) {
+                                    if (udrAnimationFacingMove.dblTravelDistance < intSnapDistance) {
                                         udrAnimationFacingMove.ptPos = udrAnimationFacingMove.ptEnd;
                                         bolRepeat = false;
                                     } else {
@@ -393,7 +393,7 @@ namespace Clue_CS2022 {
                                         // about 20 pixels. For example, 310 px / 20 = 15 steps,
                                         // giving a velocity of 310 / 15 ≈ 20.7 px per frame, which
                                         // is truncated per axis when stored in velTravel.
-                                        udrAnimationFacingMove.intMaxSteps = (int)(udrAnimationFacingMove.dblTravelDistance / 20/*DR10*/);
+                                        udrAnimationFacingMove.intMaxSteps = (int)(udrAnimationFacingMove.dblTravelDistance / 20);
                                         udrAnimationFacingMove.dblTravelInitialVelocity = udrAnimationFacingMove.dblTravelDistance / udrAnimationFacingMove.intMaxSteps;
                                         udrAnimationFacingMove.velTravel.X = (int)(udrAnimationFacingMove.dblTravelInitialVelocity * Math.Cos(udrAnimationFacingMove.dblTravelAngle));
                                         udrAnimationFacingMove.velTravel.Y = (int)(udrAnimationFacingMove.dblTravelInitialVelocity * Math.Sin(udrAnimationFacingMove.dblTravelAngle));
@@ -410,14 +410,14 @@ namespace Clue_CS2022 {
                         udrAnimationFacingMove.ptPos.Y += udrAnimationFacingMove.velTravel.Y;
                         udrAnimationFacingMove.intStep++;
 
-                        g2.FillEllipse(br, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
+                        g2.FillEllipse(brFloodlights, new Rectangle(cAnimationAccusation.lstUdrFloodlights[i].ptPos.X - intSizeFloodlights, cAnimationAccusation.lstUdrFloodlights[i].ptPos.Y - intSizeFloodlights, 2 * intSizeFloodlights, 2 * intSizeFloodlights));
                     }
                 }
 
-                // The floodlight layer is cut out by color. Pixels painted in clrFloordlights
+                // The floodlight layer is cut out by color. Pixels painted in clrFloodlights
                 // become transparent, so after drawing, only the unlit part of bmpFloodlights
                 // covers the board.
-                bmpFloodlightsForCards.MakeTransparent(clrFloordlights);
+                bmpFloodlightsForCards.MakeTransparent(clrFloodlights);
                 Bitmap bmpBoardFloodlightsUnk = new Bitmap(bmpAccusationBoard);
                 using (Graphics g2 = Graphics.FromImage(bmpBoardFloodlightsUnk)) {
                     g2.DrawImage(bmpFloodlightsForCards, new Point(0, 0));
@@ -464,7 +464,7 @@ namespace Clue_CS2022 {
         /// Each output channel becomes 0.3 R + 0.59 G + 0.11 B, and alpha is kept. For example,
         /// pure red (255,0,0) becomes (76,76,76) after rounding.
         /// </summary>
-        public Bitmap MakeGrayscale3(Bitmap original) {
+        public Bitmap MakeGrayscale(Bitmap original) {
 
             //create a blank bitmap the same size as original
             Bitmap newBitmap = new Bitmap(original.Width, original.Height);

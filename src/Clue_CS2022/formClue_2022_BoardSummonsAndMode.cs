@@ -157,8 +157,8 @@ namespace Clue_CS2022 {
                 Bitmap bmp = new Bitmap(bmpGameBoard);
                 using (Graphics g = Graphics.FromImage(bmp)) {
                     // graphically drawing weapon being summoned to suggesting suspect
-                    double dblFractionOfAngleTraveled = (double)cAnimationSummonWeapon.intStepCounter / cAnimationSummonWeapon.intMaxSteps;
-                    double dblDistanceTraveled = cAnimationSummonWeapon.dblDistanceBetweenPoints * dblFractionOfAngleTraveled;
+                    double dblFractionTraveled = (double)cAnimationSummonWeapon.intStepCounter / cAnimationSummonWeapon.intMaxSteps;
+                    double dblDistanceTraveled = cAnimationSummonWeapon.dblDistanceBetweenPoints * dblFractionTraveled;
                     Point ptPos = new Point((int)(cAnimationSummonWeapon.ptStart.X + dblDistanceTraveled * Math.Cos(cAnimationSummonWeapon.dblAngleBetweenPoints)), (int)(cAnimationSummonWeapon.ptStart.Y + dblDistanceTraveled * Math.Sin(cAnimationSummonWeapon.dblAngleBetweenPoints)));
                     // calc sizes
                     int intBmpSz = bmpWeapons_Board[0].Width - 35;
@@ -245,8 +245,8 @@ namespace Clue_CS2022 {
                 Bitmap bmp = new Bitmap(bmpGameBoard);
                 using (Graphics g = Graphics.FromImage(bmp)) {
                     // graphically drawing suspect being summoned to suggesting suspect
-                    double dblFractionOfAngleTraveled = (double)cAnimationSummonSuspect.intStepCounter / cAnimationSummonSuspect.intMaxSteps;
-                    double dblDistanceTraveled = cAnimationSummonSuspect.dblDistanceBetweenPoints * dblFractionOfAngleTraveled;
+                    double dblFractionTraveled = (double)cAnimationSummonSuspect.intStepCounter / cAnimationSummonSuspect.intMaxSteps;
+                    double dblDistanceTraveled = cAnimationSummonSuspect.dblDistanceBetweenPoints * dblFractionTraveled;
                     Point ptPos = new Point((int)(cAnimationSummonSuspect.ptStart.X + dblDistanceTraveled * Math.Cos(cAnimationSummonSuspect.dblAngleBetweenPoints)), (int)(cAnimationSummonSuspect.ptStart.Y + dblDistanceTraveled * Math.Sin(cAnimationSummonSuspect.dblAngleBetweenPoints)));
                     // calc sizes
                     int intBmpSz = bmpSuspects[0].Width - 35;
@@ -378,7 +378,7 @@ namespace Clue_CS2022 {
             // The table is rebuilt on every call. Index _numRooms holds a centre point as a tenth
             // slot.
             ptRoomCenters = new Point[10];
-            for (enuRooms eRoomCenter = enuRooms.Study; (int)eRoomCenter <= 9; eRoomCenter++) {
+            for (enuRooms eRoomCenter = enuRooms.Study; eRoomCenter <= enuRooms._numRooms; eRoomCenter++) {
                 switch (eRoomCenter) {
                     case enuRooms.Study: ptRoomCenters[(int)eRoomCenter] = new Point(110, 60); break;
                     case enuRooms.Hall: ptRoomCenters[(int)eRoomCenter] = new Point(358, 100); break;
@@ -559,7 +559,7 @@ namespace Clue_CS2022 {
             string str = eWeapon.ToString();
             // Cards, weapons and other enums are matched by name text, so enum member names must
             // match exactly. No match gives _numCards.
-            for (enuCards card = enuCards.MissScarlet; (int)card < 21; card++) if (card.ToString() == str) return card;
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++) if (card.ToString() == str) return card;
             return enuCards._numCards;
         }
 
@@ -572,7 +572,7 @@ namespace Clue_CS2022 {
 
         public enuCards getCardFromESuspect(enuSuspects eSuspect) {
             string str = eSuspect.ToString();
-            for (enuCards card = enuCards.MissScarlet; (int)card < 21; card++) if (card.ToString() == str) return card;
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++) if (card.ToString() == str) return card;
             return enuCards._numCards;
         }
 
@@ -584,7 +584,7 @@ namespace Clue_CS2022 {
 
         public enuCards getCardFromERoom(enuRooms eRoom) {
             string str = eRoom.ToString();
-            for (enuCards card = enuCards.MissScarlet; (int)card < 21; card++) if (card.ToString() == str) return card;
+            for (enuCards card = enuCards.MissScarlet; card < enuCards._numCards; card++) if (card.ToString() == str) return card;
             return enuCards._numCards;
         }
 
@@ -624,11 +624,11 @@ namespace Clue_CS2022 {
             if (intWidth <= 0) intWidth = 1;
             Bitmap bmp = new Bitmap(intWidth, bmpLbl.Height);
             using (Graphics g = Graphics.FromImage(bmp)) {
-                Rectangle r1 = new Rectangle(0, 0, rectBmp.Width, bmp.Height);
+                Rectangle recDest = new Rectangle(0, 0, rectBmp.Width, bmp.Height);
                 // The source starts 7 px in, which cuts the left padding added by TextRenderer.
                 // The source rectangle runs past the image edge on the right.
-                Rectangle r2 = new Rectangle(leftMargin, 0, rectBmp.Width, bmp.Height);
-                g.DrawImage(bmpLbl, r1, r2, GraphicsUnit.Pixel);
+                Rectangle recSource = new Rectangle(leftMargin, 0, rectBmp.Width, bmp.Height);
+                g.DrawImage(bmpLbl, recDest, recSource, GraphicsUnit.Pixel);
             }
             bmpLbl.Dispose();
 

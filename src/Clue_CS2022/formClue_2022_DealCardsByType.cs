@@ -127,8 +127,8 @@ namespace Clue_CS2022
                     int a = 0, b = 0;
                     while (a == b)
                     {
-                        b = (int)((double)rnd.NextDouble() * 1000) % cards.Length;
-                        a = (int)((double)rnd.NextDouble() * 1000) % cards.Length;
+                        b = (int)(rnd.NextDouble() * 1000) % cards.Length;
+                        a = (int)(rnd.NextDouble() * 1000) % cards.Length;
                     }
                     classCard x = cards[a];
                     cards[a] = cards[b];
@@ -183,8 +183,7 @@ namespace Clue_CS2022
                     {
                         c.cAnimationInfo.ptStart = c.cAnimationInfo.ptPos;
                         c.cAnimationInfo.ptEnd = ptDestination;
-                        int inttimeMax = (int)(rnd.NextDouble() * 1000) % 7 + 7;
-                        c.cAnimationInfo.intMaxSteps = inttimeMax;
+                        c.cAnimationInfo.intMaxSteps = (int)(rnd.NextDouble() * 1000) % 7 + 7;
                         c.cAnimationInfo.intStep = 0;
                         // Turns the card back to upright by the shorter way: angles above pi
                         // unwind forward to two pi, the rest back to zero.
@@ -276,7 +275,7 @@ namespace Clue_CS2022
             {
                 // Start and end points are moved to the card's right edge because the flip is
                 // measured from that edge and travels one card width rightward.
-                int x = (int)(cCards[0].cBmp.getImage(0).Width / 2);
+                int x = cCards[0].cBmp.getImage(0).Width / 2;
                 for (int i = 0; i != cards.Length; i++)
                 {
                     classCard cCard = cards[i];
@@ -298,7 +297,7 @@ namespace Clue_CS2022
                     for (int i = 0; i != cards.Length; i++)
                     {
                         classCard cCard = cards[i];
-                        cCard.cAnimationInfo.ptPos.X += (int)(cCard.cBmp.getImage(0).Width);
+                        cCard.cAnimationInfo.ptPos.X += cCard.cBmp.getImage(0).Width;
                     }
                     cAnimateDealCards.intAnimationCounter = 0;
                     eDealMode++;
@@ -308,11 +307,10 @@ namespace Clue_CS2022
                 // The sweep has to cover the whole row plus one card width on each side, so every
                 // card is fully flipped by the last step.
                 double dblTravelDistance = 2 * (double)cCards[0].cBmp.getImage(0).Width + (double)cards[cards.Length-1].cAnimationInfo.ptStart.X - (double)cards[0].cAnimationInfo.ptStart.X;
-                double dblTravelAngle = 0;
                 // Example: with 30 steps and a distance of 600, step 15 places the flip edge 300
                 // pixels past x0.
                 int x = (int)(((double)cAnimateDealCards.intAnimationCounter / (double)intMaxSteps)*dblTravelDistance);
-                int x0 = cards[0].cAnimationInfo.ptStart.X - (int)(cCards[0].cBmp.getImage(0).Width);
+                int x0 = cards[0].cAnimationInfo.ptStart.X - cCards[0].cBmp.getImage(0).Width;
                 int nPassed = cards.Length;
                 Point ptLast = new Point(0, 0);
                 Point ptCard;
@@ -332,10 +330,8 @@ namespace Clue_CS2022
                 {
                     if (nPassed < cards.Length)
                     {
-                        int _dist = x;
                         classCard c = cards[nPassed];
-                        int cxCard = c.cAnimationInfo.ptStart.X;
-                        ptCard = new Point(_dist + x0, c.cAnimationInfo.ptPos.Y - c.cBmp.getImage(0).Height / 2);
+                        ptCard = new Point(x + x0, c.cAnimationInfo.ptPos.Y - c.cBmp.getImage(0).Height / 2);
                         int widthNew = c.cAnimationInfo.ptStart.X - ptCard.X;
                         Bitmap bmpCard2 = new Bitmap(c.cBmp.getImage(0), widthNew, cCards[0].cBmp.getImage(0).Height);
                         g.DrawImage(bmpCard2, ptCard);
@@ -347,11 +343,9 @@ namespace Clue_CS2022
                             // other leg is the height it lifts. Example: card width 100, visible
                             // width 60 gives a lift of 80.
                             ptLast = new Point(-bmpCard2.Width, (int)Math.Sqrt(Math.Pow((double)cCards[0].cBmp.getImage(0).Width, 2) - Math.Pow((double)bmpCard2.Width, 2)));
-                            dblTravelAngle = (double)ptLast.Y / ptLast.X;
                             Point diff1 = ptLast;
                             for (int j = nPassed + 1; j != cards.Length; j++)
                             {
-                                classCard f = cards[j];
                                 // Each following card leans on the one before it; this solves for
                                 // where a line of the previous card's slope meets a circle of
                                 // radius card width around this card's start, giving how much of
@@ -364,7 +358,7 @@ namespace Clue_CS2022
                                 double x1 = (-b + Math.Sqrt(Math.Pow(b, 2) - 4 * a * cc)) / (2 * a);
                                 double x2 = (-b - Math.Sqrt(Math.Pow(b, 2) - 4 * a * cc)) / (2 * a);
                                 Point _diff = new Point(0, 0);
-                                int _width = (int)cCards[0].cBmp.getImage(0).Width;
+                                int _width = cCards[0].cBmp.getImage(0).Width;
                                 // Only a root between the previous lean and zero is a real contact
                                 // point; otherwise the card lies flat at full width.
                                 if (x2 > diff1.X - 1 && x2 < 0)
@@ -380,7 +374,7 @@ namespace Clue_CS2022
                                     _width = (int)(dx - x1);
                                 }
                                 else
-                                    _diff = new Point((int)(cards[j].cAnimationInfo.ptStart.X - cCards[0].cBmp.getImage(0).Width), 0);
+                                    _diff = new Point(cards[j].cAnimationInfo.ptStart.X - cCards[0].cBmp.getImage(0).Width, 0);
                                 // An X of zero would make the next slope divide by zero, so it is
                                 // pushed to one.
                                 if (_diff.X == 0)
@@ -439,7 +433,7 @@ namespace Clue_CS2022
                                 double _c = dx * dx - cCards[0].cBmp.getImage(0).Width * cCards[0].cBmp.getImage(0).Width;
                                 double x1 = (-b + Math.Sqrt(Math.Pow(b, 2) - 4 * a * _c)) / (2 * a);
                                 double x2 = (-b - Math.Sqrt(Math.Pow(b, 2) - 4 * a * _c)) / (2 * a);
-                                int _width = (int)cCards[0].cBmp.getImage(0).Width;
+                                int _width = cCards[0].cBmp.getImage(0).Width;
                                 if (x1 > 0 && x1 < _point.X)
                                 {
                                     _width = (int)(x1 + dx);
@@ -451,7 +445,7 @@ namespace Clue_CS2022
                                     _point = new Point((int)(dx - x2), (int)(slope1 * x2));
                                 }
                                 else
-                                    _point = new Point(c.cAnimationInfo.ptStart.X + (int)(cCards[0].cBmp.getImage(0).Width), 0);
+                                    _point = new Point(c.cAnimationInfo.ptStart.X + cCards[0].cBmp.getImage(0).Width, 0);
                                 ptCard = new Point(c.cAnimationInfo.ptStart.X, c.cAnimationInfo.ptStart.Y - cCards[0].cBmp.getImage(0).Height / 2);
                                 Bitmap bmpCard = new Bitmap(this.bmpCardBack, _width, cCards[0].cBmp.getImage(0).Height);
                                 g.DrawImage(bmpCard, ptCard);
