@@ -1863,12 +1863,12 @@ namespace Clue_CS2022
                         // 1st choice --> if I hold a card for a room I can reach, then test other players with it
                         if (eRoomsIHoldACardFor.Length != 0)
                         {
-                            for (int intCNumTurnsCounter = 0; intCNumTurnsCounter < cNumTurnsToReachRooms.Length; intCNumTurnsCounter++)
-                            {   if (cNumTurnsToReachRooms[intCNumTurnsCounter].getCost > 0)
+                            for (int intReachRoomIndex = 0; intReachRoomIndex < cNumTurnsToReachRooms.Length; intReachRoomIndex++)
+                            {   if (cNumTurnsToReachRooms[intReachRoomIndex].getCost > 0)
                                 {   for (int intI_Hold_LoopCounter = 0; intI_Hold_LoopCounter < eRoomsIHoldACardFor.Length; intI_Hold_LoopCounter++)
-                                    {   if (eRoomsIHoldACardFor[intI_Hold_LoopCounter] == this.cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom)
+                                    {   if (eRoomsIHoldACardFor[intI_Hold_LoopCounter] == this.cNumTurnsToReachRooms[intReachRoomIndex].eRoom)
                                         {   // found one room that I hold the card for and that I can still reach
-                                            udrAILogic.eDestinationRoom = this.cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom;
+                                            udrAILogic.eDestinationRoom = this.cNumTurnsToReachRooms[intReachRoomIndex].eRoom;
                                             return;
                                         } // The destination room has a Room Card that I hold
                                     } // inner for
@@ -1888,12 +1888,12 @@ namespace Clue_CS2022
                                 } // got the Room of interest
                             }  // for     
 
-                            for (int intCNumTurnsCounter = 0; intCNumTurnsCounter < cNumTurnsToReachRooms.Length; intCNumTurnsCounter++)
-                            {   if (cNumTurnsToReachRooms[intCNumTurnsCounter].getCost > 0)
+                            for (int intReachRoomIndex = 0; intReachRoomIndex < cNumTurnsToReachRooms.Length; intReachRoomIndex++)
+                            {   if (cNumTurnsToReachRooms[intReachRoomIndex].getCost > 0)
                                 {   for (int intRoomsToAskCounter = 0; intRoomsToAskCounter < eRoomsToAskAbout.Length; intRoomsToAskCounter++)
-                                        if (eRoomsToAskAbout[intRoomsToAskCounter] == cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom)
+                                        if (eRoomsToAskAbout[intRoomsToAskCounter] == cNumTurnsToReachRooms[intReachRoomIndex].eRoom)
                                         {
-                                            udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[intCNumTurnsCounter].eRoom;
+                                            udrAILogic.eDestinationRoom = cNumTurnsToReachRooms[intReachRoomIndex].eRoom;
                                             return;
                                         }
                                 } // end if :: element still has an avaiable route that we reach this turn
